@@ -47,7 +47,7 @@ namespace fenrilia
                         bRegisterOrUnregister = false;
                     }
 
-                    EventHandler clickEvent = c;
+                    EventHandler clickEvent = cbhSIPClientRegInfo;
                     if (clickEvent != null)
                     {
                         sClientExtAndIPAddress = sRegisterUser + "@" + sFromHost;
@@ -104,9 +104,9 @@ namespace fenrilia
                     int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
                     sInboundCallerID = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyFromInfo;
                     sInboundToNumber = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyToInfo;
-                    if (d != null)
+                    if (cbhSIPIncomingCall != null)
                     {
-                        d(this, sCallId);
+                        cbhSIPIncomingCall(this, sCallId);
                     }
                 }
                 else if (sSIPMessageReceived.IndexOf("CANCEL sip:", StringComparison.OrdinalIgnoreCase) >= 0)

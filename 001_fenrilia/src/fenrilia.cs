@@ -314,6 +314,33 @@ namespace Multimedia
 
         }
     }
+
+    /// <summary>
+    /// Raises Tick every Period milliseconds (once in OneShot mode). winmm.dll is not there under
+    /// Mono, so a managed timer does the ticking; its thread pool thread never keeps the process alive.
+    /// </summary>
+    public class Timer
+    {
+        private System.Threading.Timer timer;
+
+        public TimerMode Mode { get; set; } = TimerMode.Periodic;
+        public int Period { get; set; } = 1;
+        public int Resolution { get; set; }
+        public event System.EventHandler Tick;
+
+        public void Start()
+        {
+            Stop();
+            timer = new System.Threading.Timer(delegate { Tick?.Invoke(this, System.EventArgs.Empty); },
+                null, Period, Mode == TimerMode.OneShot ? System.Threading.Timeout.Infinite : Period);
+        }
+
+        public void Stop()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
+    }
 }
 
 namespace fenrilia

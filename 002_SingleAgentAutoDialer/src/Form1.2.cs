@@ -55,7 +55,6 @@ namespace SingleAgentAutoDialer
         private DataSet dsLoadCallRecord = new DataSet();
         private DataSet dsLoadChannelStatus = new DataSet();
         private DataSet dsGetChannelStatus = new DataSet();
-        private System.ComponentModel.IContainer components = null;
         public bool bTurnOffLogging = false;
         private string sMyIPAddress = "";
         public string sInterCallDelay = "1000";
@@ -66,6 +65,11 @@ namespace SingleAgentAutoDialer
         private fenrilia.BelraVio oGlobalOutboundBelraVioObject = new fenrilia.BelraVio();
         public fenrilia.BelraVio[] arrCSIPChannel = new fenrilia.BelraVio[10000];
         private fenrilia.BelraVio oCSIPRegisterObject = new fenrilia.BelraVio();
+        // Form1 decrypts the production key that PurchaseDialer stores, so both use its DES key and iv.
+        private static readonly byte[] key = PurchaseDialer.key;
+        private static readonly byte[] iv = PurchaseDialer.iv;
+        public AutoResetEvent[] evWaitForDisposition = new AutoResetEvent[100];
+        public ManualResetEvent evWaitForGetAISRecord = new ManualResetEvent(false);
 
         public Form1()
         {

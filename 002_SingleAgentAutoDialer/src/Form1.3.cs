@@ -3,7 +3,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Data;
 using System.Data.SQLite;
-using System.Speech.Recognition;
 using System.Speech.Synthesis;
 using Microsoft.Win32;
 using System.Net.NetworkInformation;

@@ -10,7 +10,6 @@ using System.Data.SQLite;
 using fenrilia;
 using System.IO;
 using System.Media;
-using System.Speech.Recognition;
 using System.Diagnostics;
 using System.Security.AccessControl;
 using System.Security.Principal;
@@ -21,12 +20,6 @@ namespace SingleAgentAutoDialer
 {
     public partial class Form1 : Form
     {
-        private static string SqlText(string sValue)
-        {
-            // Double single quotes so text values stay inside their SQL literals.
-            return sValue == null ? null : sValue.Replace("'", "''");
-        }
-
         /// <summary>
         /// Resets processed call records of the selected list that never reached an agent so they
         /// are dialed again. It offers to activate the list afterwards. It runs at most once per

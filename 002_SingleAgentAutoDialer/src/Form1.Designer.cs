@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Threading;
 using System.Data.SQLite;
-using System.Speech.Recognition;
 
 namespace SingleAgentAutoDialer
 {

@@ -793,7 +793,7 @@ namespace SingleAgentAutoDialer
 			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
 			this.toolStripMenuItem1.Size = new System.Drawing.Size(150, 22);
 			this.toolStripMenuItem1.Text = "Quick Configure";
-			this.toolStripMenuItem1.Click += new System.EventHandler(this.toolStripMenuItem1_Click);
+			this.toolStripMenuItem1.Click += new System.EventHandler(this.quickConfigureToolStripMenuItem_Click);
 			// 
 			// sMSEmailToolStripMenuItem1
 			// 

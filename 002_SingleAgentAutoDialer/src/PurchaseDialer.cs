@@ -29,7 +29,7 @@ namespace SingleAgentAutoDialer
         private PictureBox pictureBox1;
         private PictureBox pictureBox2;
         private System.ComponentModel.IContainer components = null;
-        private static byte[] key = new byte[] { 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77, 0x88 };
+        internal static byte[] key = new byte[] { 0x11, 0x22, 0x33, 0x44, 0x55, 0x66, 0x77, 0x88 };
         private Label label7;
         private TextBox txtCountry;
         private Label label6;
@@ -40,7 +40,7 @@ namespace SingleAgentAutoDialer
         private TextBox txtResseller;
         private Label label8;
         private TextBox txtFirstLastName;
-        private static byte[] iv = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
+        internal static byte[] iv = new byte[] { 1, 2, 3, 4, 5, 6, 7, 8 };
 
         public PurchaseDialer()
         {
