@@ -74,6 +74,8 @@ namespace SingleAgentAutoDialer
         public Form1()
         {
             InitializeComponent();
+            // Creates the tables a first start needs; CREATE TABLE IF NOT EXISTS keeps later starts' data.
+            DataAccess(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "SAAD.sql")), DAL_UPDATEINSERT, DAL_LOCALDB);
 
             for (int i = 0; i < 100; i++)
             {
@@ -267,7 +269,7 @@ namespace SingleAgentAutoDialer
             return DataAccess(sQueryString, iTypeOfAccess, iLocalRemoteDB, new SQLiteParameter[0]);
         }
 
-        private DataSet DataAccess(string sQueryString, int iTypeOfAccess, int iLocalRemoteDB, params SQLiteParameter[] arrParameters)
+        public DataSet DataAccess(string sQueryString, int iTypeOfAccess, int iLocalRemoteDB, params SQLiteParameter[] arrParameters)
         {
             string sDBConnectionString = "";
             DataSet dsReturn = new DataSet();
