@@ -75,7 +75,7 @@ namespace SingleAgentAutoDialer
         {
             InitializeComponent();
             // Creates the tables a first start needs; CREATE TABLE IF NOT EXISTS keeps later starts' data.
-            DataAccess(File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Form1).Assembly.Location), "SAAD.sql")), DAL_UPDATEINSERT, DAL_LOCALDB);
+            DataAccess(File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SAAD.sql")), DAL_UPDATEINSERT, DAL_LOCALDB);
 
             for (int i = 0; i < 100; i++)
             {
