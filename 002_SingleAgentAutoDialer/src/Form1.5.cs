@@ -232,11 +232,11 @@ namespace SingleAgentAutoDialer
             try
             {
                 string sCallListName = "";
-                // The grid columns used here are cell 1 for the list name, cell 5 for the status
-                // and cell 8 for the campaign.
+                // The grid columns used here are cell 1 for the list name, cell 6 for the status
+                // and cell 7 for the campaign.
                 int iSelectedRow = this.dgvCallLists.SelectedRows[0].Index;
-                string sCurStatus = this.dgvCallLists.Rows[iSelectedRow].Cells[5].FormattedValue.ToString();
-                string sCampaign = this.dgvCallLists.Rows[iSelectedRow].Cells[8].FormattedValue.ToString();
+                string sCurStatus = this.dgvCallLists.Rows[iSelectedRow].Cells[6].FormattedValue.ToString();
+                string sCampaign = this.dgvCallLists.Rows[iSelectedRow].Cells[7].FormattedValue.ToString();
                 // Lists can only be activated while the dialer is not running.
                 if (0 == string.Compare(this.txtStatus.Text, "Running"))
                 {
