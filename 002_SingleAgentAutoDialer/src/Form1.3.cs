@@ -87,33 +87,7 @@ namespace SingleAgentAutoDialer
 
              if (bProductionVersion == false)  //is it flagged as a paid version
              {
-                 DateTime oExpireDateTime = new DateTime(2017, 11, 15, 1, 0, 0);
-                 // A result above zero means the current local time is later than the cutoff.
-                 int CompDates = DateTime.Compare(DateTime.Now, oExpireDateTime);
-
-                 if (CompDates > 0)  //trial verion, let's do the expired checking for it
-                 {
-                     RegistryKey EditRegKey;
-                     EditRegKey = Registry.CurrentUser.CreateSubKey("PrileDorWindowsDesktopAutoDialer");
-                     // Saving "5" makes the next start take the expired branch above, even before
-                     // this date check runs.
-                     EditRegKey.SetValue("AspectRatio", "5");
-                     EditRegKey.Close();
-
-                     //disable dialing?? If free/trial and sAspectRatio =5 then expired...stop dialing and make the user buy.
-                     bStopDialing_Click(sender, e);
-                     bStartDialing.Enabled = false;
-                     bImportCallList.Enabled = false;
-                     MessageBox.Show(this, "PrileDor Free/Trial Windows Desktop Auto Dialer (WDAD) has expired, please buy a licensed version. Thank you.", "PrileDor Windows Desktop Auto Dialer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
-                     PurchaseDialer oPurchaseDialerObject = new PurchaseDialer();
-                     oPurchaseDialerObject.ShowDialog();
-                 }
-                 else
-                 {
-                     // While the cutoff has not passed, the trial start date is recorded or
-                     // corrected on every start.
-                     SetTrialStartDate(); // we are free/trial and SetTrialStart is wrong, let's set the trial start date correctly so software works as designed
-                 }
+                 tmrCheckTrialStartDate_Tick(sender, e);  // the expiry check the timer repeats hourly
              }  
 
              // CreateDirectory also builds any missing parent folders, so the application data
@@ -249,6 +223,41 @@ namespace SingleAgentAutoDialer
              // LoadCallRecordIntoFormFields reads the AppointmentDateTime column, so that column
              // has to exist before any record is loaded.
              CheckAndCreateAppointmentDateTime();  //if the column AppointmentDateTime dont exist in DB make it.
+        }
+
+        /// <summary>
+        /// The trial expiry check: made at start for a copy not flagged as production, and
+        /// repeated hourly while the program runs.
+        /// </summary>
+        private void tmrCheckTrialStartDate_Tick(object sender, EventArgs e)
+        {
+            DateTime oExpireDateTime = new DateTime(2017, 11, 15, 1, 0, 0);
+            // A result above zero means the current local time is later than the cutoff.
+            int CompDates = DateTime.Compare(DateTime.Now, oExpireDateTime);
+
+            if (CompDates > 0)  //trial verion, let's do the expired checking for it
+            {
+                RegistryKey EditRegKey;
+                EditRegKey = Registry.CurrentUser.CreateSubKey("PrileDorWindowsDesktopAutoDialer");
+                // Saving "5" makes the next start take the expired branch above, even before
+                // this date check runs.
+                EditRegKey.SetValue("AspectRatio", "5");
+                EditRegKey.Close();
+
+                //disable dialing?? If free/trial and sAspectRatio =5 then expired...stop dialing and make the user buy.
+                bStopDialing_Click(sender, e);
+                bStartDialing.Enabled = false;
+                bImportCallList.Enabled = false;
+                MessageBox.Show(this, "PrileDor Free/Trial Windows Desktop Auto Dialer (WDAD) has expired, please buy a licensed version. Thank you.", "PrileDor Windows Desktop Auto Dialer", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
+                PurchaseDialer oPurchaseDialerObject = new PurchaseDialer();
+                oPurchaseDialerObject.ShowDialog();
+            }
+            else
+            {
+                // While the cutoff has not passed, the trial start date is recorded or
+                // corrected on every start.
+                SetTrialStartDate(); // we are free/trial and SetTrialStart is wrong, let's set the trial start date correctly so software works as designed
+            }
         }
 
         /// <summary>
