@@ -1,0 +1,282 @@
+using System.IO;
+using System.Threading;
+using Xunit;
+
+namespace fenrilia.Tests
+{
+    /// <summary>Jobs L1-L8 as the dialer uses them, against stubs/PhoneSystem on 127.0.0.1:5060.</summary>
+    public class OutboundTests : IClassFixture<PhoneSystem>
+    {
+        readonly PhoneSystem phone;
+
+        public OutboundTests(PhoneSystem phone)
+        {
+            this.phone = phone;
+        }
+
+        static BelraVio Channel(int number)
+        {
+            var b = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local, sPCM_ULAW_ALAW = "PCMU" };
+            b.CreateSIPChannel(number, Key.Sip, false);
+            return b;
+        }
+
+        static BelraVio Registrar()
+        {
+            return new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
+        }
+
+        static string Dial(BelraVio b, string number, string password = "secret1001", int audioPort = 0, int ms = 5000)
+        {
+            b.SIPInvite(number, Net.Local, "1001", password, "1001", false, audioPort, 5060, true);
+            return b.sReturnCallStatusString(b.WaitForEventFourNotifications(ms,
+                b.EV_CALL_CONNECTED, b.EV_CALL_DISCONNECTED, b.EV_NOT_FOUND, b.EV_CALL_NOT_ANSWERED));
+        }
+
+        void Answered(BelraVio b, int audioPort = 0)
+        {
+            Assert.Equal("EV_CALL_CONNECTED", Dial(b, "5551000", audioPort: audioPort));
+            phone.Expect("call 5551000 from 1001: answered");
+        }
+
+        void HangUp(BelraVio b, int? audioPackets = null)
+        {
+            b.SIPBye(Net.Local, "1001", "secret1001", false, 5060);
+            Assert.Equal(b.EV_CALL_DISCONNECTED, b.WaitForEventNotification(2000, b.EV_CALL_DISCONNECTED, "bye"));
+            if (audioPackets != null) phone.Expect("audio packets " + audioPackets + " on call 5551000");
+            phone.Expect("hang-up call 5551000");
+        }
+
+        [Fact]
+        public void L1_SipChannelHoldsItsPortUntilDestroyed()
+        {
+            var b = Channel(11);
+            Assert.True(Net.IsBound(52111));
+            b.DestroySIPChannel();
+            Assert.False(Net.IsBound(52111));
+        }
+
+        [Fact]
+        public void L2_ChallengedInviteIsAnsweredWithItsAudioAddress()
+        {
+            var b = Channel(12);
+            try
+            {
+                Answered(b);
+                Assert.Equal(Net.Local, b.sOnClientOKAudioIPAddress);
+                Assert.True(int.Parse(b.sDestAudioPort) > 0);
+                HangUp(b);
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void L3_ByeAndAuthenticatedByeEndTheCall()
+        {
+            var b = Channel(13);
+            try
+            {
+                Answered(b);
+                HangUp(b);
+                Answered(b);
+                b.SIPByeWithProxyAuthentication(Net.Local, "1001", "secret1001", 5060);
+                Assert.Equal(b.EV_CALL_DISCONNECTED, b.WaitForEventNotification(2000, b.EV_CALL_DISCONNECTED, "bye"));
+                phone.Expect("hang-up call 5551000");
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void AuthenticatedByeQuotesTheWholeUri()
+        {
+            var b = Channel(14);
+            try
+            {
+                using (var pbx = new Peer())
+                {
+                    b.SIPByeWithProxyAuthentication(Net.Local, "1001", "secret1001", pbx.Port);
+                    Assert.Matches("Proxy-Authorization: Digest [^\r\n]*,uri=\"sip:[^\"]*\",response=\"", pbx.Receive("BYE "));
+                }
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void L4_TransferIsAcceptedThenCompleted()
+        {
+            var b = Channel(15);
+            try
+            {
+                Answered(b);
+                b.SIPRefer(Net.Local, "1001", "secret1001", Net.Local, "1002");
+                Assert.Equal(b.EV_ACCEPTED, b.WaitForEventNotification(3000, b.EV_ACCEPTED, "refer"));
+                Assert.Equal(b.EV_CALL_TRANSFERRED, b.WaitForEventThreeNotifications(3000, b.EV_CALL_TRANSFERRED, b.EV_NOTIFY, b.EV_CALL_DISCONNECTED));
+                phone.Expect("transfer call 5551000 to 1002: accepted");
+                HangUp(b);
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void TransferToAnUnknownTargetIsRefused()
+        {
+            var b = Channel(15);
+            try
+            {
+                Answered(b);
+                b.SIPRefer(Net.Local, "1001", "secret1001", Net.Local, "7777");
+                Assert.Equal(b.EV_ACCEPTED, b.WaitForEventNotification(3000, b.EV_ACCEPTED, "refer"));
+                Assert.Equal(b.EV_NOTIFY, b.WaitForEventThreeNotifications(3000, b.EV_CALL_TRANSFERRED, b.EV_NOTIFY, b.EV_CALL_DISCONNECTED));
+                phone.Expect("transfer call 5551000 to 7777: refused, no such account");
+                HangUp(b);
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void L5_ExtensionRegistersUnregistersAndRegisterThreadClosesTheChannel()
+        {
+            var once = Registrar();
+            try
+            {
+                Assert.True(once.RegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                phone.Expect("registered 1001 at 127.0.0.1:5001");
+                Assert.True(once.UnRegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                phone.Expect("unregistered 1001");
+            }
+            finally { once.DestroySIPChannel(); }
+
+            var kept = Registrar();
+            Assert.True(kept.RegisterExtensionWithPhoneSystem(Net.Local, "1002", "secret1002", "1002", Key.Sip));
+            phone.Expect("registered 1002 at 127.0.0.1:5001");
+            var thread = new Thread(kept.RegisterThread);
+            thread.Start(kept);
+            Thread.Sleep(200);
+            kept.bExitSystem = true;
+            Assert.True(thread.Join(3000));
+            Assert.False(Net.IsBound(5001));
+        }
+
+        [Fact]
+        public void RegistrationIsRefusedForUnknownAccountOrBadPassword()
+        {
+            foreach (var (user, password, printed) in new[] {
+                ("9999", "secret1001", "refused registration 9999: unknown account"),
+                ("1001", "wrong", "refused registration 1001: bad password") })
+            {
+                var r = Registrar();
+                try
+                {
+                    Assert.False(r.RegisterExtensionWithPhoneSystem(Net.Local, user, password, user, Key.Sip));
+                    phone.Expect(printed);
+                }
+                finally { r.DestroySIPChannel(); }
+            }
+        }
+
+        [Fact]
+        public void L6_RtpPacketsAndSilenceReachTheCall()
+        {
+            int port = Net.FreePort();
+            var b = Channel(16);
+            try
+            {
+                b.CreateRTPResource(port);
+                Answered(b, port);
+                int dest = int.Parse(b.sDestAudioPort);
+                for (int i = 0; i < 4; i++) b.SendRTPPacket(new byte[160], port, b.sOnClientOKAudioIPAddress, dest);
+                b.SendRTPPacket(new byte[100], port, b.sOnClientOKAudioIPAddress, dest); // not a whole packet: not sent
+                b.PlaySilenceRTPPackets(port);
+                b.PlaySilenceRTPPackets(port);
+                HangUp(b, 6);
+                b.StopRTPPort(port);
+                Assert.False(Net.IsBound(port));
+                b.CreateRTPResource(port);
+                Assert.True(Net.IsBound(port));
+                b.CloseRTPPort();
+                Assert.False(Net.IsBound(port));
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void L7_G711FileIsPlayedToTheCall()
+        {
+            int port = Net.FreePort();
+            string file = Net.G711File(10);
+            var timer = new BelraVio();
+            timer.StartPrimaryMediaTimer();
+            var b = Channel(17);
+            b.pOriginalInstance = timer;
+            try
+            {
+                b.CreateRTPResource(port);
+                Answered(b, port);
+                b.PlayG711MediaFile(file, port, b.sOnClientOKAudioIPAddress, int.Parse(b.sDestAudioPort), Key.Play);
+                HangUp(b, 10);
+            }
+            finally
+            {
+                timer.StopPrimaryMediaTimer();
+                b.CloseRTPPort();
+                b.DestroySIPChannel();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void L8_DtmfDigitsReachTheCall()
+        {
+            int port = Net.FreePort();
+            var b = Channel(18);
+            try
+            {
+                b.CreateRTPResource(port);
+                Answered(b, port);
+                b.SendDTMFDigits('5', port, b.sOnClientOKAudioIPAddress, int.Parse(b.sDestAudioPort));
+                b.SendDTMFDigits('#', port, b.sOnClientOKAudioIPAddress, int.Parse(b.sDestAudioPort));
+                phone.Expect("key 5 on call 5551000");
+                phone.Expect("key # on call 5551000");
+                HangUp(b, 0);
+            }
+            finally
+            {
+                b.CloseRTPPort();
+                b.DestroySIPChannel();
+            }
+        }
+
+        [Theory]
+        [InlineData("5551486", "secret1001", "EV_CALL_DISCONNECTED", "486 Busy Here", "call 5551486 from 1001: busy")]
+        [InlineData("5551404", "secret1001", "EV_NOT_FOUND", "404 Not Found", "call 5551404 from 1001: not found")]
+        [InlineData("5551480", "secret1001", "EV_CALL_DISCONNECTED", "480 Temporarily Unavailable", "call 5551480 from 1001: unavailable")]
+        [InlineData("5551000", "wrong", "EV_CALL_DISCONNECTED", "403 Forbidden", "refused call 5551000 from 1001: bad credentials")]
+        public void CallsThatAreNotAnsweredEndWithTheirStatus(string number, string password, string ev, string status, string printed)
+        {
+            var b = Channel(19);
+            try
+            {
+                Assert.Equal(ev, Dial(b, number, password));
+                Assert.Contains(status, b.sExtendedTermInfo);
+                phone.Expect(printed);
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void RingingCallWithNoAnswerIsCancelled()
+        {
+            var b = Channel(20);
+            try
+            {
+                Assert.Equal("EV_NONE", Dial(b, "5551999", ms: 1500));
+                phone.Expect("call 5551999 from 1001: ringing, no answer");
+                b.SIPCancel(Net.Local, "1001", "secret1001");
+                Assert.Equal(b.EV_CALL_NOT_ANSWERED, b.WaitForEventNotification(3000, b.EV_CALL_NOT_ANSWERED, "cancel"));
+                Assert.Contains("487 Request Terminated", b.sExtendedTermInfo);
+                phone.Expect("cancelled call 5551999");
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+    }
+}
