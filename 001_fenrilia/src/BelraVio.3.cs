@@ -233,7 +233,7 @@ namespace fenrilia
                       "Proxy-Authorization: Digest username=\"" + sUserName + "\"," +
                       "realm=\"" + sRegisterRealm + "\"," +
                       "nonce=\"" + sInviteNonce + "\"," +
-                      "uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\":5060" +
+                      "uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\"" +
                       ",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
                       "User-Agent: PrileDor SIP Stack\r\n" +
                       "Content-Length: 0\r\n" +
