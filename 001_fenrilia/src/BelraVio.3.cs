@@ -493,13 +493,13 @@ namespace fenrilia
                 // The return value of WaitOne is ignored. Whether the disconnect arrived or the
                 // wait timed out, the entry is deleted next and its termination info is returned.
                 arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallerInfo].hGotDisconnectedCall.WaitOne(iWFICNWaitTime);
+                // The termination info is read before the delete blanks the entry.
+                string sMyTerminationInfo = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallerInfo].sMyTerminationInfo;
 
                 SetGetDeleteUniqueSIPIncomingCallInformation
                     (sUniquSIPCllerID, DELETE_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
 
-                // The entry is read after the delete call, at the same index. The result depends
-                // on what the delete leaves in that array slot.
-                return arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallerInfo].sMyTerminationInfo;
+                return sMyTerminationInfo;
             }
             catch (Exception ex)
             {
