@@ -143,7 +143,7 @@ namespace fenrilia
 			strViaPort = strViaAddress.Substring(strViaAddress.IndexOf(":") + 1, strViaAddress.Length - (strViaAddress.IndexOf(":") + 1));
 
                     String strToTagNew =CreatShortTag();
-	                String strFrom = GetSIPMessageValue(dataStr, "From:", "\n", 5);
+	                String strFrom = GetSIPMessageValue(dataStr, "From:", "\n", 5).Split(new[] { "sip:" }, StringSplitOptions.None)[1].Split('@')[0];
 			String strRInstance = GetSIPMessageValue(dataStr, "rinstance=", ">", 10);
 			String strTo = GetSIPMessageValue(dataStr, "To:", "\n", 3);
 			String strCSeq  = GetSIPMessageValue(dataStr, "CSeq:", "\n", 5);
