@@ -199,6 +199,7 @@ namespace fenrilia
                 // mmTimer_Tick has no channel parameter, so it reads the channel from this field.
                 // Only one playback per instance can be tracked at a time.
                 iTimerChannel = iOrigntResPort; //save the iOrigntResPort to a global so this event handler knows which timer this corresponds to
+                sOnClientOKAudioIPAddress = sIPAddressClnt; sDestAudioPort = iPortClnt.ToString(); //mmTimer_Tick sends to these, for inbound calls too
                 bGotGoodDTMFDigit = false;
                 bG711MediaFileComplete = false;
 
