@@ -190,6 +190,7 @@ namespace fenrilia
                 BinaryWriter oWriter = new BinaryWriter(oStream);
                 // Writes just the bytes accumulated since the last 32000-byte flush.
                 oWriter.Write(byteDiskWriteRTPDataBuffer, 0, iOffsetDiskBuffer);
+                iOffsetDiskBuffer = 0; // written out, so the next recording starts with an empty buffer
                 oWriter.Close();
                 oStream.Close();
             }
@@ -713,9 +714,8 @@ namespace fenrilia
                 FileStream fsNew = new FileStream(sRecFileName.Replace("Temp_", ""), FileMode.Create, FileAccess.Write);
                 BinaryWriter bwNew = new BinaryWriter(fsNew);
                 bwNew.Write("RIFF".ToCharArray());
-                // The RIFF size is fixed at 36, the header without the data, regardless of how
-                // much audio follows.
-                bwNew.Write(headSize);
+                // The RIFF size is the 36 header bytes that follow it plus the audio data.
+                bwNew.Write(headSize + iSizeOfRecordingData);
                 bwNew.Write("WAVEfmt ".ToCharArray());
                 bwNew.Write((int)16);
                 // Format tag 7 is WAVE mu-law. With 1 channel, 8000 Hz and 8 bits, the byte rate
