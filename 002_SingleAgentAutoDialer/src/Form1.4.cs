@@ -90,6 +90,9 @@ namespace SingleAgentAutoDialer
                                 txtCallStatus.BackColor = System.Drawing.Color.LightYellow;
                                 txtCallStatus.ForeColor = System.Drawing.Color.Black;
 
+                                // A transfer confirmed within one refresh is never seen as Connected
+                                LoadCallRecordIntoFormFields(dsGetChannelStatus.Tables["dsRecords"].Rows[i]["RecordId"].ToString());
+
                                 // Disable timer since call is being processed
                                 tmrExtensionNoAnswer.Enabled = false;
                             }
@@ -105,8 +108,8 @@ namespace SingleAgentAutoDialer
                             // is then called with this handler's own sender and args.
                             txtCallStatus.ForeColor = System.Drawing.Color.White;
 
-                            // Stop Dialing
-                            bStopDialing_Click(sender, e);
+                            // Stop Dialing (only while dialing: Stop enables Start Dialing, which the expired trial disables)
+                            if (!bStopSIPTester) bStopDialing_Click(sender, e);
 
                             // Disable timer since call is being processed
                             tmrExtensionNoAnswer.Enabled = false;
