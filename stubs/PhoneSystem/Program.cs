@@ -79,7 +79,8 @@ namespace PhoneSystem
                 if (f.Length == 3 && f[0] == "account") accounts[f[1]] = f[2];
                 if (f.Length == 3 && f[0] == "number") outcomes[f[1]] = f[2];
             }
-            sip = new UdpClient(new IPEndPoint(IPAddress.Parse(address), 5060));
+            sip = new UdpClient(AddressFamily.InterNetwork) { ExclusiveAddressUse = true }; // Mono would share the port
+            sip.Client.Bind(new IPEndPoint(IPAddress.Parse(address), 5060));
             Say("phone system stand-in on " + address + ":5060");
             while (true)
             {

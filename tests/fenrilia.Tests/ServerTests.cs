@@ -9,6 +9,7 @@ namespace fenrilia.Tests
     {
         static BelraVio Start()
         {
+            Net.Until(() => !Net.IsBound(5060), 30000); // another test run may be using the port
             var server = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
             server.StartPrimarySIPPort();
             return server;

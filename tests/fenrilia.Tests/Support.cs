@@ -116,6 +116,7 @@ namespace fenrilia.Tests
 
         public PhoneSystem()
         {
+            Net.Until(() => !Net.IsBound(5060), 30000); // another test run may be using the port
             Directory.CreateDirectory(folder);
             string file = Path.Combine(folder, "phonesystem.txt");
             File.WriteAllLines(file, new[] {
