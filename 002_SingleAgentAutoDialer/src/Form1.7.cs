@@ -43,7 +43,7 @@ namespace SingleAgentAutoDialer
                     arrCSIPChannel[iChannel] = new fenrilia.BelraVio();
                 }
                 oChannel = arrCSIPChannel[iChannel];
-                oChannel.sContactIPAddress = sMyIPAddress;
+                oChannel.sContactIPAddress = ReturnLocalIPAddress();
                 oChannel.sPCM_ULAW_ALAW = sPCM;
                 oChannel.pOriginalInstance = oMediaTimer;
                 oChannel.CreateSIPChannel(iChannel, "SIP-STACK-LICENSE-KEY-PLACEHOLDER", false);

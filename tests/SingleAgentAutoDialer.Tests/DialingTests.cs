@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Net.NetworkInformation;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -16,7 +17,7 @@ namespace SingleAgentAutoDialer.Tests
     /// <summary>stubs/PhoneSystem on 127.0.0.1:5060, with the dialer's account 200, the agent's 101 and the test's numbers.</summary>
     sealed class Phone : IDisposable
     {
-        readonly Process process;
+        Process process;
         readonly List<string> lines = new List<string>();
         readonly string file = Path.GetTempFileName();
 
@@ -24,10 +25,21 @@ namespace SingleAgentAutoDialer.Tests
         {
             File.WriteAllLines(file, new[] { "account 200 secret200", "account 101 secret101" }.Concat(numbers));
             string exe = typeof(Phone).Assembly.GetCustomAttributes<AssemblyMetadataAttribute>().First(a => a.Key == "PhoneSystemExe").Value;
-            process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1 \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
-            process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
-            process.BeginOutputReadLine();
-            Assert.True(Saw("phone system stand-in on 127.0.0.1:5060"), Printed());
+            // Another test run on this machine may hold 5060 for a while: wait and try again.
+            var sw = Stopwatch.StartNew();
+            while (true)
+            {
+                DialingTests.Until(() => !IPGlobalProperties.GetIPGlobalProperties().GetActiveUdpListeners().Any(e => e.Port == 5060), 30000);
+                process = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" 127.0.0.1 \"" + file + "\"") { UseShellExecute = false, RedirectStandardOutput = true });
+                process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (lines) lines.Add(e.Data); };
+                process.BeginOutputReadLine();
+                DialingTests.Until(() => Printed("phone system stand-in on 127.0.0.1:5060") || process.HasExited, 10000);
+                if (Printed("phone system stand-in on 127.0.0.1:5060") || sw.ElapsedMilliseconds > 90000)
+                    break;
+                Dispose();
+            }
+            File.Delete(file);
+            Assert.True(Printed("phone system stand-in on 127.0.0.1:5060"), "stand-in did not start: " + Printed());
         }
 
         public bool Printed(string line) { lock (lines) return lines.Contains(line); }
@@ -40,7 +52,6 @@ namespace SingleAgentAutoDialer.Tests
         {
             try { process.Kill(); process.WaitForExit(5000); } catch (InvalidOperationException) { }
             process.Dispose();
-            File.Delete(file);
         }
     }
 
