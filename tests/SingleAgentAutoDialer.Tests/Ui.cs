@@ -21,6 +21,7 @@ namespace SingleAgentAutoDialer.Tests
         private static readonly Control marshal;
         private static readonly List<KeyValuePair<Func<Form, bool>, Action<Form>>> rules = new List<KeyValuePair<Func<Form, bool>, Action<Form>>>();
         public static readonly List<string> Messages = new List<string>();
+        private static readonly HashSet<Form> pending = new HashSet<Form>();
 
         static Ui()
         {
@@ -87,7 +88,8 @@ namespace SingleAgentAutoDialer.Tests
 
         private static void AnswerDialogs()
         {
-            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).ToList())
+            // Only the topmost dialog is answered: the one under it waits for it to close.
+            foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible).Reverse().Take(1).ToList())
             {
                 string text = MessageText(form);
                 if (text != null && form.Tag == null)
@@ -95,12 +97,26 @@ namespace SingleAgentAutoDialer.Tests
                     form.Tag = "seen";
                     lock (Messages) Messages.Add(text);
                 }
+                if (pending.Contains(form))
+                    continue;
                 Action<Form> answer;
                 lock (rules) answer = rules.FirstOrDefault(r => r.Key(form)).Value;
-                if (answer != null)
-                    answer(form);
-                else
-                    Close(form, text != null ? DialogResult.OK : DialogResult.Cancel);
+                // The answer runs after this tick, so a dialog it opens is answered by later ticks.
+                pending.Add(form);
+                form.BeginInvoke((Action)(() =>
+                {
+                    try
+                    {
+                        if (answer != null)
+                            answer(form);
+                        else
+                            Close(form, text != null ? DialogResult.OK : DialogResult.Cancel);
+                    }
+                    finally
+                    {
+                        pending.Remove(form);
+                    }
+                }));
             }
         }
 
