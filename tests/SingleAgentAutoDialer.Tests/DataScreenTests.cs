@@ -92,7 +92,7 @@ namespace SingleAgentAutoDialer.Tests
 
         private static string WriteFile(string name, params string[] lines)
         {
-            string path = Path.Combine(Path.GetTempPath(), "dialer-" + Guid.NewGuid().ToString("N"));
+            string path = Path.Combine(Path.GetTempPath(), "dialer-data-screens");
             Directory.CreateDirectory(path);
             path = Path.Combine(path, name);
             File.WriteAllLines(path, lines);
