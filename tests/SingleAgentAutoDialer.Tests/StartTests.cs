@@ -42,7 +42,7 @@ namespace SingleAgentAutoDialer.Tests
                     Assert.Equal("1", key.GetValue("SimChannels"));
                 }
                 // The shipped schema made every table the code uses.
-                Assert.Equal(1, Dialer.Query(form, "SELECT COUNT(*) AS n FROM AgentInterfaceLabels").Rows[0]["n"].ToString() == "1" ? 1 : 0);
+                Assert.Equal("1", Dialer.Query(form, "SELECT COUNT(*) AS n FROM AgentInterfaceLabels").Rows[0]["n"].ToString());
                 Assert.Empty(Dialer.Query(form, "SELECT * FROM CallLists").Rows.Cast<object>());
             }
             finally
