@@ -542,6 +542,7 @@ namespace SingleAgentAutoDialer
             if (myKey.ValueCount >= 1)
             {
                 sPhoneSystemIPAddress = myKey.GetValue("PhoneSystemIPDomain").ToString();
+                txtPhoneSystemIPDomain.Text = sPhoneSystemIPAddress;
                 sAgentExtension = myKey.GetValue("AgentExtension").ToString();
                 sDialerExtension = myKey.GetValue("DialerExtension").ToString();
                 sDialerUsername = myKey.GetValue("DialersUsername").ToString();

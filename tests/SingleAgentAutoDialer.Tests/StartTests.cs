@@ -41,6 +41,7 @@ namespace SingleAgentAutoDialer.Tests
                     Assert.Equal("127.0.0.1", key.GetValue("PhoneSystemIPDomain"));
                     Assert.Equal("1", key.GetValue("SimChannels"));
                 }
+                Assert.Equal("127.0.0.1", Ui.Do(() => Dialer.Get<TextBox>(form, "txtPhoneSystemIPDomain").Text));
                 // The shipped schema made every table the code uses.
                 Assert.Equal("1", Dialer.Query(form, "SELECT COUNT(*) AS n FROM AgentInterfaceLabels").Rows[0]["n"].ToString());
                 Assert.Empty(Dialer.Query(form, "SELECT * FROM CallLists").Rows.Cast<object>());
