@@ -78,8 +78,13 @@ namespace System.Speech.Synthesis
                 File.Delete(textFile);
                 string encoding = outputFormat.EncodingFormat == EncodingFormat.ULaw ? "u-law"
                     : outputFormat.EncodingFormat == EncodingFormat.ALaw ? "a-law" : "signed-integer";
+                // sox writes a file of its own; .NET's File API puts it at the asked path, so a path
+                // written with backslashes lands where MONO_IOMAP maps it.
+                string wave = raw + ".wav";
                 Run("sox", "\"" + raw + "\" -r " + outputFormat.SamplesPerSecond + " -c " + outputFormat.ChannelCount +
-                    " -e " + encoding + " -b " + outputFormat.BitsPerSample + " \"" + outputPath + "\"");
+                    " -e " + encoding + " -b " + outputFormat.BitsPerSample + " \"" + wave + "\"");
+                File.Copy(wave, outputPath, true);
+                File.Delete(wave);
             }
             finally
             {

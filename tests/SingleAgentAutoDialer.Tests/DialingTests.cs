@@ -152,6 +152,8 @@ namespace SingleAgentAutoDialer.Tests
         {
             using (var phone = new Phone("number 5552486 busy", "number 5552404 notfound", "number 5552999 noanswer"))
             {
+                string prompt = Path.Combine(Dialer.AppData, "MDLsolutions", "Prompts", "GenTTSPrompt1.wav");
+                if (File.Exists(prompt)) File.Delete(prompt);
                 Form1 form = StartDialer("SendKeyTones", "12");
                 try
                 {
@@ -167,6 +169,7 @@ namespace SingleAgentAutoDialer.Tests
                         "transfer call 5552000 to 101: accepted", "hang-up call 5552000" })
                         Assert.True(phone.Saw(line), line + " not in: " + phone.Printed());
                     Assert.DoesNotContain("5552111", phone.Printed());
+                    Assert.True(File.Exists(prompt), "the spoken message is not at " + prompt);
 
                     DataRow dnc = Record(form, "5552111"), busy = Record(form, "5552486"), notFound = Record(form, "5552404"),
                         noAnswer = Record(form, "5552999"), answered = Record(form, "5552000");
