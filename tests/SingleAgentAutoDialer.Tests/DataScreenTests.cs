@@ -182,6 +182,7 @@ namespace SingleAgentAutoDialer.Tests
             try
             {
                 AddList(form, "Summer", "5550009,Di,Green");
+                Dialer.Execute(form, "UPDATE AISRecords SET Company='Acme', TrackingID='T1', EmailAddress='ann@example.com' WHERE Id=1");
                 Ui.Do(() => Select(Dialer.Get<DataGridView>(form, "dgvCallLists"), 0));
                 // After writing, the handler opens the file with Process.Start; this Mono has no
                 // handler for a .csv and throws Win32Exception there, after the file is complete.
@@ -191,7 +192,7 @@ namespace SingleAgentAutoDialer.Tests
                 string[] lines = File.ReadAllText(csv, Encoding.Unicode).Split(new[] { "\r\n" }, StringSplitOptions.RemoveEmptyEntries);
                 Assert.Equal(4, lines.Length);
                 Assert.StartsWith("RecordID, Phone Number, Campaign,", lines[0]);
-                Assert.StartsWith("1,5550001,Sales,,Ann,Smith,", lines[1]);
+                Assert.StartsWith("1,5550001,Sales,Acme,Ann,Smith,ann@example.com,T1,", lines[1]);
                 Assert.StartsWith("3,5550003,Sales,,Cy,Brown,", lines[3]);
 
                 using (Ui.Answer("Are you sure you want to delete call list (Spring)?", DialogResult.Yes))
