@@ -225,7 +225,8 @@ namespace SingleAgentAutoDialer
 
         private void bLoadCallRecords_Click(object sender, EventArgs e)
         {
-            if (String.Compare(txtNumberOfRecords.Text, "") == 0)
+            int iNumberOfRecords;
+            if (!int.TryParse(txtNumberOfRecords.Text, out iNumberOfRecords))
             {
                 MessageBox.Show(this, "Please enter a value between 1 and 99999.", "PrileDor Dashboard", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
@@ -233,9 +234,9 @@ namespace SingleAgentAutoDialer
             {
                 bLoadCallRecords.Enabled = false;
 
-                // Non-numeric text throws here, outside fnCallRecords's try. MaxLength caps input
-                // at 99999, and SQLite treats a negative LIMIT as no limit.
-                fnCallRecords(Convert.ToInt32(txtNumberOfRecords.Text));
+                // Text that is not a number was refused above. MaxLength caps input at 99999, and
+                // SQLite treats a negative LIMIT as no limit.
+                fnCallRecords(iNumberOfRecords);
 
                 MessageBox.Show(this, "Loaded", "PrileDor Dashboard", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
 

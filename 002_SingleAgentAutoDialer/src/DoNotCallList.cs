@@ -14,8 +14,9 @@ namespace SingleAgentAutoDialer
         /// queries through it.
         /// </summary>
         public Form1 oForm1;
-        private string sFirstRecordIDDoNotCall = "";
-        private string sLastRecordIDDoNotCall = "";
+        // Both markers stay "0" while the list is empty, so Next finds nothing and Previous stops.
+        private string sFirstRecordIDDoNotCall = "0";
+        private string sLastRecordIDDoNotCall = "0";
 
         public DoNotCallList()
         {
@@ -52,8 +53,10 @@ namespace SingleAgentAutoDialer
                 dnc.pForm = this;
                 dnc.pPath = dialog.FileName;
                 dnc.ShowDialog(this);
+                dnc.Dispose();
                 this.DoNotCallRecords();
             }
+            dialog.Dispose();
         }
 
         private void bNextDoNotCall_Click(object sender, EventArgs e)
@@ -75,8 +78,7 @@ namespace SingleAgentAutoDialer
         private void bPreviousDoNotCall_Click(object sender, EventArgs e)
         {
             // Previous is refused once the cursor is back at the first id seen by
-            // DoNotCallRecords. Both strings must hold numbers here, or Convert.ToInt64 throws; on
-            // an empty list they stay "" and this throws FormatException.
+            // DoNotCallRecords.
             if (Convert.ToInt64(this.sLastRecordIDDoNotCall) > Convert.ToInt64(this.sFirstRecordIDDoNotCall))
             {
                 // The cursor steps back 23 before the query, so with last=123 it becomes 100 and
@@ -89,9 +91,9 @@ namespace SingleAgentAutoDialer
                 return;
             }
             System.Data.DataSet set2 = new System.Data.DataSet();
-            // BETWEEN is inclusive at both ends, so this range covers 24 ids while Next's range
-            // starts 23 past the cursor. Neighbouring pages can therefore overlap by one id.
-            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            // BETWEEN is inclusive at both ends, so this range covers 23 ids and ends just before
+            // the page Next shows from this cursor.
+            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x16L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
             if (set2.Tables["dsRecords"].Rows.Count >= 1)
             {
                 this.dgDoNotCall.DataSource = set2.Tables[0];

@@ -166,7 +166,7 @@ namespace SingleAgentAutoDialer
                     sAgentExtension + "'," +
                     sWringTime + ")", bDebugDB);
 	
-		        DataAccess("INSERT INTO CallRecords (TelNumberDialed,CallStartTime,CallEndTime,CallLength,CallTermStatus,CallChannel,NumberOfEnquiries,CallRecordID,ExtendedTermInfo,AgentExtension,WringTime) VALUES (" +
+		        if (DataAccess("INSERT INTO CallRecords (TelNumberDialed,CallStartTime,CallEndTime,CallLength,CallTermStatus,CallChannel,NumberOfEnquiries,CallRecordID,ExtendedTermInfo,AgentExtension,WringTime) VALUES (" +
                     "@TelNum,@StartTime,@EndTime,@Length,@TermStatus,@Channel,@NumberOfEnquiries,@RecordID,@ExtendedTermInfo,@AgentExtension,@WringTime)", DAL_UPDATEINSERT, DAL_LOCALDB,
                     new SQLiteParameter("@TelNum", sTelNum),
                     new SQLiteParameter("@StartTime", sStartTime),
@@ -178,7 +178,8 @@ namespace SingleAgentAutoDialer
                     new SQLiteParameter("@RecordID", sRecordID),
                     new SQLiteParameter("@ExtendedTermInfo", sExtendedTermInfo),
                     new SQLiteParameter("@AgentExtension", sAgentExtension),
-                    new SQLiteParameter("@WringTime", sWringTime));
+                    new SQLiteParameter("@WringTime", sWringTime)) == null)
+                    return DAL_FAIL;
 
                 return DAL_SUCCESS;
             }
@@ -273,6 +274,7 @@ namespace SingleAgentAutoDialer
         {
             string sDBConnectionString = "";
             DataSet dsReturn = new DataSet();
+            SQLiteConnection sqlite_conn = null;
             int iPointer = 0;
 
             try
@@ -289,7 +291,6 @@ namespace SingleAgentAutoDialer
 
                 iPointer = 2;
 
-                SQLiteConnection sqlite_conn;
                 sqlite_conn = new SQLiteConnection("Data Source=" + sDBConnectionString + ";Version=3;New=False;Compress=True;datetimeformat=CurrentCulture;");
 
                 iPointer = 3;
@@ -327,7 +328,15 @@ namespace SingleAgentAutoDialer
             catch (Exception exs)
             {
                 LogMessage(iChannelDAL, __LINE__, LF_ERROR, "DataAccess(" + iPointer + ")[" + sQueryString + "]:" + exs.ToString(), bDebugDB);
-                return null;
+                if (sqlite_conn != null)
+                    sqlite_conn.Close();
+                // A failed SELECT hands back an empty dsRecords table, so its callers find no rows;
+                // a failed update or insert returns null.
+                if (iTypeOfAccess != DAL_SELECT)
+                    return null;
+                dsReturn = new DataSet();
+                dsReturn.Tables.Add("dsRecords");
+                return dsReturn;
             }
         }
 

@@ -57,6 +57,7 @@ namespace SingleAgentAutoDialer
                  {
                      //Close this down, had to be a cancel or close somehow
                      oCSIPRegisterObject.bUnRegister = true;
+                     RegistryObject.Close();
                      this.Close();
                      return;
                  }
@@ -69,6 +70,7 @@ namespace SingleAgentAutoDialer
                          // Support mode returns here, so none of the setup below runs: no folders,
                          // no label loading, no timers and no SIP registration. Only the status
                          // text and the disabled Start button are left.
+                         RegistryObject.Close();
                          return;
                      }
                      else
@@ -82,7 +84,7 @@ namespace SingleAgentAutoDialer
                      }
                  }
              }
-             // Only paths that do not return earlier reach this Close.
+             // The early returns above close the key themselves.
              RegistryObject.Close();
 
              if (bProductionVersion == false)  //is it flagged as a paid version

@@ -369,9 +369,10 @@ namespace SingleAgentAutoDialer
             // applies only if sRate is set to an empty string.
             string sRate = "0";
 
+            SpeechSynthesizer ss = null;
             try
             {
-                SpeechSynthesizer ss = new SpeechSynthesizer();
+                ss = new SpeechSynthesizer();
 
                 // Set the path and create the directory
                 string sAppDataPath = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + @"\MDLsolutions\Prompts\";
@@ -383,7 +384,7 @@ namespace SingleAgentAutoDialer
                 }
 
                 // Output to a file called GenTTSPrompt<channel>.wav
-                ss.SetOutputToWaveFile(sAppDataPath + "GenTTSPrompt" + iChannel.ToString() + ".wav", new SpeechAudioFormatInfo(EncodingFormat.ULaw, 8000, 8, 1, 64000, 1, null));
+                ss.SetOutputToWaveFile(sAppDataPath + "GenTTSPrompt" + iChannel.ToString() + ".wav", new SpeechAudioFormatInfo(EncodingFormat.ULaw, 8000, 8, 1, 8000, 1, null));
 
                 // BUILD PROMPTS FOR TTS
                 PromptBuilder pb = new PromptBuilder();
@@ -419,6 +420,8 @@ namespace SingleAgentAutoDialer
             }
             catch (System.Exception Excep)
             {
+                if (ss != null)
+                    ss.Dispose();
                 System.Windows.Forms.MessageBox.Show(this, "Unable to create TTS file, Exception [" + Excep.ToString() + "].", "PrileDor Windows Desktop Auto Dialer - WDAD", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error, System.Windows.Forms.MessageBoxDefaultButton.Button1);
                 return false;
             }

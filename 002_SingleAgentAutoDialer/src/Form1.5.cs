@@ -208,7 +208,7 @@ namespace SingleAgentAutoDialer
                 Application.DoEvents();
             }
             bStopSIPTester = true;
-            oGlobalOutboundBelraVioObject.StartPrimaryMediaTimer();
+            oGlobalOutboundBelraVioObject.StopPrimaryMediaTimer();
         }
 
         private void cbDispositon_SelectedIndexChanged(object sender, EventArgs e)

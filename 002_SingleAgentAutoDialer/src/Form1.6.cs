@@ -208,11 +208,12 @@ namespace SingleAgentAutoDialer
 
                 dsRecords = DataAccess("SELECT ID FROM CallLists WHERE CallListName='" + SqlText(sCallList) + "' AND CallListReprocessed='1'", DAL_SELECT, DAL_LOCALDB);
 
-                // "NOT SET" stands for records whose Disposition is NULL, not a stored text value.
+                // "NOT SET" stands for records with no disposition: NULL, or the '' that the
+                // no-agent reset stores for NULL.
                 if (String.Compare(cbDisposition.Text, "NOT SET") == 0)
                 {
                     dsRecordsToReset = DataAccess("SELECT Id FROM AISRecords WHERE CallList='" + SqlText(sCallList) +
-                            "' AND Disposition IS NULL AND RecordProcessed=1", DAL_SELECT, DAL_LOCALDB);
+                            "' AND (Disposition IS NULL OR Disposition='') AND RecordProcessed=1", DAL_SELECT, DAL_LOCALDB);
                     if (dsRecordsToReset.Tables["dsRecords"].Rows.Count >= 1)
                     {
                         iTotalResetRecords = dsRecordsToReset.Tables["dsRecords"].Rows.Count;
@@ -235,7 +236,7 @@ namespace SingleAgentAutoDialer
                     // unprocessed records with no disposition. The count shown earlier covers
                     // processed records only.
                     DataAccess("UPDATE AISRecords SET RecordProcessed=0, CallSystemStatus='Call Status Reset' WHERE CallList='" + SqlText(sCallList) +
-                            "' AND Disposition IS NULL", DAL_UPDATEINSERT, DAL_LOCALDB);
+                            "' AND (Disposition IS NULL OR Disposition='')", DAL_UPDATEINSERT, DAL_LOCALDB);
                 }
                 else
                 {
@@ -462,7 +463,7 @@ namespace SingleAgentAutoDialer
             lfPleaseWait.Show();
 
             System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
-            System.Net.NetworkCredential AuthenticaionInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", "<smtp-password>");
+            System.Net.NetworkCredential AuthenticaionInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
 
             System.Net.Mail.MailMessage email = new System.Net.Mail.MailMessage();
             // The sender is the address the agent typed. MailAddress throws if it is not a valid
@@ -485,9 +486,9 @@ namespace SingleAgentAutoDialer
             // Add Logs for users.
             System.Net.Mail.Attachment file;
             string sFolder = Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\" + "PrileDor" + "\\" + "SIPLogs";
-            // AllDirectories also collects logs in subfolders of SIPLogs. GetFiles throws if the
-            // folder does not exist.
-            string[] arrSIPClientLogs = Directory.GetFiles(sFolder, "*.log", SearchOption.AllDirectories);
+            // AllDirectories also collects logs in subfolders of SIPLogs. With no log folder yet
+            // the request goes without logs.
+            string[] arrSIPClientLogs = Directory.Exists(sFolder) ? Directory.GetFiles(sFolder, "*.log", SearchOption.AllDirectories) : new string[0];
             foreach (String strSIPLogFile in arrSIPClientLogs)
             {
                 file = new System.Net.Mail.Attachment(strSIPLogFile);
@@ -506,6 +507,8 @@ namespace SingleAgentAutoDialer
                 MessageBox.Show(this, "Could not send request/issue[" + eSendMail.ToString() + "].", "PrileDor Quick VoIP Tester - QVT",
                         MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
             }
+            // Disposing the message closes the attached log files.
+            email.Dispose();
         }
 
         /// <summary>
@@ -547,12 +550,11 @@ namespace SingleAgentAutoDialer
             QuickConfigure lfQC = new QuickConfigure();
             lfQC.ShowDialog();
 
-            // When bDoNotShutdown is set, the new settings need a restart, so the form closes
-            // instead of registering again.
-            if (lfQC.bDoNotShutdown)
+            // When bDoNotShutdown is set, the new settings need a restart: Yes closes the form
+            // instead of registering again, No keeps it open on the old settings.
+            if (lfQC.bDoNotShutdown && MessageBox.Show(this, "You need to close this application and start it back up before the changes will take effect.",
+                    "PrileDor Windows Desktop Auto Dialer", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.Yes)
             {
-                MessageBox.Show(this, "You need to close this application and start it back up before the changes will take effect.",
-                    "PrileDor Windows Desktop Auto Dialer", MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1);
                 Close();
             }
             else

@@ -110,7 +110,7 @@ namespace SingleAgentAutoDialer
                 frmSubmittingRequestPleaseWait wait = new frmSubmittingRequestPleaseWait();
                 wait.Show();
                 SmtpClient client = new SmtpClient();
-                NetworkCredential credential = new NetworkCredential("QVT.support@priledor.example", "<SMTP_PASSWORD>");
+                NetworkCredential credential = new NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
                 MailMessage message = new MailMessage();
                 MailAddress from = new MailAddress(this.txtEmailAddress.Text);
                 client.Host = "www.priledor.example";

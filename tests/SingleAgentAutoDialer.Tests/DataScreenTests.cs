@@ -227,6 +227,20 @@ namespace SingleAgentAutoDialer.Tests
                 Assert.Equal("0,0,0", Processed(form));
                 Assert.Equal("Call Status Reset", Scalar(form, "SELECT CallSystemStatus FROM AISRecords WHERE Id=1"));
                 Assert.Equal("Activated|1|0|1", ListState(form));
+
+                // A no-agent reset that keeps one disposition stores '' for none; NOT SET still finds those records.
+                Dialer.Execute(form, "UPDATE AISRecords SET RecordProcessed=1, ProcessedDateTime='01/01/2030', CallSystemStatus='EV_NO_ANSWER'");
+                Dialer.Execute(form, "UPDATE CallLists SET CallListReprocessed='0'");
+                Dialer.Set(form, "sDisposition", "Call Back");
+                using (Ui.Answer("2 call record/s were found, that were not transferred to an agent.", DialogResult.Yes))
+                using (Ui.Answer("would you like to 'Activate' this call list [Spring]", DialogResult.No))
+                    Dialer.Click(form, "bResetCallWhenNoAgentIsFound_Click");
+                Assert.Equal("1,0,0", Processed(form));
+                Dialer.Execute(form, "UPDATE AISRecords SET RecordProcessed=1");
+                Ui.Do(() => Dialer.Get<ComboBox>(form, "cbDisposition").SelectedItem = "NOT SET");
+                using (Ui.Answer("2 call record/s were found, that have the disposition [NOT SET].", DialogResult.Yes))
+                    Dialer.Click(form, "bResetCallBackLatterCalls_Click");
+                Assert.Equal("1,0,0", Processed(form));
             }
             finally { Dialer.Stop(form); }
         }
@@ -310,6 +324,11 @@ namespace SingleAgentAutoDialer.Tests
                 var choices = Ui.Do(() => Dialer.Get<ComboBox>(form, "cbSelectDisposition").Items.Cast<object>().Select(i => i.ToString()).ToList());
                 Assert.Contains("Call Back", choices);
                 Assert.DoesNotContain("Sale", choices);
+
+                // A failed read of the dispositions leaves the built-in choices only.
+                Dialer.Execute(form, "DROP TABLE Dispositions");
+                Dialer.Call(form, "LoadDispositions");
+                Assert.Equal(new[] { "NOT SET" }, Ui.Do(() => Dialer.Get<ComboBox>(form, "cbDisposition").Items.Cast<object>().Select(i => i.ToString()).ToArray()));
             }
             finally { Dialer.Stop(form); }
         }
@@ -366,6 +385,33 @@ namespace SingleAgentAutoDialer.Tests
         }
 
         [Fact]
+        public void CallRecordsLoadsTheLastCallsAndRefusesACountThatIsNotANumber()
+        {
+            Form1 form = StartDialer();
+            try
+            {
+                foreach (string number in new[] { "5550001", "5550002", "5550003" })
+                    Dialer.Execute(form, "INSERT INTO CallRecords (TelNumberDialed, CallTermStatus) VALUES ('" + number + "', 'EV_CALL_NOT_ANSWERED')");
+                string shown = null;
+                bool enabled = false;
+                using (On<CallRecords>(c =>
+                {
+                    Dialer.Get<TextBox>(c, "txtNumberOfRecords").Text = "ten";
+                    Dialer.Click(c, "bLoadCallRecords_Click");
+                    enabled = Dialer.Get<Button>(c, "bLoadCallRecords").Enabled;
+                    Dialer.Get<TextBox>(c, "txtNumberOfRecords").Text = "2";
+                    Dialer.Click(c, "bLoadCallRecords_Click");
+                    shown = Cells(Dialer.Get<DataGridView>(c, "dgCallRecords"), 1);
+                }))
+                    Open(form, "callRecordsToolStripMenuItem_Click");
+                Assert.True(Ui.MessageSeen("Please enter a value between 1 and 99999."));
+                Assert.True(enabled);
+                Assert.Equal("5550003; 5550002", shown);
+            }
+            finally { Dialer.Stop(form); }
+        }
+
+        [Fact]
         public void DoNotCallImportSearchPagingAndDeleteAll()
         {
             Form1 form = StartDialer();
@@ -379,6 +425,10 @@ namespace SingleAgentAutoDialer.Tests
                 using (On<DoNotCallList>(d =>
                 {
                     DataGridView grid = Dialer.Get<DataGridView>(d, "dgDoNotCall");
+                    // Paging an empty list finds nothing.
+                    Dialer.Click(d, "bNextDoNotCall_Click");
+                    Dialer.Click(d, "bPreviousDoNotCall_Click");
+                    rows.Add(grid.Rows.Count);
                     // What bImportDNC_Click does once the file is chosen.
                     new ImportDNC { pForm = d, pPath = file }.ShowDialog(d);
                     Dialer.Call(d, "DoNotCallRecords");
@@ -396,7 +446,7 @@ namespace SingleAgentAutoDialer.Tests
                 }))
                     Open(form, "doNotCallListToolStripMenuItem_Click");
                 Assert.True(Ui.MessageSeen("30 do not call entries were imported."));
-                Assert.Equal(new[] { 23, 7, 24, 0 }, rows);
+                Assert.Equal(new[] { 0, 23, 7, 23, 0 }, rows);
                 Assert.Equal("5559007=Name 7=7 Main St, Springfield", found);
                 Assert.Equal("0", Scalar(form, "SELECT COUNT(*) FROM DoNotCallList"));
             }

@@ -221,9 +221,11 @@ namespace SingleAgentAutoDialer.Tests
                 Assert.True(quick);
                 Assert.True(Ui.Do(() => form.Visible));
 
-                // D26 Exit closes.
+                // D26 Exit closes, and the library's media timer that the start began stops.
+                object library = Dialer.Get<object>(form, "oGlobalOutboundBelraVioObject");
                 Dialer.Click(form, "exitToolStripMenuItem_Click");
                 Assert.True(Ui.WaitFor(() => form.IsDisposed || !form.Visible));
+                Assert.Null(Dialer.Get<System.Threading.Timer>(Dialer.Get<object>(library, "mmTimer"), "timer"));
             }
             finally
             {

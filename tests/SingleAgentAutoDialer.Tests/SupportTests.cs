@@ -65,6 +65,19 @@ namespace SingleAgentAutoDialer.Tests
                 Assert.Subset(LogNames(logs), new HashSet<string>(attached));
                 Assert.DoesNotContain(Ui.Do(() => Application.OpenForms.Cast<Form>().ToList()), f => f is frmSubmittingRequestPleaseWait);
                 Assert.False(Ui.MessageSeen("Could not send"));
+
+                // With no log folder yet, the request goes without logs.
+                Directory.Delete(logs, true);
+                mail.Clear();
+                using (Ui.When(f => f is RequestIssueInfoForm, f =>
+                {
+                    Dialer.Get<TextBox>(f, "txtEmailAddress").Text = "agent@example.org";
+                    Dialer.Get<TextBox>(f, "txtDescription").Text = "No logs yet";
+                    Dialer.Call(f, "bSend_Click", null, EventArgs.Empty);
+                }))
+                    Dialer.Click(form, "supportToolStripMenuItem1_Click");
+                Assert.Contains("No logs yet", Assert.Single(mail.Messages()).Body);
+                Assert.DoesNotContain(Ui.Do(() => Application.OpenForms.Cast<Form>().ToList()), f => f is frmSubmittingRequestPleaseWait);
             }
             finally
             {
