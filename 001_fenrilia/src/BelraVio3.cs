@@ -42,13 +42,13 @@ namespace fenrilia
 					// The offset 6 is the length of "nonce=", so the value starts right after the
 					// equals sign. Surrounding quotes are stripped before the value is put back
 					// into the digest.
-					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6).Replace("\"", "");
+					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
-						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
+						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6)?.Replace("\"", "");
 
-					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
+					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
-						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
 
 					// The branch is copied from the challenge rather than made anew, so the retry
 					// carries the same Via branch as the first request.
@@ -96,13 +96,13 @@ namespace fenrilia
 						// Try 5 times to Authenticate and Send Response, if necessary
 						return false;
 
-					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6).Replace("\"", "");
+					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
-						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
+						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6)?.Replace("\"", "");
 
-					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
-						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
+						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
 
 					string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 
