@@ -137,14 +137,14 @@ namespace fenrilia
 					string sPhoneTag = GetSIPMessageValue(sSIPMessageReceived, "tag=", "\n", 4);
 					string sCallID = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
 					string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
-					// The NOTIFY is answered with 403, echoing its tag, Call-ID and branch.
+					// The NOTIFY is answered with 403, echoing its tag, Call-ID, CSeq and branch.
 					// Returning true ends the wait loop without touching bRegistrationResult, so
 					// the 200 OK must already have been seen for the caller to report success.
 					sSIPSendString = "SIP/2.0 403 Forbidden\r\nVia: SIP/2.0/UDP " + sPhoneSystemIPAddress + ":" +
 						iChannelPort.ToString() + ";rport;branch=" + sBranch + "\r\n" +
 						"From: <sip:9999@" + sPhoneSystemIPAddress + ":5060>;tag=" + sPhoneTag + "\r\n" +
 						"To: <sip:" + sUserName + "@" + sIPAddress + ":" + iChannelPort.ToString() + ">\r\nCall-ID:" +
-						sCallID + "\r\nCSeq: 1 NOTIFY\r\n" + "Content-Length: 0\r\n\r\n";
+						sCallID + "\r\nCSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" + "Content-Length: 0\r\n\r\n";
 
 					bSendBytes = Encoding.ASCII.GetBytes(sSIPSendString);
 					udpClient.Send(bSendBytes, bSendBytes.Length);

@@ -272,9 +272,8 @@ namespace fenrilia
                         else if (sSIPMessageReceived.IndexOf("NOTIFY sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                         {
 
-                            // The 200 OK reuses the branch copied from the NOTIFY, and port 5060
-                            // is fixed. The NOTIFY CSeq is not copied: a local counter is sent
-                            // instead.
+                            // The 200 OK reuses the branch and the CSeq copied from the NOTIFY,
+                            // and port 5060 is fixed.
                             string sA = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
                             this.iSequenceNotifyCounters++;
 
@@ -285,7 +284,7 @@ namespace fenrilia
                                 "To: \"Extension " + sUserName + " Agent\"<sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060>;tag=" + sRegistrationTag + "\r\n" +
                                 "From: <sip:" + sInvitePhoneNumber + "@" + sIPAddress + ":5060>;tag=" + sPhoneSystemTag + "\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                "CSeq: " + this.iSequenceNotifyCounters.ToString() + " NOTIFY\r\n" +
+                                "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" +
                                 "User-Agent: PrileDor SIP Stack\r\n" +
                                 "Content-Length: 0\r\n\r\n";
 
