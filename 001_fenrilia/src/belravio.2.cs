@@ -716,15 +716,14 @@ namespace fenrilia
                             sPhoneSystemTag = GetSIPMessageValueStartingAtTOACK(sSIPMessageReceived, "tag=", "\n", 4);
 
 
-                            // The To tag comes from the 482. The CSeq is fixed at 1 and port 5060
-                            // is used here, unlike the other ACKs, and the call event is left
-                            // unchanged.
+                            // The To tag and the CSeq number come from the 482. Port 5060 is used
+                            // here, unlike the other ACKs, and the call event is left unchanged.
                             string sin2 =
                                 "ACK sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060 SIP/2.0\r\n" +
                                 "From: '' <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                 "To: " + sInvitePhoneNumber + " <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                "CSeq: 1 ACK\r\nContent-Length: 0\r\n" +
+                                "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5).Replace("INVITE", "") + "ACK\r\nContent-Length: 0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":5060;rport;branch=" + sRegisterBranch + "\r\n" +
                                 "Max-Forwards: 70\r\n\r\n";
 
