@@ -764,7 +764,7 @@ namespace fenrilia
                     {
                         // This branch is reached only when the Call-ID differs from the call's, so
                         // keep-alives for any Call-ID are answered. The reply echoes the Via, From
-                        // and Call-ID of the request, but the CSeq is fixed at 1 OPTIONS.
+                        // Call-ID and CSeq of the request.
                         string sTag1 = CreateTag("10001000");
                         string sFromRTG = GetSIPMessageValue(sSIPMessageReceived, "From: ", "\n", 6);
                         string sVIARTG = GetSIPMessageValue(sSIPMessageReceived, "Via: ", "\n", 5);
@@ -778,7 +778,7 @@ namespace fenrilia
                             "To: <" + sToTag + ">;tag=" + sTag1 + "\r\n" +
                             "From: <" + sFromRTG.Replace(";", ">;") + "\r\n" +
                             "Call-ID: " + sCallIDRTG + "\r\n" +
-                            "CSeq: 1 OPTIONS\r\n" +
+                            "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" +
                             "Accept: application/sdp\r\n" +
                             "Accept-Language: en\r\n" +
                             "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REGISTER, SUBSCRIBE, NOTIFY, REFER, INFO, MESSAGE\r\n" +
