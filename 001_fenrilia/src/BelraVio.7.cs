@@ -868,10 +868,11 @@ namespace fenrilia
         {
             try
             {
-                // A comma adds a 1-second pause before the digit-sending steps run.
+                // A comma is a 1-second pause; no digit is sent for it.
                 if (String.Compare(cDTMFDigit.ToString(), ",") == 0)
                 {
                     Thread.Sleep(1000);
+                    return;
                 }
 
                 int ic = 1;
