@@ -343,15 +343,14 @@ namespace fenrilia
 
                     // Each pass recomputes the remaining wait in milliseconds from dtEndDateTime,
                     // so the receive timeout shrinks as messages that match neither event arrive.
-                    // The cast to int is applied to TotalSeconds before the multiply, so only
-                    // whole seconds count: with 2.7 s left the timeout is (int)2.7 * 1000 = 2000
-                    // ms, and with 0.9 s left it is 0, which returns EV_CALL_NOT_ANSWERED at once.
+                    // With 0.9 s left the timeout is 900 ms; only when no time is left does it
+                    // return EV_CALL_NOT_ANSWERED.
                     // The end time is taken from dtCurrentDateTime as it stands on entry; this
                     // method does not refresh it.
                     do
                     {
                         //check how many seconds are left
-                        int iSecondsLeft = (int)dtEndDateTime.Subtract(DateTime.Now).TotalSeconds * 1000;
+                        int iSecondsLeft = (int)dtEndDateTime.Subtract(DateTime.Now).TotalMilliseconds;
                         LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Request iSecondsLeft[" + iSecondsLeft.ToString() + "]", bTurnOffLogging);
                         if (iSecondsLeft <= 0)
                         {
