@@ -248,9 +248,8 @@ namespace fenrilia
                         {
                             dtRTPReceiveIntervalSecondTime = DateTime.Now;
                             bSwtichRecIntFirstSecond = false;
-                            iRTPReceiveIntervalInMSec = dtRTPReceiveIntervalSecondTime.Subtract(dtRTPReceiveIntervalFirstTime).Milliseconds;
-                            // Only the millisecond component of the difference is used. An
-                            // interval under 26 ms counts as on time.
+                            iRTPReceiveIntervalInMSec = (int)dtRTPReceiveIntervalSecondTime.Subtract(dtRTPReceiveIntervalFirstTime).TotalMilliseconds;
+                            // An interval under 26 ms counts as on time.
                             if (26 > iRTPReceiveIntervalInMSec)
                             {
                                 iRTPReceiveOntimePackets++;
