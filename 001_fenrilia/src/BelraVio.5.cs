@@ -122,8 +122,7 @@ namespace fenrilia
             String str = "";
 
 
-            iGlobalInboundAudioPort++; //Allows for a port per concurrent call
-            int iLocalInboundAudioPort = iGlobalInboundAudioPort;
+            int iLocalInboundAudioPort = Interlocked.Increment(ref iGlobalInboundAudioPort); //Allows for a port per concurrent call
 
 
             try
@@ -205,11 +204,11 @@ namespace fenrilia
 			System.Threading.Thread.Sleep(250);
 
 
-			iGlobalCounterInbound++;
+			int iLocalCounterInbound = Interlocked.Increment(ref iGlobalCounterInbound);
 
 			String strSDP;
 			strSDP = "v=" + strSDPV + "\r\n" +
-				"o=belravio " + iGlobalCounterInbound.ToString() + " " + iGlobalCounterInbound.ToString() + " IN IP4 " + sContactIPAddress + "\r\n" +
+				"o=belravio " + iLocalCounterInbound.ToString() + " " + iLocalCounterInbound.ToString() + " IN IP4 " + sContactIPAddress + "\r\n" +
 				"s=PrileDor SIP Stack\r\n" +
 				"c=IN IP4 " + sContactIPAddress + "\r\n" +
 				"t=0 0\r\n" +

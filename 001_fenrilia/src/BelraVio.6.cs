@@ -177,8 +177,8 @@ namespace fenrilia
                     sInboundCallerID = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyFromInfo;
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyTerminationInfo = "BYE sip:" + GetSIPMessageValue(sSIPMessageReceived, "BYE sip:", "\n", 8);
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].hGotDisconnectedCall.Set();
-                    iGlobalCounterInbound -= 1;
-                    iGlobalInboundAudioPort -= 1;
+                    Interlocked.Decrement(ref iGlobalCounterInbound);
+                    Interlocked.Decrement(ref iGlobalInboundAudioPort);
                 }
                 else if (sSIPMessageReceived.IndexOf("SUBSCRIBE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
