@@ -690,6 +690,8 @@ namespace fenrilia
             short channels;
             int sampleRate;
             short bits;
+            FileStream fsNew = null;
+            FileStream fsTempReadStream = null;
 
             try
             {
@@ -710,7 +712,7 @@ namespace fenrilia
 
                 // The output name is the temp name with every "Temp_" removed. If the name has
                 // none, this targets the same path as the temp file.
-                FileStream fsNew = new FileStream(sRecFileName.Replace("Temp_", ""), FileMode.Create, FileAccess.Write);
+                fsNew = new FileStream(sRecFileName.Replace("Temp_", ""), FileMode.Create, FileAccess.Write);
                 BinaryWriter bwNew = new BinaryWriter(fsNew);
                 bwNew.Write("RIFF".ToCharArray());
                 // The RIFF size is the 36 header bytes that follow it plus the audio data.
@@ -730,7 +732,7 @@ namespace fenrilia
                 // temp file.
                 bwNew.Write(iSizeOfRecordingData);
 
-                FileStream fsTempReadStream = new FileStream(sRecFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+                fsTempReadStream = new FileStream(sRecFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 BinaryReader br = new BinaryReader(fsTempReadStream);
                 RIFFHeader = br.ReadBytes(160); /* 160 is a constant in this method */
                 // The audio is copied in 160-byte pieces. ReadBytes returns an empty array at end
@@ -755,6 +757,8 @@ namespace fenrilia
                 LogMessage(iGlobalRTPport, 0, LF_INFO, "CreateWAVEHeaderAndFinalRecording-Exception: " 
                     + e.ToString(),
                             bTurnOffLogging);
+                fsTempReadStream?.Close();
+                fsNew?.Close();
             }
         }
         #endregion
