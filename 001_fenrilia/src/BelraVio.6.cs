@@ -212,7 +212,7 @@ namespace fenrilia
                         sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
                         if (sRegisterRealm == null)
                         {
-                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
+                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
                         }
                         string sNewBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 

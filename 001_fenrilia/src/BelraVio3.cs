@@ -44,11 +44,11 @@ namespace fenrilia
 					// into the digest.
 					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
-						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6)?.Replace("\"", "");
+						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
 
 					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
-						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
+						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
 
 					// The branch is copied from the challenge rather than made anew, so the retry
 					// carries the same Via branch as the first request.
@@ -98,11 +98,11 @@ namespace fenrilia
 
 					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
-						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6)?.Replace("\"", "");
+						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
 
 					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
-						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
+						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
 
 					string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 
