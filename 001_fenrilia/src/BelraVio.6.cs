@@ -65,7 +65,7 @@ namespace fenrilia
                             iLFLineNumber = 7;
                             LogMessage(iCurrentChannelNum, 0, LF_INFO, "RespondToRegisterSIPMessage[a]::With Message[" + sProcessMessageToSend + "]", bTurnOffLogging);
                             Thread.Sleep(500);
-                            sProcessMessageToSend = "NOTIFY sip:101@192.168.2.23:1884;rinstance=" + sRegistrationRInstance + " SIP/2.0\r\nVia:" + sViaInfo + "\r\nMax-Forwards: 70\r\nContact:<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sFromHost + ":" + sViarPort + ">;rinstance=" + sRegistrationRInstance + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 1 NOTIFY\r\nAllow: INVITE, ACK, CANCEL, OPTIONS, BYE, REGISTER, SUBSCRIBE, NOTIFY, REFER, INFO, MESSAGE\r\nContent-Type: application/simple-message-summary\r\nSupported: replaces\r\nUser-Agent: PrileDor SIP Stack\r\nEvent: message-summary\r\nContent-Length: 42\r\n\r\nMessages-Waiting: no\r\nvoice-message: 0/1\r\n\r\n";
+                            sProcessMessageToSend = "NOTIFY sip:" + sRegisterUser + "@" + sFromHost + ":" + sViarPort + ";rinstance=" + sRegistrationRInstance + " SIP/2.0\r\nVia:" + sViaInfo + "\r\nMax-Forwards: 70\r\nContact:<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sFromHost + ":" + sViarPort + ">;rinstance=" + sRegistrationRInstance + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 1 NOTIFY\r\nAllow: INVITE, ACK, CANCEL, OPTIONS, BYE, REGISTER, SUBSCRIBE, NOTIFY, REFER, INFO, MESSAGE\r\nContent-Type: application/simple-message-summary\r\nSupported: replaces\r\nUser-Agent: PrileDor SIP Stack\r\nEvent: message-summary\r\nContent-Length: 42\r\n\r\nMessages-Waiting: no\r\nvoice-message: 0/1\r\n\r\n";
                             byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                             iLFLineNumber = 6;
                             mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPort)));
@@ -177,8 +177,8 @@ namespace fenrilia
                     sInboundCallerID = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyFromInfo;
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyTerminationInfo = "BYE sip:" + GetSIPMessageValue(sSIPMessageReceived, "BYE sip:", "\n", 8);
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].hGotDisconnectedCall.Set();
-                    iGlobalCounterInbound -= 1;
-                    iGlobalInboundAudioPort -= 1;
+                    Interlocked.Decrement(ref iGlobalCounterInbound);
+                    Interlocked.Decrement(ref iGlobalInboundAudioPort);
                 }
                 else if (sSIPMessageReceived.IndexOf("SUBSCRIBE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
@@ -209,7 +209,7 @@ namespace fenrilia
                             sChallengeNonce = GetSIPMessageValue(sSIPMessageReceived, "Digest nonce=", "\n", 14);
                         }
 
-                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
+                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
                         if (sRegisterRealm == null)
                         {
                             sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");

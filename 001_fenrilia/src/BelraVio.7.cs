@@ -248,9 +248,8 @@ namespace fenrilia
                         {
                             dtRTPReceiveIntervalSecondTime = DateTime.Now;
                             bSwtichRecIntFirstSecond = false;
-                            iRTPReceiveIntervalInMSec = dtRTPReceiveIntervalSecondTime.Subtract(dtRTPReceiveIntervalFirstTime).Milliseconds;
-                            // Only the millisecond component of the difference is used. An
-                            // interval under 26 ms counts as on time.
+                            iRTPReceiveIntervalInMSec = (int)dtRTPReceiveIntervalSecondTime.Subtract(dtRTPReceiveIntervalFirstTime).TotalMilliseconds;
+                            // An interval under 26 ms counts as on time.
                             if (26 > iRTPReceiveIntervalInMSec)
                             {
                                 iRTPReceiveOntimePackets++;
@@ -691,6 +690,8 @@ namespace fenrilia
             short channels;
             int sampleRate;
             short bits;
+            FileStream fsNew = null;
+            FileStream fsTempReadStream = null;
 
             try
             {
@@ -711,7 +712,7 @@ namespace fenrilia
 
                 // The output name is the temp name with every "Temp_" removed. If the name has
                 // none, this targets the same path as the temp file.
-                FileStream fsNew = new FileStream(sRecFileName.Replace("Temp_", ""), FileMode.Create, FileAccess.Write);
+                fsNew = new FileStream(sRecFileName.Replace("Temp_", ""), FileMode.Create, FileAccess.Write);
                 BinaryWriter bwNew = new BinaryWriter(fsNew);
                 bwNew.Write("RIFF".ToCharArray());
                 // The RIFF size is the 36 header bytes that follow it plus the audio data.
@@ -731,7 +732,7 @@ namespace fenrilia
                 // temp file.
                 bwNew.Write(iSizeOfRecordingData);
 
-                FileStream fsTempReadStream = new FileStream(sRecFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+                fsTempReadStream = new FileStream(sRecFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 BinaryReader br = new BinaryReader(fsTempReadStream);
                 RIFFHeader = br.ReadBytes(160); /* 160 is a constant in this method */
                 // The audio is copied in 160-byte pieces. ReadBytes returns an empty array at end
@@ -756,6 +757,8 @@ namespace fenrilia
                 LogMessage(iGlobalRTPport, 0, LF_INFO, "CreateWAVEHeaderAndFinalRecording-Exception: " 
                     + e.ToString(),
                             bTurnOffLogging);
+                fsTempReadStream?.Close();
+                fsNew?.Close();
             }
         }
         #endregion
@@ -868,10 +871,11 @@ namespace fenrilia
         {
             try
             {
-                // A comma adds a 1-second pause before the digit-sending steps run.
+                // A comma is a 1-second pause; no digit is sent for it.
                 if (String.Compare(cDTMFDigit.ToString(), ",") == 0)
                 {
                     Thread.Sleep(1000);
+                    return;
                 }
 
                 int ic = 1;

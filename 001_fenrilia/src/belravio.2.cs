@@ -272,9 +272,8 @@ namespace fenrilia
                         else if (sSIPMessageReceived.IndexOf("NOTIFY sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                         {
 
-                            // The 200 OK reuses the branch copied from the NOTIFY, and port 5060
-                            // is fixed. The NOTIFY CSeq is not copied: a local counter is sent
-                            // instead.
+                            // The 200 OK reuses the branch and the CSeq copied from the NOTIFY,
+                            // and port 5060 is fixed.
                             string sA = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
                             this.iSequenceNotifyCounters++;
 
@@ -285,7 +284,7 @@ namespace fenrilia
                                 "To: \"Extension " + sUserName + " Agent\"<sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060>;tag=" + sRegistrationTag + "\r\n" +
                                 "From: <sip:" + sInvitePhoneNumber + "@" + sIPAddress + ":5060>;tag=" + sPhoneSystemTag + "\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                "CSeq: " + this.iSequenceNotifyCounters.ToString() + " NOTIFY\r\n" +
+                                "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" +
                                 "User-Agent: PrileDor SIP Stack\r\n" +
                                 "Content-Length: 0\r\n\r\n";
 
@@ -717,15 +716,14 @@ namespace fenrilia
                             sPhoneSystemTag = GetSIPMessageValueStartingAtTOACK(sSIPMessageReceived, "tag=", "\n", 4);
 
 
-                            // The To tag comes from the 482. The CSeq is fixed at 1 and port 5060
-                            // is used here, unlike the other ACKs, and the call event is left
-                            // unchanged.
+                            // The To tag and the CSeq number come from the 482. Port 5060 is used
+                            // here, unlike the other ACKs, and the call event is left unchanged.
                             string sin2 =
                                 "ACK sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060 SIP/2.0\r\n" +
                                 "From: '' <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                 "To: " + sInvitePhoneNumber + " <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                "CSeq: 1 ACK\r\nContent-Length: 0\r\n" +
+                                "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5).Replace("INVITE", "") + "ACK\r\nContent-Length: 0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":5060;rport;branch=" + sRegisterBranch + "\r\n" +
                                 "Max-Forwards: 70\r\n\r\n";
 
@@ -766,7 +764,7 @@ namespace fenrilia
                     {
                         // This branch is reached only when the Call-ID differs from the call's, so
                         // keep-alives for any Call-ID are answered. The reply echoes the Via, From
-                        // and Call-ID of the request, but the CSeq is fixed at 1 OPTIONS.
+                        // Call-ID and CSeq of the request.
                         string sTag1 = CreateTag("10001000");
                         string sFromRTG = GetSIPMessageValue(sSIPMessageReceived, "From: ", "\n", 6);
                         string sVIARTG = GetSIPMessageValue(sSIPMessageReceived, "Via: ", "\n", 5);
@@ -780,7 +778,7 @@ namespace fenrilia
                             "To: <" + sToTag + ">;tag=" + sTag1 + "\r\n" +
                             "From: <" + sFromRTG.Replace(";", ">;") + "\r\n" +
                             "Call-ID: " + sCallIDRTG + "\r\n" +
-                            "CSeq: 1 OPTIONS\r\n" +
+                            "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" +
                             "Accept: application/sdp\r\n" +
                             "Accept-Language: en\r\n" +
                             "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REGISTER, SUBSCRIBE, NOTIFY, REFER, INFO, MESSAGE\r\n" +
