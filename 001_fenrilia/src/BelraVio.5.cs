@@ -103,12 +103,12 @@ namespace fenrilia
                         }//End if record found
                     }//End for loop for MAX_UNIQUE_SIP_CALLLER_ID
                 }//End if iGetOrSet == DELETE_UNIQUE_SIP_CALLERID_INFO
-                return 0; //Not found NOT A REAL RECORD
+                return -1; //Not found NOT A REAL RECORD: indexing with it throws, so no caller acts on another call's record
             }
             catch (System.Exception excep)
             {
                 LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in BelraVio ----[" + excep.ToString() + "]", bTurnOffLogging);
-                return 0;
+                return -1;
             }
         }
 

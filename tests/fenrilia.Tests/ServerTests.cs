@@ -129,6 +129,25 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void ByeForAnUnknownCallLeavesTheCallUp()
+        {
+            var server = Start();
+            var channel = new BelraVio { oBelraVioObjectInstanceInbound = server };
+            try
+            {
+                using (var caller = new Peer())
+                {
+                    string unique = Call(server, caller, "kept", 4000, out _);
+                    Assert.Equal(-1, Index(server, "gone"));
+                    caller.Send("BYE sip:200@127.0.0.1 SIP/2.0\r\n" + Headers(caller, "gone", "2 BYE", toTag: ";tag=x") + "Content-Length: 0\r\n\r\n", 5060);
+                    Assert.False(channel.GetIncomingCallEventNotification(unique, 1000, channel.EV_CALL_DISCONNECTED));
+                    CallerHangsUp(caller, "kept");
+                }
+            }
+            finally { server.StopSIPPrimarySIPPort(); }
+        }
+
+        [Fact]
         public void InboundCallerHearsThePlayedFile()
         {
             var server = Start();
