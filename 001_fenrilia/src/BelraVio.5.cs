@@ -55,6 +55,7 @@ namespace fenrilia
                 }//End if iGetOrSet == GET_UNIQUE_SIP_CALLERID_INFO
                 else if (iGetOrSet == SET_UNIQUE_SIP_CALLERID_INFO)
                 {
+                    lock (arrstrIncomingCallInformation) //INVITE threads claim free slots one at a time
                     for (int i = 0; i < 1000; i++)
                     {
                         if (String.Compare(arrstrIncomingCallInformation[i].sUniqueSIPCallerIDString, "") == 0)
@@ -80,6 +81,7 @@ namespace fenrilia
                 }//End if iGetOrSet == SET_UNIQUE_SIP_CALLERID_INFO
                 else if (iGetOrSet == DELETE_UNIQUE_SIP_CALLERID_INFO)
                 {
+                    lock (arrstrIncomingCallInformation)
                     for (int i = 0; i < 1000; i++)
                     {
                         if (String.Compare(arrstrIncomingCallInformation[i].sUniqueSIPCallerIDString, sUniqueIncomingSIPCallID) == 0)
@@ -122,8 +124,7 @@ namespace fenrilia
             String str = "";
 
 
-            iGlobalInboundAudioPort++; //Allows for a port per concurrent call
-            int iLocalInboundAudioPort = iGlobalInboundAudioPort;
+            int iLocalInboundAudioPort = Interlocked.Increment(ref iGlobalInboundAudioPort); //Allows for a port per concurrent call
 
 
             try

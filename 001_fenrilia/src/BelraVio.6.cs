@@ -178,7 +178,7 @@ namespace fenrilia
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyTerminationInfo = "BYE sip:" + GetSIPMessageValue(sSIPMessageReceived, "BYE sip:", "\n", 8);
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].hGotDisconnectedCall.Set();
                     iGlobalCounterInbound -= 1;
-                    iGlobalInboundAudioPort -= 1;
+                    Interlocked.Decrement(ref iGlobalInboundAudioPort);
                 }
                 else if (sSIPMessageReceived.IndexOf("SUBSCRIBE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
