@@ -699,6 +699,7 @@ namespace fenrilia
 				if (bStrData.IndexOf("SIP/2.0") >= 0)
 				{
 					string sReceivingAddressPort = GetSIPMessageValueStartingAtVIAACK(bStrData, "SIP/2.0/UDP ", ";", 12);
+					if (sReceivingAddressPort.IndexOf(":") == -1) sReceivingAddressPort += ":5060"; //A Via without a port means the default port
 
 					string sReceivingAddress = sReceivingAddressPort.Substring(0, sReceivingAddressPort.IndexOf(":"));
 					string sReceivingPort = sReceivingAddressPort.Substring(sReceivingAddressPort.IndexOf(":") + 1, sReceivingAddressPort.Length - (sReceivingAddressPort.IndexOf(":") + 1));

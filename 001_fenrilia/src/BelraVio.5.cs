@@ -137,6 +137,7 @@ namespace fenrilia
 			String strContact = GetSIPMessageValue(dataStr, "Contact:", "\n", 8);
 			String strToTag = GetSIPMessageValueStartingAtTOACK(dataStr, "sip:", "\n", 4);
                     String strViaAddress = GetSIPMessageValueStartingAtVIAACK(dataStr, "SIP/2.0/UDP ", ";", 12);
+                    if (strViaAddress.IndexOf(":") == -1) strViaAddress += ":5060"; //A Via without a port means the default port
 
 			String strViaIP;
 			String strViaPort;

@@ -29,6 +29,7 @@ namespace fenrilia
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sContactInfo = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
 
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
@@ -112,6 +113,7 @@ namespace fenrilia
                 else if (sSIPMessageReceived.IndexOf("CANCEL sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
@@ -163,6 +165,7 @@ namespace fenrilia
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
                     int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
@@ -187,6 +190,7 @@ namespace fenrilia
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sContactInfo = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sViarPortIn = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
                     string sToTag = CreateTag(sViarPortIn);

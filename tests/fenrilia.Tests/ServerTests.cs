@@ -148,6 +148,29 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void RegisterAndInviteWhoseViaGivesNoPortAreTaken()
+        {
+            var server = Start();
+            string registered = null;
+            server.cbhSIPClientRegInfo += (s, e) => registered = server.sClientExtAndIPAddress;
+            try
+            {
+                using (var client = new Peer())
+                {
+                    string withPort = "127.0.0.1:" + client.Port + ";branch", noPort = "127.0.0.1;branch"; // replies go to 5060, the server itself
+                    client.Send(Register(client, "1001", "600").Replace(withPort, noPort), 5060);
+                    Assert.True(Net.Until(() => registered == "1001@127.0.0.1"));
+                    string sdp = "v=0\r\no=caller 1 1 IN IP4 127.0.0.1\r\ns=-\r\nc=IN IP4 127.0.0.1\r\nt=0 0\r\nm=audio 4000 RTP/AVP 0 101\r\n";
+                    client.Send(("INVITE sip:200@127.0.0.1 SIP/2.0\r\n" + Headers(client, "noport", "1 INVITE") + "Contact: <sip:1001@127.0.0.1>\r\n" +
+                        "Content-Type: application/sdp\r\nContent-Length: " + sdp.Length + "\r\n\r\n" + sdp).Replace(withPort, noPort), 5060);
+                    Assert.True(Net.Until(() => Index(server, " noport") >= 0));
+                    Assert.Equal("1001", server.arrstrIncomingCallInformation[Index(server, " noport")].sInboundCallFromCallerIDNumberOnly);
+                }
+            }
+            finally { server.StopSIPPrimarySIPPort(); }
+        }
+
+        [Fact]
         public void InboundCallerHearsThePlayedFile()
         {
             var server = Start();
