@@ -35,7 +35,7 @@ namespace fenrilia
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
 
                     string sToTag = CreateTag(sViarPort);
-                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - 6);
+                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - (sContactInfo.IndexOf("sip:") + 4));
 
                     string sRegistrationRInstance = GetSIPMessageValue(sSIPMessageReceived, "rinstance=", ">", 10);
 
@@ -194,7 +194,7 @@ namespace fenrilia
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sViarPortIn = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
                     string sToTag = CreateTag(sViarPortIn);
-                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - 6);
+                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - (sContactInfo.IndexOf("sip:") + 4));
                     sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia:" + sViaInfo + "=" + sViarPortIn + "\r\nContact:" + sContactInfo + "\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sToTag + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 2 SUBSCRIBE\r\nExpires: 300\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     iLFLineNumber = 6;

@@ -74,6 +74,9 @@ namespace fenrilia.Tests
                     client.Send(Register(client, "1001", "0"), 5060);
                     client.Receive("SIP/2.0 200 OK");
                     Assert.False(server.bRegisterOrUnregister);
+                    client.Send(Register(client, "1001", "600").Replace("Contact: <", "Contact: \"Desk phone\" <"), 5060);
+                    client.Receive("SIP/2.0 200 OK");
+                    client.Receive("NOTIFY ");
                     client.Send("SUBSCRIBE sip:1001@127.0.0.1 SIP/2.0\r\n" + Headers(client, "sub-1", "1 SUBSCRIBE", "1001", "1001") +
                         "Contact: <sip:1001@127.0.0.1:" + client.Port + ">\r\nEvent: message-summary\r\nContent-Length: 0\r\n\r\n", 5060);
                     Assert.Contains("CSeq: 2 SUBSCRIBE", client.Receive("SIP/2.0 200 OK"));
