@@ -213,10 +213,10 @@ namespace fenrilia
                             sChallengeNonce = GetSIPMessageValue(sSIPMessageReceived, "Digest nonce=", "\n", 14);
                         }
 
-                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
+                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
                         if (sRegisterRealm == null)
                         {
-                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
                         }
                         string sNewBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 

@@ -42,13 +42,13 @@ namespace fenrilia
 					// The offset 6 is the length of "nonce=", so the value starts right after the
 					// equals sign. Surrounding quotes are stripped before the value is put back
 					// into the digest.
-					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6).Replace("\"", "");
+					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
 						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
 
-					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
+					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
-						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
 
 					// The branch is copied from the challenge rather than made anew, so the retry
 					// carries the same Via branch as the first request.
@@ -96,17 +96,22 @@ namespace fenrilia
 						// Try 5 times to Authenticate and Send Response, if necessary
 						return false;
 
-					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6).Replace("\"", "");
+					sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", ",", 6)?.Replace("\"", "");
 					if (sNonce == null)
 						sNonce = GetSIPMessageValue(sSIPMessageReceived, "nonce=", "\n", 6).Replace("\"", "");
 
-					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+					sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
 					if (sRegisterRealm == null)
 						sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
 
 					string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 
+					if(bUnRegister == true)
+						iExpires = 0;
+
 					iTryRegister++;
+					// A 401 (registrar) challenge is answered with Authorization, a 407 (proxy)
+					// challenge with Proxy-Authorization.
 					sSIPSendString = "REGISTER sip:" + sPhoneSystemIPAddress + ":5060 SIP/2.0\r\nVia: SIP/2.0/UDP "
 						+ sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sBranch + ";rport\r\n" +
 						"Max-Forwards: 70\r\nContact: <sip:" + sUserName + "@" + sIPAddress + ":" +
@@ -114,7 +119,7 @@ namespace fenrilia
 						sCallerIDLabel + "\"<sip:" + sUserName + "@" + sPhoneSystemIPAddress + ":5060>\r\n" + "From: \"" +
 						sCallerIDLabel + "\"<sip:" + sUserName + "@" + sPhoneSystemIPAddress + ":5060>;tag=" + sRegistrationTag
 						+ "\r\n" + "Call-ID: " + sRegistrationCallerIDTag +
-						".\r\nCSeq: 2 REGISTER\r\nExpires: 1800\r\n" + "Proxy-Authorization: Digest username=\"" +
+						".\r\nCSeq: 2 REGISTER\r\nExpires: " + iExpires.ToString() + "\r\n" + "Authorization: Digest username=\"" +
 						sUserName + "\",realm=\"" +
 						sRegisterRealm + "\",nonce=\"" + sNonce + "\",uri=\"sip:" + sPhoneSystemIPAddress +
 						":5060\",response=\"" +
@@ -129,7 +134,7 @@ namespace fenrilia
 
 					return false;
 				}
-				else if (sSIPMessageReceived.IndexOf("NOTIFY",
+				else if (sSIPMessageReceived.IndexOf("NOTIFY sip:",
 						StringComparison.OrdinalIgnoreCase) >= 0)
 				{
 					// After Registering - the Phone System Sends back a NOTIFY message

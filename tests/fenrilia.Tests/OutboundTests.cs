@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace fenrilia.Tests
@@ -277,6 +280,69 @@ namespace fenrilia.Tests
                 phone.Expect("cancelled call 5551999");
             }
             finally { b.DestroySIPChannel(); }
+        }
+    }
+
+    /// <summary>Job L5 against a registrar played by the test on 127.0.0.1:5060.</summary>
+    public class RegistrarTests
+    {
+        public RegistrarTests()
+        {
+            Net.Until(() => !Net.IsBound(5060), 30000); // another test run may be using the port
+        }
+
+        /// <summary>A reply to the library's request (sent from local port 5001) with its Via, From, To, Call-ID and CSeq.</summary>
+        static void Reply(Peer registrar, string request, string status, string extra)
+        {
+            registrar.Send("SIP/2.0 " + status + "\r\n" + string.Concat(request.Split(new[] { "\r\n" }, StringSplitOptions.None)
+                .Where(l => new[] { "Via:", "From:", "To:", "Call-ID:", "CSeq:" }.Any(l.StartsWith)).Select(l => l + "\r\n")) +
+                extra + "Content-Length: 0\r\n\r\n", 5001);
+        }
+
+        [Fact]
+        public void RegistrarChallengeIsAnsweredWithAuthorizationAndItsOkEndsTheWait()
+        {
+            var r = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
+            using (var registrar = new Peer(5060))
+            {
+                try
+                {
+                    foreach (bool unregister in new[] { false, true })
+                    {
+                        var done = Task.Run(() => unregister ? r.UnRegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip)
+                            : r.RegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                        Reply(registrar, registrar.Receive("REGISTER "), "401 Unauthorized", "WWW-Authenticate: Digest realm=\"pbx\",nonce=\"n1\",algorithm=MD5\r\n");
+                        string retry = registrar.Receive("REGISTER ");
+                        Assert.Contains("\r\nAuthorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n1\",", retry);
+                        Assert.Contains(unregister ? "\r\nExpires: 0\r\n" : "\r\nExpires: 1800\r\n", retry);
+                        Reply(registrar, retry, "200 OK", "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY\r\n");
+                        Assert.True(done.Result);
+                    }
+                }
+                finally { r.DestroySIPChannel(); }
+            }
+        }
+
+        [Fact]
+        public void ProxyChallengeIsAnsweredWhateverTheOrderOfItsParameters()
+        {
+            var r = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
+            using (var registrar = new Peer(5060))
+            {
+                try
+                {
+                    var done = Task.Run(() => r.RegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                    Reply(registrar, registrar.Receive("REGISTER "), "407 Proxy Authentication Required", "Proxy-Authenticate: Digest realm=\"pbx\",nonce=\"n1\",algorithm=MD5\r\n");
+                    string retry = registrar.Receive("REGISTER ");
+                    Assert.Contains("Proxy-Authorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n1\",", retry);
+                    Reply(registrar, retry, "407 Proxy Authentication Required", "Proxy-Authenticate: Digest realm=\"pbx\",algorithm=MD5,nonce=\"n2\"\r\n");
+                    retry = registrar.Receive("REGISTER ");
+                    Assert.Contains("Proxy-Authorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n2\",", retry);
+                    Reply(registrar, retry, "200 OK", "");
+                    Assert.True(done.Result);
+                }
+                finally { r.DestroySIPChannel(); }
+            }
         }
     }
 }

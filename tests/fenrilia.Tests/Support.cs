@@ -70,8 +70,13 @@ namespace fenrilia.Tests
     /// <summary>A UDP endpoint on 127.0.0.1 played by the test.</summary>
     sealed class Peer : IDisposable
     {
-        public readonly UdpClient Udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+        public readonly UdpClient Udp = new UdpClient(AddressFamily.InterNetwork) { ExclusiveAddressUse = true }; // Mono would share the port
         public int Port => ((IPEndPoint)Udp.Client.LocalEndPoint).Port;
+
+        public Peer(int port = 0)
+        {
+            Udp.Client.Bind(new IPEndPoint(IPAddress.Loopback, port));
+        }
 
         public void Send(string text, int port) => Send(Encoding.ASCII.GetBytes(text), port);
         public void Send(byte[] data, int port) => Udp.Send(data, data.Length, Net.Local, port);
