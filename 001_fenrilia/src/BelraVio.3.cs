@@ -126,7 +126,7 @@ namespace fenrilia
                 // the stored CSeq plus one: a stored "41" is sent as "42 BYE". A stored value that
                 // is not numeric throws in Convert.ToInt32.
                 sMessageToSendOutFarEnd =
-                      "BYE" + arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sRegContact.Replace("<", "").Replace(">", "") + " SIP/2.0\r\n" +
+                      "BYE " + arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sRegContact.Replace("<", "").Replace(">", "").Trim() + " SIP/2.0\r\n" +
                       "Via: SIP/2.0/UDP " + sIPAddress + ":5060;branch=" + sBranch + ";rport\r\n" +
                       "Max-Forwards: 70\r\n" +
                       "Contact: <sip:" + arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyContactInfo.Replace(">", "") + ":5060>\r\n" +

@@ -35,14 +35,14 @@ namespace fenrilia.Tests
         }
 
         /// <summary>The caller INVITEs, gets 100, 180 and 200 with SDP, and ACKs; returns the call's id and the three replies.</summary>
-        static string Call(BelraVio server, Peer caller, string callId, int audioPort, out string[] replies)
+        static string Call(BelraVio server, Peer caller, string callId, int audioPort, out string[] replies, string contact = "Contact: ")
         {
             string unique = null;
             CallBackSIPInboundCall onCall = (s, id) => unique = id;
             server.cbhSIPIncomingCall += onCall;
             string sdp = "v=0\r\no=caller 1 1 IN IP4 127.0.0.1\r\ns=-\r\nc=IN IP4 127.0.0.1\r\nt=0 0\r\nm=audio " + audioPort + " RTP/AVP 0 101\r\n";
             caller.Send("INVITE sip:200@127.0.0.1 SIP/2.0\r\n" + Headers(caller, callId, "1 INVITE") +
-                "Contact: <sip:1001@127.0.0.1:" + caller.Port + ">\r\nContent-Type: application/sdp\r\nContent-Length: " + sdp.Length + "\r\n\r\n" + sdp, 5060);
+                contact + "<sip:1001@127.0.0.1:" + caller.Port + ">\r\nContent-Type: application/sdp\r\nContent-Length: " + sdp.Length + "\r\n\r\n" + sdp, 5060);
             replies = new[] { caller.Receive("SIP/2.0 100 Trying"), caller.Receive("SIP/2.0 180 Ringing"), caller.Receive("SIP/2.0 200 OK") };
             caller.Send("ACK sip:200@127.0.0.1:5060 SIP/2.0\r\n" + Headers(caller, callId, "1 ACK", toTag: ";tag=x") + "Content-Length: 0\r\n\r\n", 5060);
             Assert.True(Net.Until(() => unique != null));
@@ -126,6 +126,10 @@ namespace fenrilia.Tests
                     Assert.Contains("Call-ID: second", caller.Receive("BYE sip:1001@127.0.0.1:" + caller.Port + " SIP/2.0"));
                     caller.Send("SIP/2.0 200 OK\r\n" + Headers(caller, "second", "2 BYE") + "Content-Length: 0\r\n\r\n", 5060);
                     Assert.Equal("200 OK - From:127.0.0.1", server.WaitForIncomingCallDisconnectNotification(unique, 2000));
+
+                    unique = Call(server, caller, "third", 4000, out _, "Contact:"); // no space before the address
+                    server.SIPBye_Inbound(unique, Net.Local);
+                    Assert.Contains("Call-ID: third", caller.Receive("BYE sip:1001@127.0.0.1:" + caller.Port + " SIP/2.0"));
                 }
             }
             finally { server.StopSIPPrimarySIPPort(); }
