@@ -117,7 +117,10 @@ namespace fenrilia
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
-                    sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" + sUserName + "\" <sip:" + sUserName + "@192.168.2.24>;tag=" + sRegistrationTag + "\r\nTo: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@192.168.2.24>;tag=abcabctest\r\nCall-ID:" + sCallId + ".\r\nCSeq:1 ACK\r\nContent-Length: 0\r\n\r\n";
+                    //The replies carry the CANCEL's own Via, From, To, Call-ID and CSeq number, so the caller can match them
+                    string sCancelHeaders = "Via:" + GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4) + "\r\nFrom:" + GetSIPMessageValue(sSIPMessageReceived, "From:", "\n", 5) + "\r\nTo:" + GetSIPMessageValue(sSIPMessageReceived, "To:", "\n", 3) + "\r\nCall-ID:" + sCallId + "\r\n";
+                    string sCSeq = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
+                    sProcessMessageToSend = "SIP/2.0 200 OK\r\n" + sCancelHeaders + "CSeq:" + sCSeq + "\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPort)));
 
@@ -125,7 +128,7 @@ namespace fenrilia
                     SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sProcessMessageToSend + "]", bTurnOffLogging);
 
                     Thread.Sleep(1000);
-                    sProcessMessageToSend = "SIP/2.0 487 transaction terminated\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" + sUserName + "\" <sip:" + sUserName + "@192.168.2.24>;tag=" + sRegistrationTag + "\r\nTo: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@192.168.2.24>;tag=abcabctest\r\nCall-ID:" + sCallId + ".\r\nCSeq:1 ACK\r\nContent-Length: 0\r\n\r\n";
+                    sProcessMessageToSend = "SIP/2.0 487 transaction terminated\r\n" + sCancelHeaders + "CSeq:" + sCSeq.Replace("CANCEL", "INVITE") + "\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPort)));
 

@@ -178,6 +178,29 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void CancelIsConfirmedInTheCallersOwnTransaction()
+        {
+            var server = Start();
+            try
+            {
+                using (var caller = new Peer())
+                {
+                    string sdp = "v=0\r\no=caller 1 1 IN IP4 127.0.0.1\r\ns=-\r\nc=IN IP4 127.0.0.1\r\nt=0 0\r\nm=audio 4000 RTP/AVP 0 101\r\n";
+                    caller.Send("INVITE sip:200@127.0.0.1 SIP/2.0\r\n" + Headers(caller, "cancelled", "1 INVITE") + "Contact: <sip:1001@127.0.0.1:" + caller.Port + ">\r\n" +
+                        "Content-Type: application/sdp\r\nContent-Length: " + sdp.Length + "\r\n\r\n" + sdp, 5060);
+                    caller.Receive("SIP/2.0 180 Ringing");
+                    string cancel = Headers(caller, "cancelled", "1 CANCEL");
+                    caller.Send("CANCEL sip:200@127.0.0.1 SIP/2.0\r\n" + cancel + "Content-Length: 0\r\n\r\n", 5060);
+                    string ok;
+                    do ok = caller.Receive("SIP/2.0 200 OK"); while (ok.Contains("INVITE")); // the answer to the INVITE may come first
+                    Assert.StartsWith("SIP/2.0 200 OK\r\n" + cancel, ok);
+                    Assert.Contains("Call-ID: cancelled\r\nCSeq: 1 INVITE\r\n", caller.Receive("SIP/2.0 487 "));
+                }
+            }
+            finally { server.StopSIPPrimarySIPPort(); }
+        }
+
+        [Fact]
         public void InboundCallerHearsThePlayedFile()
         {
             var server = Start();
