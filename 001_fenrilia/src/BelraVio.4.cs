@@ -693,7 +693,7 @@ namespace fenrilia
 
 				string bStrData;
 
-				bStrData = Encoding.Default.GetString(byteDataSIPPrimaryIn);
+				bStrData = Encoding.Default.GetString(byteDataSIPPrimaryIn, 0, iReceivedBytes);
 
 				LogMessage(iCurrentChannelNum, 0, LF_INFO, "Got SIP Message on Port 5060 Length[" + bStrData.Length.ToString() + "] Message [" + bStrData + "].", bTurnOffLogging);
 				if (bStrData.IndexOf("SIP/2.0") >= 0)

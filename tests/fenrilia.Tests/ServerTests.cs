@@ -65,8 +65,13 @@ namespace fenrilia.Tests
             {
                 using (var client = new Peer())
                 {
-                    client.Send(Register(client, "1001", "600"), 5060);
+                    string register = Register(client, "1001", "600");
+                    client.Send(register, 5060);
                     Assert.Contains(";expires=600", client.Receive("SIP/2.0 200 OK"));
+                    string day = DateTime.Now.Month + "_" + DateTime.Now.Day + "_" + DateTime.Now.Year;
+                    using (var log = new StreamReader(new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) +
+                        @"\PrileDor\SIPLogs\LogFile[5060][" + day + "].log", FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                        Assert.Contains("Length[" + register.Length + "] Message [" + register + "].", log.ReadToEnd()); // the datagram, not the whole buffer
                     client.Receive("NOTIFY ");
                     Assert.True(server.bRegisterOrUnregister);
                     client.Send(Register(client, "1002", "600"), 5060);
