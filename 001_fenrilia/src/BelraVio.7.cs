@@ -675,6 +675,10 @@ namespace fenrilia
                         + "]: " 
                         + e.ToString(),
                     bTurnOffLogging);
+                    // The receive is re-armed, so one short datagram or a briefly unavailable
+                    // recording file does not end RTP reception for the rest of the call.
+                    byteMainRTPData = new byte[172]; /* header is 12 - plus payload 160 */
+                    RTPSocket.BeginReceive(byteMainRTPData, 0, byteMainRTPData.Length, SocketFlags.None, new AsyncCallback(OnRTPDTMFVRReceive), null);
                 }
             }
         }

@@ -100,6 +100,22 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void ShortDatagramDoesNotStopTheRecording()
+        {
+            var b = Receiver("short", out int port);
+            try
+            {
+                using (var peer = new Peer())
+                {
+                    peer.Send(new byte[8], port);
+                    SendAudio(peer, port, 3);
+                    Assert.True(Net.Until(() => b.iSizeOfRecordingData == 3 * 160));
+                }
+            }
+            finally { b.StopRTPPort(); }
+        }
+
+        [Fact]
         public void L10_RelayCarriesAudioBothWaysAndRecordsIt()
         {
             string file = Path.Combine(folder, "relay.raw");
