@@ -254,6 +254,7 @@ namespace fenrilia
             catch(Exception e)
             {
                 LogMessage(iOrigntResPort, 0, LF_ERROR, "---- Exception in PlayG711MediaFile ["+iStep.ToString()+"] ----["+e.ToString()+"]",bTurnOffLogging);
+                if (iStep == 2) pOriginalInstance.mmTimer.Tick -= new EventHandler(mmTimer_Tick); //e.g. the file could not be opened: no handler is left behind
             }
 
         }

@@ -228,6 +228,36 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void PlaybackAfterAMissingFileKeepsItsPace()
+        {
+            int port = Net.FreePort();
+            string file = Net.G711File(50);
+            var timer = new BelraVio();
+            timer.StartPrimaryMediaTimer();
+            var b = Channel(23);
+            b.pOriginalInstance = timer;
+            try
+            {
+                using (var peer = new Peer())
+                {
+                    b.CreateRTPResource(port);
+                    b.PlayG711MediaFile(file + ".missing", port, Net.Local, peer.Port, Key.Play);
+                    var sw = System.Diagnostics.Stopwatch.StartNew();
+                    b.PlayG711MediaFile(file, port, Net.Local, peer.Port, Key.Play);
+                    Assert.InRange(sw.ElapsedMilliseconds, 900, 5000); // one packet per 20 ms tick
+                    Assert.Equal(50, peer.Count(300));
+                }
+            }
+            finally
+            {
+                timer.StopPrimaryMediaTimer();
+                b.CloseRTPPort();
+                b.DestroySIPChannel();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
         public void L8_DtmfDigitsReachTheCall()
         {
             int port = Net.FreePort();
