@@ -184,18 +184,19 @@ namespace fenrilia
 				{
 					sRTPMAP = "a=rtpmap:8 " + sPCM_ULAW_ALAW + "/8000\r\n";
 				}
+				string sRTPPayload = String.Compare(sPCM_ULAW_ALAW, "PCMA") == 0 ? "8" : "0"; //A-law is offered as the payload its rtpmap line names
 
 
 				iSequenceInviteCounters++;
 				iGlobalCounter++;
 				string strInviteMessage =
-				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP 0 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
+				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP " + sRTPPayload + " 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
 
 				strInvite = "INVITE sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + " SIP/2.0\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" +
 				sInviteCallerID + "\" <sip:" + sInviteCallerID + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" + strRequestStart + "Contact: <sip:" + sUserName + "@" + sContactIPAddress + ":" + iChannelPort.ToString() + ">\r\n" +
 				"Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
 				"CSeq: " + iSequenceInviteCounters.ToString() + " INVITE\r\nAllow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY, MESSAGE, SUBSCRIBE, INFO\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Type: application/sdp\r\nContent-Length: " + strInviteMessage.Length.ToString() + "\r\nMax-Forwards: 70\r\n\r\n" +
-				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP 0 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
+				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP " + sRTPPayload + " 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
 
 
 				bProxyAuthticationWasRequired = false;

@@ -42,9 +42,9 @@ namespace fenrilia
                     sCallID = GetSIPMessageValueCallID(sSIPMessageReceived, "Call-ID: ", "@", 9);
 
                     // Only messages for the call this channel placed are interpreted. OPTIONS
-                    // keep-alives are answered whatever their Call-ID, and anything else is only
-                    // logged.
-                    if (string.Compare(sCallID, sRegistrationCallerIDTag) == 0)
+                    // keep-alives are answered whatever their Call-ID, the call's own included, and
+                    // anything else is only logged.
+                    if (string.Compare(sCallID, sRegistrationCallerIDTag) == 0 && sSIPMessageReceived.IndexOf("OPTIONS sip", StringComparison.OrdinalIgnoreCase) < 0)
                     {
 
                         if (string.Compare(sSIPMessageReceived, "") != 0)
@@ -145,7 +145,8 @@ namespace fenrilia
                             string sSDPInfoRequest = "";
 
                             // Only "PCMU" selects static payload type 0. Any other value of
-                            // sPCM_ULAW_ALAW is sent as type 8 under that name.
+                            // sPCM_ULAW_ALAW is sent as type 8 under that name; the media line
+                            // offers 8 for "PCMA" (A-law) and 0 for any other value.
                             if (string.Compare(sPCM_ULAW_ALAW, "PCMU") == 0)
                             {
                                 sSDPInfoRequest = "a=rtpmap:0 " + sPCM_ULAW_ALAW + "/8000\r\n";
@@ -154,6 +155,7 @@ namespace fenrilia
                             {
                                 sSDPInfoRequest = "a=rtpmap:8 " + sPCM_ULAW_ALAW + "/8000\r\n";
                             }
+                            string sSDPPayload = string.Compare(sPCM_ULAW_ALAW, "PCMA") == 0 ? "8" : "0";
 
                             // stmp exists only so its length can fill Content-Length. The same
                             // text is written out again after the headers, so the two copies must
@@ -164,7 +166,7 @@ namespace fenrilia
                                 "s=-\r\n" +
                                 "c=IN IP4 " + sContactIPAddress + "\r\n" +
                                 "t=0 0\r\n" +
-                                "m=audio " + iGblInviteAudioPort.ToString() + " RTP/AVP 0 101\r\n" +
+                                "m=audio " + iGblInviteAudioPort.ToString() + " RTP/AVP " + sSDPPayload + " 101\r\n" +
                                 sSDPInfoRequest +
                                 "a=rtpmap:101 telephone-event/8000\r\n" +
                                 "a=fmtp:101 0-15\r\n\r\n";
@@ -188,7 +190,7 @@ namespace fenrilia
                                 "s=-\r\n" +
                                 "c=IN IP4 " + sContactIPAddress + "\r\n" +
                                 "t=0 0\r\n" +
-                                "m=audio " + iGblInviteAudioPort.ToString() + " RTP/AVP 0 101\r\n" +
+                                "m=audio " + iGblInviteAudioPort.ToString() + " RTP/AVP " + sSDPPayload + " 101\r\n" +
                                 sSDPInfoRequest +
                                 "a=rtpmap:101 telephone-event/8000\r\n" +
                                 "a=fmtp:101 0-15\r\n\r\n";
@@ -764,9 +766,9 @@ namespace fenrilia
                     }
                     else if (sSIPMessageReceived.IndexOf("OPTIONS sip", StringComparison.OrdinalIgnoreCase) >= 0)
                     {
-                        // This branch is reached only when the Call-ID differs from the call's, so
-                        // keep-alives for any Call-ID are answered. The reply echoes the Via, From
-                        // and Call-ID of the request, but the CSeq is fixed at 1 OPTIONS.
+                        // This branch is reached for a keep-alive with any Call-ID, so one inside
+                        // the call is answered too and does not end it. The reply echoes the Via,
+                        // From and Call-ID of the request, but the CSeq is fixed at 1 OPTIONS.
                         string sTag1 = CreateTag("10001000");
                         string sFromRTG = GetSIPMessageValue(sSIPMessageReceived, "From: ", "\n", 6);
                         string sVIARTG = GetSIPMessageValue(sSIPMessageReceived, "Via: ", "\n", 5);

@@ -258,6 +258,45 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void ALawCallOffersPayload8BeforeAndAfterTheChallenge()
+        {
+            var b = Channel(24);
+            b.sPCM_ULAW_ALAW = "PCMA";
+            try
+            {
+                using (var pbx = new Peer())
+                {
+                    b.SIPInvite("5551000", Net.Local, "1001", "secret1001", "1001", false, 4000, pbx.Port, true);
+                    string invite = pbx.Receive("INVITE ");
+                    Assert.Contains("m=audio 4000 RTP/AVP 8 101\r\na=rtpmap:8 PCMA/8000\r\n", invite);
+                    RegistrarTests.Reply(pbx, invite, "407 Proxy Authentication Required", "Proxy-Authenticate: Digest nonce=\"n1\",algorithm=MD5,realm=\"pbx\"\r\n", 52124);
+                    Assert.Equal(b.EV_CALL_DIALING, b.WaitForEventNotification(3000, b.EV_CALL_DIALING, "alaw"));
+                    Assert.Contains("m=audio 4000 RTP/AVP 8 101\r\na=rtpmap:8 PCMA/8000\r\n", pbx.Receive("INVITE "));
+                }
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void KeepAliveInsideTheCallIsAnsweredAndTheCallGoesOn()
+        {
+            var b = Channel(25);
+            try
+            {
+                using (var pbx = new Peer())
+                {
+                    b.SIPInvite("5551000", Net.Local, "1001", "secret1001", "1001", false, 4000, pbx.Port, true);
+                    string callId = pbx.Receive("INVITE ").Split(new[] { "\r\n" }, System.StringSplitOptions.None).First(l => l.StartsWith("Call-ID: "));
+                    pbx.Send("OPTIONS sip:1001@127.0.0.1:52125 SIP/2.0\r\nVia: SIP/2.0/UDP 127.0.0.1:" + pbx.Port + ";branch=z9hG4bKka\r\n" +
+                        "From: <sip:5551000@127.0.0.1>;tag=pbx\r\nTo: <sip:1001@127.0.0.1>\r\n" + callId + "\r\nCSeq: 7 OPTIONS\r\nContent-Length: 0\r\n\r\n", 52125);
+                    Assert.Equal(b.EV_NONE, b.WaitForEventNotification(1000, b.EV_CALL_DISCONNECTED, "options"));
+                    Assert.Contains("OPTIONS", pbx.Receive("SIP/2.0 200 OK"));
+                }
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
         public void L8_DtmfDigitsReachTheCall()
         {
             int port = Net.FreePort();
@@ -322,11 +361,11 @@ namespace fenrilia.Tests
         }
 
         /// <summary>A reply to the library's request (sent from local port 5001) with its Via, From, To, Call-ID and CSeq.</summary>
-        static void Reply(Peer registrar, string request, string status, string extra)
+        internal static void Reply(Peer registrar, string request, string status, string extra, int port = 5001)
         {
             registrar.Send("SIP/2.0 " + status + "\r\n" + string.Concat(request.Split(new[] { "\r\n" }, StringSplitOptions.None)
                 .Where(l => new[] { "Via:", "From:", "To:", "Call-ID:", "CSeq:" }.Any(l.StartsWith)).Select(l => l + "\r\n")) +
-                extra + "Content-Length: 0\r\n\r\n", 5001);
+                extra + "Content-Length: 0\r\n\r\n", port);
         }
 
         [Fact]
