@@ -558,7 +558,8 @@ namespace fenrilia
         {
             try
             {
-                int iTotalLength = sMessage.IndexOf(sToken, sMessage.IndexOf(sLabel) + iOffset) - (sMessage.IndexOf(sLabel) + (iOffset + 1));
+                // The length is measured from the same sLabel after "To:" that the read starts at.
+                int iTotalLength = sMessage.IndexOf(sToken, sMessage.IndexOf(sLabel, sMessage.IndexOf("To:")) + iOffset) - (sMessage.IndexOf(sLabel, sMessage.IndexOf("To:")) + (iOffset + 1));
                 return sMessage.Substring(sMessage.IndexOf(sLabel, sMessage.IndexOf("To:")) + iOffset, iTotalLength);
             }
             catch (Exception ex)
@@ -669,7 +670,8 @@ namespace fenrilia
         {
             try
             {
-                int iTotalLength = sMessage.IndexOf(sToken, sMessage.IndexOf(sLabel) + iOffset) - (sMessage.IndexOf(sLabel) + (iOffset + 1));
+                // The length is measured from the same sLabel after "CSeq:" that the read starts at.
+                int iTotalLength = sMessage.IndexOf(sToken, sMessage.IndexOf(sLabel, sMessage.IndexOf("CSeq:")) + iOffset) - (sMessage.IndexOf(sLabel, sMessage.IndexOf("CSeq:")) + (iOffset + 1));
                 return sMessage.Substring(sMessage.IndexOf(sLabel, sMessage.IndexOf("CSeq:")) + iOffset, iTotalLength);
             }
             catch (Exception ex)
