@@ -55,6 +55,7 @@ namespace fenrilia
                 }//End if iGetOrSet == GET_UNIQUE_SIP_CALLERID_INFO
                 else if (iGetOrSet == SET_UNIQUE_SIP_CALLERID_INFO)
                 {
+                    lock (arrstrIncomingCallInformation) //INVITE threads claim free slots one at a time
                     for (int i = 0; i < 1000; i++)
                     {
                         if (String.Compare(arrstrIncomingCallInformation[i].sUniqueSIPCallerIDString, "") == 0)
@@ -80,6 +81,7 @@ namespace fenrilia
                 }//End if iGetOrSet == SET_UNIQUE_SIP_CALLERID_INFO
                 else if (iGetOrSet == DELETE_UNIQUE_SIP_CALLERID_INFO)
                 {
+                    lock (arrstrIncomingCallInformation)
                     for (int i = 0; i < 1000; i++)
                     {
                         if (String.Compare(arrstrIncomingCallInformation[i].sUniqueSIPCallerIDString, sUniqueIncomingSIPCallID) == 0)
@@ -103,12 +105,12 @@ namespace fenrilia
                         }//End if record found
                     }//End for loop for MAX_UNIQUE_SIP_CALLLER_ID
                 }//End if iGetOrSet == DELETE_UNIQUE_SIP_CALLERID_INFO
-                return 0; //Not found NOT A REAL RECORD
+                return -1; //Not found NOT A REAL RECORD: indexing with it throws, so no caller acts on another call's record
             }
             catch (System.Exception excep)
             {
                 LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in BelraVio ----[" + excep.ToString() + "]", bTurnOffLogging);
-                return 0;
+                return -1;
             }
         }
 
@@ -135,6 +137,7 @@ namespace fenrilia
 			String strContact = GetSIPMessageValue(dataStr, "Contact:", "\n", 8);
 			String strToTag = GetSIPMessageValueStartingAtTOACK(dataStr, "sip:", "\n", 4);
                     String strViaAddress = GetSIPMessageValueStartingAtVIAACK(dataStr, "SIP/2.0/UDP ", ";", 12);
+                    if (strViaAddress.IndexOf(":") == -1) strViaAddress += ":5060"; //A Via without a port means the default port
 
 			String strViaIP;
 			String strViaPort;

@@ -29,12 +29,13 @@ namespace fenrilia
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sContactInfo = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
 
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
 
                     string sToTag = CreateTag(sViarPort);
-                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - 6);
+                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - (sContactInfo.IndexOf("sip:") + 4));
 
                     string sRegistrationRInstance = GetSIPMessageValue(sSIPMessageReceived, "rinstance=", ">", 10);
 
@@ -112,10 +113,14 @@ namespace fenrilia
                 else if (sSIPMessageReceived.IndexOf("CANCEL sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
-                    sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" + sUserName + "\" <sip:" + sUserName + "@192.168.2.24>;tag=" + sRegistrationTag + "\r\nTo: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@192.168.2.24>;tag=abcabctest\r\nCall-ID:" + sCallId + ".\r\nCSeq:1 ACK\r\nContent-Length: 0\r\n\r\n";
+                    //The replies carry the CANCEL's own Via, From, To, Call-ID and CSeq number, so the caller can match them
+                    string sCancelHeaders = "Via:" + GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4) + "\r\nFrom:" + GetSIPMessageValue(sSIPMessageReceived, "From:", "\n", 5) + "\r\nTo:" + GetSIPMessageValue(sSIPMessageReceived, "To:", "\n", 3) + "\r\nCall-ID:" + sCallId + "\r\n";
+                    string sCSeq = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
+                    sProcessMessageToSend = "SIP/2.0 200 OK\r\n" + sCancelHeaders + "CSeq:" + sCSeq + "\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPort)));
 
@@ -123,7 +128,7 @@ namespace fenrilia
                     SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sProcessMessageToSend + "]", bTurnOffLogging);
 
                     Thread.Sleep(1000);
-                    sProcessMessageToSend = "SIP/2.0 487 transaction terminated\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" + sUserName + "\" <sip:" + sUserName + "@192.168.2.24>;tag=" + sRegistrationTag + "\r\nTo: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@192.168.2.24>;tag=abcabctest\r\nCall-ID:" + sCallId + ".\r\nCSeq:1 ACK\r\nContent-Length: 0\r\n\r\n";
+                    sProcessMessageToSend = "SIP/2.0 487 transaction terminated\r\n" + sCancelHeaders + "CSeq:" + sCSeq.Replace("CANCEL", "INVITE") + "\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPort)));
 
@@ -163,6 +168,7 @@ namespace fenrilia
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
                     int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
@@ -187,10 +193,11 @@ namespace fenrilia
                     string sViaInfo = GetSIPMessageValue(sSIPMessageReceived, "Via:", "\n", 4);
                     string sContactInfo = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
+                    if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     string sViarPortIn = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
                     string sToTag = CreateTag(sViarPortIn);
-                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - 6);
+                    string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - (sContactInfo.IndexOf("sip:") + 4));
                     sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia:" + sViaInfo + "=" + sViarPortIn + "\r\nContact:" + sContactInfo + "\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sToTag + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 2 SUBSCRIBE\r\nExpires: 300\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     iLFLineNumber = 6;
@@ -209,10 +216,10 @@ namespace fenrilia
                             sChallengeNonce = GetSIPMessageValue(sSIPMessageReceived, "Digest nonce=", "\n", 14);
                         }
 
-                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6)?.Replace("\"", "");
+                        sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6)?.Replace("\"", "");
                         if (sRegisterRealm == null)
                         {
-                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", ",", 6).Replace("\"", "");
+                            sRegisterRealm = GetSIPMessageValue(sSIPMessageReceived, "realm=", "\n", 6).Replace("\"", "");
                         }
                         string sNewBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", ";", 7);
 

@@ -1,5 +1,8 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
+using System.Threading.Tasks;
 using Xunit;
 
 namespace fenrilia.Tests
@@ -225,6 +228,75 @@ namespace fenrilia.Tests
         }
 
         [Fact]
+        public void PlaybackAfterAMissingFileKeepsItsPace()
+        {
+            int port = Net.FreePort();
+            string file = Net.G711File(50);
+            var timer = new BelraVio();
+            timer.StartPrimaryMediaTimer();
+            var b = Channel(23);
+            b.pOriginalInstance = timer;
+            try
+            {
+                using (var peer = new Peer())
+                {
+                    b.CreateRTPResource(port);
+                    b.PlayG711MediaFile(file + ".missing", port, Net.Local, peer.Port, Key.Play);
+                    var sw = System.Diagnostics.Stopwatch.StartNew();
+                    b.PlayG711MediaFile(file, port, Net.Local, peer.Port, Key.Play);
+                    Assert.InRange(sw.ElapsedMilliseconds, 900, 5000); // one packet per 20 ms tick
+                    Assert.Equal(50, peer.Count(300));
+                }
+            }
+            finally
+            {
+                timer.StopPrimaryMediaTimer();
+                b.CloseRTPPort();
+                b.DestroySIPChannel();
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void ALawCallOffersPayload8BeforeAndAfterTheChallenge()
+        {
+            var b = Channel(24);
+            b.sPCM_ULAW_ALAW = "PCMA";
+            try
+            {
+                using (var pbx = new Peer())
+                {
+                    b.SIPInvite("5551000", Net.Local, "1001", "secret1001", "1001", false, 4000, pbx.Port, true);
+                    string invite = pbx.Receive("INVITE ");
+                    Assert.Contains("m=audio 4000 RTP/AVP 8 101\r\na=rtpmap:8 PCMA/8000\r\n", invite);
+                    RegistrarTests.Reply(pbx, invite, "407 Proxy Authentication Required", "Proxy-Authenticate: Digest nonce=\"n1\",algorithm=MD5,realm=\"pbx\"\r\n", 52124);
+                    Assert.Equal(b.EV_CALL_DIALING, b.WaitForEventNotification(3000, b.EV_CALL_DIALING, "alaw"));
+                    Assert.Contains("m=audio 4000 RTP/AVP 8 101\r\na=rtpmap:8 PCMA/8000\r\n", pbx.Receive("INVITE "));
+                }
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
+        public void KeepAliveInsideTheCallIsAnsweredAndTheCallGoesOn()
+        {
+            var b = Channel(25);
+            try
+            {
+                using (var pbx = new Peer())
+                {
+                    b.SIPInvite("5551000", Net.Local, "1001", "secret1001", "1001", false, 4000, pbx.Port, true);
+                    string callId = pbx.Receive("INVITE ").Split(new[] { "\r\n" }, System.StringSplitOptions.None).First(l => l.StartsWith("Call-ID: "));
+                    pbx.Send("OPTIONS sip:1001@127.0.0.1:52125 SIP/2.0\r\nVia: SIP/2.0/UDP 127.0.0.1:" + pbx.Port + ";branch=z9hG4bKka\r\n" +
+                        "From: <sip:5551000@127.0.0.1>;tag=pbx\r\nTo: <sip:1001@127.0.0.1>\r\n" + callId + "\r\nCSeq: 7 OPTIONS\r\nContent-Length: 0\r\n\r\n", 52125);
+                    Assert.Equal(b.EV_NONE, b.WaitForEventNotification(1000, b.EV_CALL_DISCONNECTED, "options"));
+                    Assert.Contains("OPTIONS", pbx.Receive("SIP/2.0 200 OK"));
+                }
+            }
+            finally { b.DestroySIPChannel(); }
+        }
+
+        [Fact]
         public void L8_DtmfDigitsReachTheCall()
         {
             int port = Net.FreePort();
@@ -277,6 +349,69 @@ namespace fenrilia.Tests
                 phone.Expect("cancelled call 5551999");
             }
             finally { b.DestroySIPChannel(); }
+        }
+    }
+
+    /// <summary>Job L5 against a registrar played by the test on 127.0.0.1:5060.</summary>
+    public class RegistrarTests
+    {
+        public RegistrarTests()
+        {
+            Net.Until(() => !Net.IsBound(5060), 30000); // another test run may be using the port
+        }
+
+        /// <summary>A reply to the library's request (sent from local port 5001) with its Via, From, To, Call-ID and CSeq.</summary>
+        internal static void Reply(Peer registrar, string request, string status, string extra, int port = 5001)
+        {
+            registrar.Send("SIP/2.0 " + status + "\r\n" + string.Concat(request.Split(new[] { "\r\n" }, StringSplitOptions.None)
+                .Where(l => new[] { "Via:", "From:", "To:", "Call-ID:", "CSeq:" }.Any(l.StartsWith)).Select(l => l + "\r\n")) +
+                extra + "Content-Length: 0\r\n\r\n", port);
+        }
+
+        [Fact]
+        public void RegistrarChallengeIsAnsweredWithAuthorizationAndItsOkEndsTheWait()
+        {
+            var r = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
+            using (var registrar = new Peer(5060))
+            {
+                try
+                {
+                    foreach (bool unregister in new[] { false, true })
+                    {
+                        var done = Task.Run(() => unregister ? r.UnRegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip)
+                            : r.RegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                        Reply(registrar, registrar.Receive("REGISTER "), "401 Unauthorized", "WWW-Authenticate: Digest realm=\"pbx\",nonce=\"n1\",algorithm=MD5\r\n");
+                        string retry = registrar.Receive("REGISTER ");
+                        Assert.Contains("\r\nAuthorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n1\",", retry);
+                        Assert.Contains(unregister ? "\r\nExpires: 0\r\n" : "\r\nExpires: 1800\r\n", retry);
+                        Reply(registrar, retry, "200 OK", "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY\r\n");
+                        Assert.True(done.Result);
+                    }
+                }
+                finally { r.DestroySIPChannel(); }
+            }
+        }
+
+        [Fact]
+        public void ProxyChallengeIsAnsweredWhateverTheOrderOfItsParameters()
+        {
+            var r = new BelraVio { sIPAddress = Net.Local, sContactIPAddress = Net.Local };
+            using (var registrar = new Peer(5060))
+            {
+                try
+                {
+                    var done = Task.Run(() => r.RegisterExtensionWithPhoneSystem(Net.Local, "1001", "secret1001", "1001", Key.Sip));
+                    Reply(registrar, registrar.Receive("REGISTER "), "407 Proxy Authentication Required", "Proxy-Authenticate: Digest realm=\"pbx\",nonce=\"n1\",algorithm=MD5\r\n");
+                    string retry = registrar.Receive("REGISTER ");
+                    Assert.Contains("Proxy-Authorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n1\",", retry);
+                    Reply(registrar, retry, "407 Proxy Authentication Required", "Proxy-Authenticate: Digest realm=\"pbx\",algorithm=MD5,nonce=\"n2\"\r\n");
+                    retry = registrar.Receive("REGISTER ");
+                    Assert.Contains("Proxy-Authorization: Digest username=\"1001\",realm=\"pbx\",nonce=\"n2\",", retry);
+                    Reply(registrar, retry, "200 OK", "");
+                    Assert.True(done.Result);
+                }
+                finally { r.DestroySIPChannel(); }
+            }
         }
     }
 }
