@@ -31,6 +31,18 @@ namespace SingleAgentAutoDialer.Tests
             mail.Clear();
         }
 
+        /// <summary>Support, with the request form filled in and sent.</summary>
+        private static void Request(Form1 form, string description)
+        {
+            using (Ui.When(f => f is RequestIssueInfoForm, f =>
+            {
+                Dialer.Get<TextBox>(f, "txtEmailAddress").Text = "agent@example.org";
+                Dialer.Get<TextBox>(f, "txtDescription").Text = description;
+                Dialer.Call(f, "bSend_Click", null, EventArgs.Empty);
+            }))
+                Dialer.Click(form, "supportToolStripMenuItem1_Click");
+        }
+
         [Fact]
         public void SupportSendsOneMessageWithDescriptionAndLogs()
         {
@@ -45,13 +57,7 @@ namespace SingleAgentAutoDialer.Tests
                 var before = LogNames(logs);
                 mail.Clear();
 
-                using (Ui.When(f => f is RequestIssueInfoForm, f =>
-                {
-                    Dialer.Get<TextBox>(f, "txtEmailAddress").Text = "agent@example.org";
-                    Dialer.Get<TextBox>(f, "txtDescription").Text = "Calls drop after transfer";
-                    Dialer.Call(f, "bSend_Click", null, EventArgs.Empty);
-                }))
-                    Dialer.Click(form, "supportToolStripMenuItem1_Click");
+                Request(form, "Calls drop after transfer");
 
                 Mail sent = Assert.Single(mail.Messages());
                 Assert.Equal(SupportAddress, sent.Header("To"));
@@ -69,13 +75,7 @@ namespace SingleAgentAutoDialer.Tests
                 // With no log folder yet, the request goes without logs.
                 Directory.Delete(logs, true);
                 mail.Clear();
-                using (Ui.When(f => f is RequestIssueInfoForm, f =>
-                {
-                    Dialer.Get<TextBox>(f, "txtEmailAddress").Text = "agent@example.org";
-                    Dialer.Get<TextBox>(f, "txtDescription").Text = "No logs yet";
-                    Dialer.Call(f, "bSend_Click", null, EventArgs.Empty);
-                }))
-                    Dialer.Click(form, "supportToolStripMenuItem1_Click");
+                Request(form, "No logs yet");
                 Assert.Contains("No logs yet", Assert.Single(mail.Messages()).Body);
                 Assert.DoesNotContain(Ui.Do(() => Application.OpenForms.Cast<Form>().ToList()), f => f is frmSubmittingRequestPleaseWait);
             }
