@@ -285,7 +285,9 @@ namespace SingleAgentAutoDialer
 
                 if (dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows.Count >= 1)
                 {
-                    sProcessedCalls = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selProcessedCalls"].ToString();
+                    // The shares below are taken of at least one call, so before any call is
+                    // processed they show 0%, not NaN.
+                    sProcessedCalls = Math.Max(1, Convert.ToInt64(dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selProcessedCalls"])).ToString();
                     chart1.Titles[0].Text = "Calls Processed: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selProcessedCalls"].ToString();
 
                     // Despite the variable name, this holds the connected-call count.
