@@ -523,12 +523,11 @@ namespace SingleAgentAutoDialer
                 Close();
 
                 // Run Application Update application.
-                // Get current directory.
-                string dir = Directory.GetCurrentDirectory();
+                // The updater is installed in the executable's folder, whatever the working
+                // directory is.
+                string dir = AppDomain.CurrentDomain.BaseDirectory;
 
-                // The path comes from the current working directory, not the executable's folder.
-                // The two can differ if the working directory was changed.
-                Process.Start(dir + "\\" + "ApplicationUpdate.exe");
+                Process.Start(Path.Combine(dir, "ApplicationUpdate.exe"));
 
                 Application.DoEvents();
             }
