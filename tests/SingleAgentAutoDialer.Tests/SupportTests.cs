@@ -86,7 +86,7 @@ namespace SingleAgentAutoDialer.Tests
         }
 
         [Fact]
-        public void RequestFormRefusesMissingFieldAndCancelLeavesBothEmpty()
+        public void RequestFormRefusesMissingFieldOrBadAddressAndCancelLeavesBothEmpty()
         {
             lock (Ui.Messages) Ui.Messages.Clear();
             RequestIssueInfoForm request = Ui.Do(() => { var f = new RequestIssueInfoForm(); f.Show(); return f; });
@@ -98,7 +98,14 @@ namespace SingleAgentAutoDialer.Tests
                 Assert.False(Ui.Do(() => request.IsDisposed));
                 Assert.Equal("", request.sEmailAddress);
 
+                // A malformed address never reaches the sending handler, whose MailAddress would throw.
                 Ui.Do(() => Dialer.Get<TextBox>(request, "txtDescription").Text = "Something");
+                Ui.Do(() => Dialer.Get<TextBox>(request, "txtEmailAddress").Text = "agent at example");
+                Dialer.Click(request, "bSend_Click");
+                Assert.True(Ui.MessageSeen("Please enter a valid email address. Thank you."));
+                Assert.False(Ui.Do(() => request.IsDisposed));
+                Assert.Equal("", request.sEmailAddress);
+
                 Dialer.Click(request, "bCancel_Click");
                 Assert.True(Ui.Do(() => request.IsDisposed));
                 Assert.Equal("", request.sEmailAddress);
