@@ -345,8 +345,7 @@ namespace fenrilia
             //
         }     
         /// <summary>
-        /// Codes with no branch here, such as EV_CALL_CANCELLED, EV_NOTIFY or EV_CALL_TIMEOUT, fall
-        /// through and are reported as "EV_NONE".
+        /// Names each defined call event code; any other number is reported as "EV_NONE".
         /// </summary>
         public string sReturnCallStatusString(int iResponse)
         {
@@ -399,6 +398,34 @@ namespace fenrilia
                 if (this.EV_NOT_FOUND == iResponse)
                 {
                     return "EV_NOT_FOUND";
+                }
+                if (this.EV_CALL_CANCELLED == iResponse)
+                {
+                    return "EV_CALL_CANCELLED";
+                }
+                if (this.EV_NOTIFY == iResponse)
+                {
+                    return "EV_NOTIFY";
+                }
+                if (this.EV_ACCEPTED == iResponse)
+                {
+                    return "EV_ACCEPTED";
+                }
+                if (this.EV_CALL_TRANSFERRED == iResponse)
+                {
+                    return "EV_CALL_TRANSFERRED";
+                }
+                if (this.EV_CALL_TIMEOUT == iResponse)
+                {
+                    return "EV_CALL_TIMEOUT";
+                }
+                if (this.EV_WAIT_FOR_FINAL_RESPONSE == iResponse)
+                {
+                    return "EV_WAIT_FOR_FINAL_RESPONSE";
+                }
+                if (this.EV_EMPTY_RESPONSE == iResponse)
+                {
+                    return "EV_EMPTY_RESPONSE";
                 }
                 return "EV_NONE";
             }

@@ -59,8 +59,7 @@ namespace CallExample
                     iEvent = oChannel.WaitForEventNotification(5000, oChannel.EV_ACCEPTED, "CallExample");
                     Console.WriteLine("SIPRefer " + sTransferTo + ": " + (iEvent == oChannel.EV_ACCEPTED ? "EV_ACCEPTED" : iEvent.ToString()));
                     iEvent = oChannel.WaitForEventThreeNotifications(5000, oChannel.EV_CALL_TRANSFERRED, oChannel.EV_NOTIFY, oChannel.EV_CALL_DISCONNECTED);
-                    // sReturnCallStatusString names the call events; the transfer's events are compared by number.
-                    Console.WriteLine("Transfer: " + (iEvent == oChannel.EV_CALL_TRANSFERRED ? "EV_CALL_TRANSFERRED" : iEvent == oChannel.EV_NOTIFY ? "EV_NOTIFY (refused)" : oChannel.sReturnCallStatusString(iEvent)));
+                    Console.WriteLine("Transfer: " + oChannel.sReturnCallStatusString(iEvent) + (iEvent == oChannel.EV_NOTIFY ? " (refused)" : ""));
 
                     oChannel.SIPBye(sPhoneSystemIPAddress, sUsername, sPassword, false, 5060);
                     iEvent = oChannel.WaitForEventNotification(2000, oChannel.EV_CALL_DISCONNECTED, "CallExample");

@@ -17,7 +17,7 @@ namespace fenrilia.Tests
             Assert.Equal("EV_CALL_CONNECTED", b.sReturnCallStatusString(b.EV_CALL_CONNECTED));
             Assert.Equal("EV_BUSY_HERE", b.sReturnCallStatusString(b.EV_BUSY_HERE));
             Assert.Equal("EV_NOT_FOUND", b.sReturnCallStatusString(b.EV_NOT_FOUND));
-            Assert.Equal("EV_NONE", b.sReturnCallStatusString(b.EV_CALL_TIMEOUT));
+            Assert.Equal("EV_CALL_TIMEOUT", b.sReturnCallStatusString(b.EV_CALL_TIMEOUT));
         }
 
         [Fact]
