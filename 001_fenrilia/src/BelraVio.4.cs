@@ -590,6 +590,9 @@ namespace fenrilia
 			catch (Exception eeee)
 			{
 				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "StartRTPRecvRelayPort Exception[" + iSrcPort.ToString() + "] Exception: " + eeee.ToString(), bTurnOffLogging);
+				// A failed start releases the port and the recording file it opened.
+				if (RTPSocket != null) RTPSocket.Close();
+				if (bCallRecordingOn == true && fsRecordingRTP != null) fsRecordingRTP.Close();
 			}
 		}
 
