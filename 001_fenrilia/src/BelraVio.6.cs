@@ -182,9 +182,13 @@ namespace fenrilia
                     SIPLogMessageOnly(Convert.ToInt32(sViarPort) - 52100, sProcessMessageToSend, bTurnOffLogging);
                     sInboundCallerID = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyFromInfo;
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyTerminationInfo = "BYE sip:" + GetSIPMessageValue(sSIPMessageReceived, "BYE sip:", "\n", 8);
+                    bool bRepeatedBye = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].hGotDisconnectedCall.WaitOne(0); //A retransmitted BYE finds the call ended already
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].hGotDisconnectedCall.Set();
-                    Interlocked.Decrement(ref iGlobalCounterInbound);
-                    Interlocked.Decrement(ref iGlobalInboundAudioPort);
+                    if (!bRepeatedBye)
+                    {
+                        Interlocked.Decrement(ref iGlobalCounterInbound);
+                        Interlocked.Decrement(ref iGlobalInboundAudioPort);
+                    }
                 }
                 else if (sSIPMessageReceived.IndexOf("SUBSCRIBE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
