@@ -63,7 +63,7 @@ namespace fenrilia
                 {
                     iGuidanceCounter = 5;
                     sMessage =
-                          "BYE " + sConactInformation.Replace("<", "").Replace(">", "").Replace(" ", "").Replace("+", "") + " SIP/2.0\r\n" +
+                          "BYE " + sContactInformation.Replace("<", "").Replace(">", "").Replace(" ", "").Replace("+", "") + " SIP/2.0\r\n" +
                           "Via: SIP/2.0/UDP " + sIPAddress + ":" + Convert.ToString(iChannelPort) + ";branch=z9hG4bK-" + CalculateMD5HashToHex(Convert.ToString(iChannelPort) + DateTime.Now.ToString()) + ";rport\r\n" +
                           "From: \"" + sUserName + "\" <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                           "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTagRinging + "\r\n" +
@@ -222,7 +222,7 @@ namespace fenrilia
                 udpClient.Connect(sPhoneSystemIPAddress, iInviteSIPClientPort);
 
                 sMessage =
-                      "BYE " + sConactInformation.Replace("<", "").Replace(">", "").Replace(" ", "").Replace("+", "") + " SIP/2.0\r\n" +
+                      "BYE " + sContactInformation.Replace("<", "").Replace(">", "").Replace(" ", "").Replace("+", "") + " SIP/2.0\r\n" +
                       "Via: SIP/2.0/UDP " + sIPAddress + ":" + Convert.ToString(iChannelPort) + ";branch=z9hG4bK-" + CalculateMD5HashToHex(Convert.ToString(iChannelPort) + DateTime.Now.ToString()) + ";rport\r\n" +
                       "From: \"" + sUserName + "\" <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                       "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTagRinging + "\r\n" +
@@ -271,7 +271,7 @@ namespace fenrilia
                 // "INVITE" replaced by "CANCEL", so it refers to the pending INVITE transaction.
                 // It has no To tag. Credentials are added only when the INVITE itself needed proxy
                 // authentication.
-                if (bProxyAuthticationWasRequired)
+                if (bProxyAuthenticationWasRequired)
                 {
                     sMessage =
                           "CANCEL sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060 SIP/2.0\r\n" +
@@ -282,7 +282,7 @@ namespace fenrilia
                           "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
                           "CSeq:" + sSessionProgressSequenceNumber.Replace("INVITE", "") + "CANCEL\r\n" +
                          "Proxy-Authorization: Digest username=\"" + sUserName + "\"," +
-                          "realm=" + sPARealmTagTag + ",nonce=\"" + sInviteNonce + "\"," +
+                          "realm=" + sPARealmTag + ",nonce=\"" + sInviteNonce + "\"," +
                           "uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\"" +
                           ",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
           "User-Agent: PrileDor SIP Stack\r\n" +

@@ -144,7 +144,7 @@ namespace fenrilia
             		strViaIP = strViaAddress.Substring(0, strViaAddress.IndexOf(":"));
 			strViaPort = strViaAddress.Substring(strViaAddress.IndexOf(":") + 1, strViaAddress.Length - (strViaAddress.IndexOf(":") + 1));
 
-                    String strToTagNew =CreatShortTag();
+                    String strToTagNew =CreateShortTag();
 	                String strFrom = GetSIPMessageValue(dataStr, "From:", "\n", 5).Split(new[] { "sip:" }, StringSplitOptions.None)[1].Split('@')[0];
 			String strRInstance = GetSIPMessageValue(dataStr, "rinstance=", ">", 10);
 			String strTo = GetSIPMessageValue(dataStr, "To:", "\n", 3);

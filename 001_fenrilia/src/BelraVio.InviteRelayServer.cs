@@ -165,7 +165,7 @@ namespace fenrilia
 				if (bHold == false)
 				{
 					strRequestStart = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">\r\n";
-					sRegistrationTag = CreatShortTag();
+					sRegistrationTag = CreateShortTag();
 					bCallOnHold = false;
 
 				}
@@ -199,7 +199,7 @@ namespace fenrilia
 				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP " + sRTPPayload + " 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
 
 
-				bProxyAuthticationWasRequired = false;
+				bProxyAuthenticationWasRequired = false;
 
 				iCallMessageResponse = EV_CALL_DIALING;
 

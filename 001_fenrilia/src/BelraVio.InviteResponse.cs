@@ -75,9 +75,9 @@ namespace fenrilia
                             // parameter, the value runs to the end of the line instead. The quoted
                             // form is kept for the Proxy-Authorization header, and the unquoted
                             // copy is used later by the ACK sent after 200 OK.
-                            sPARealmTagTag = GetSIPMessageValueStartingAtProxyAuthenticate(sSIPMessageReceived, "realm=", ",", 6);
-                            if (sPARealmTagTag == null) sPARealmTagTag = GetSIPMessageValueStartingAtProxyAuthenticate(sSIPMessageReceived, "realm=", "\n", 6);
-                            sRegisterRealm = sPARealmTagTag.Replace("\"", "");
+                            sPARealmTag = GetSIPMessageValueStartingAtProxyAuthenticate(sSIPMessageReceived, "realm=", ",", 6);
+                            if (sPARealmTag == null) sPARealmTag = GetSIPMessageValueStartingAtProxyAuthenticate(sSIPMessageReceived, "realm=", "\n", 6);
+                            sRegisterRealm = sPARealmTag.Replace("\"", "");
 
                             // The To tag the proxy added to the 407 must be echoed in the ACK,
                             // because the ACK for a non-2xx final response belongs to the same
@@ -181,7 +181,7 @@ namespace fenrilia
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
                                 "CSeq: " + iSequenceInviteCounters.ToString() + " INVITE\r\n" +
                                 "Content-Length: " + stmp.Length.ToString() + "\r\n" +
-                                "Proxy-Authorization: Digest username=\"" + sUserName + "\",realm=" + sPARealmTagTag + ",nonce=\"" + sInviteNonce + "\",uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
+                                "Proxy-Authorization: Digest username=\"" + sUserName + "\",realm=" + sPARealmTag + ",nonce=\"" + sInviteNonce + "\",uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
                                 "Content-Type: application/sdp\r\n" +
                                 "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY, MESSAGE, SUBSCRIBE, INFO\r\n" +
                                 "Max-Forwards: 70\r\n\r\n" +
@@ -204,7 +204,7 @@ namespace fenrilia
                             LogMessage(iCurrentChannelNum, 0, LF_INFO, "RespondToInviteSIPMessage::With Message[" + sSIPMessage + "]", bTurnOffLogging);
                             SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sSIPMessage + "]", bTurnOffLogging);
 
-                            bProxyAuthticationWasRequired = true;
+                            bProxyAuthenticationWasRequired = true;
 
                             // The call is still being set up. The result of the authenticated
                             // INVITE arrives as a later message.
@@ -334,7 +334,7 @@ namespace fenrilia
                         {
                             sPhoneSystemTag = GetSIPMessageValueStartingAtTOACK(sSIPMessageReceived, "tag=", "\n", 4);
                             string sPhoneSystemCSeqNumber = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
-                            sConactInformation = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
+                            sContactInformation = GetSIPMessageValue(sSIPMessageReceived, "Contact:", "\n", 8);
 
                             // sBranch is read here, but nothing later in this method uses it.
                             string sBranch = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "rport=", ";", 6);
@@ -433,7 +433,7 @@ namespace fenrilia
                                 // angle brackets and spaces removed, and it reuses the stored
                                 // nonce and realm.
                                 string si =
-                                    "ACK " + sConactInformation.Replace("<", "").Replace(">", "").Replace(" ", "") + " SIP/2.0\r\n" +
+                                    "ACK " + sContactInformation.Replace("<", "").Replace(">", "").Replace(" ", "") + " SIP/2.0\r\n" +
                                     "From: \"" + sUserName + "\"<sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                     "To: <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n" +
                                     "Contact: <sip:" + sUserName + "@" + sContactIPAddress + ":" + iChannelPort.ToString() + ">\r\n" +

@@ -71,8 +71,8 @@ namespace fenrilia
                         // 160 samples at 8000 samples per second is one 20 ms packet, so the
                         // timestamp grows by 160 per packet, or 8000 per second at 50 packets per
                         // second.
-                        iIncementTS = iIncementTS+160;
-                        int iInt32 = System.Convert.ToInt32(iIncementTS);
+                        iIncrementTS = iIncrementTS+160;
+                        int iInt32 = System.Convert.ToInt32(iIncrementTS);
                         writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder((int)iInt32)));
                         
                         iStep=5;

@@ -237,17 +237,17 @@ namespace fenrilia
                         iStep = 1;
                         nReceived = RTPSocket.EndReceive(ar);
                         iStep = 2;
-                        if (!bSwtichRecIntFirstSecond)
+                        if (!bSwitchRecIntFirstSecond)
                         {
                             // Alternate packets stamp the first or second time, so an interval is
                             // measured for every second packet only.
                             dtRTPReceiveIntervalFirstTime = DateTime.Now;
-                            bSwtichRecIntFirstSecond = true;
+                            bSwitchRecIntFirstSecond = true;
                         }
                         else
                         {
                             dtRTPReceiveIntervalSecondTime = DateTime.Now;
-                            bSwtichRecIntFirstSecond = false;
+                            bSwitchRecIntFirstSecond = false;
                             iRTPReceiveIntervalInMSec = (int)dtRTPReceiveIntervalSecondTime.Subtract(dtRTPReceiveIntervalFirstTime).TotalMilliseconds;
                             // An interval under 26 ms counts as on time.
                             if (26 > iRTPReceiveIntervalInMSec)
@@ -980,8 +980,8 @@ namespace fenrilia
                         * should correspond to the packet period.  20ms and 160 samples of a 8 kHz 
                         * sampling rate, would give an difference of 160.
                         */
-                        iIncementTS += 160;
-                        int iTimeStamp = Convert.ToInt32(iIncementTS);
+                        iIncrementTS += 160;
+                        int iTimeStamp = Convert.ToInt32(iIncrementTS);
                         bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iTimeStamp));
 
                         iStep = 5;

@@ -103,7 +103,7 @@ namespace fenrilia
         private string sRegisterBranch = "";
         private string sPhoneSystemTagRinging = "";		//THis is our INVITE tag but the VG Response..not our use
         private string sSessionProgressSequenceNumber = "";
-        private bool bProxyAuthticationWasRequired = false;
+        private bool bProxyAuthenticationWasRequired = false;
         private bool bSentByeToVoIPProvider = false;
         private string sPhoneSystemTag = "";
         private bool bCallComplete = false;
@@ -165,7 +165,7 @@ namespace fenrilia
         private string sCallerIDLabelRegister = "";
         private bool bCallOnHold = false;
         public string sRegisterRealm = "";
-        private string sConactInformation = "";
+        private string sContactInformation = "";
         private string sFinalRouteString = "";
         //
         public string sRTPRelayIPAddressOrDomain = "";
@@ -214,7 +214,7 @@ namespace fenrilia
         //These globals are unique to THAT channel.  IF ALL the channels were in ONE dll, you
         //would need to create a structure or array :)
         private int iChannelInstanceSequenceNumber = 0;
-        private string sPARealmTagTag = "";
+        private string sPARealmTag = "";
         
         //WAVE File automatic recording globals------------------
         public string sRecFileName = "";				//Full path to the recording file
@@ -224,7 +224,7 @@ namespace fenrilia
         /// A short, so incrementing past 32767 wraps to a negative value.
         /// </summary>
         private short usRTPSequenceNumber = 1000;		//Set to any value
-        private int iIncementTS = 80000;
+        private int iIncrementTS = 80000;
         //
         public int iTimerChannel = 0;					//Generic Create Timer
         private bool bG711MediaFileComplete = false;	//Deprecated...
@@ -286,7 +286,7 @@ namespace fenrilia
             SET_UNIQUE_SIP_CALLERID_INFO = 802,
             DELETE_UNIQUE_SIP_CALLERID_INFO = 803;
 
-        private bool bSwtichRecIntFirstSecond = false;
+        private bool bSwitchRecIntFirstSecond = false;
         private DateTime dtRTPReceiveIntervalFirstTime = new DateTime(); 
         private DateTime dtRTPReceiveIntervalSecondTime = new DateTime();
         public int iRTPReceiveIntervalInMSec = 0;
@@ -710,7 +710,7 @@ namespace fenrilia
  
         #region "Registration"
        
-        private string CreatShortTag()
+        private string CreateShortTag()
         {
             try
             {
