@@ -349,10 +349,10 @@ namespace fenrilia
                     // method does not refresh it.
                     do
                     {
-                        //check how many seconds are left
-                        int iSecondsLeft = (int)dtEndDateTime.Subtract(DateTime.Now).TotalMilliseconds;
-                        LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Request iSecondsLeft[" + iSecondsLeft.ToString() + "]", bTurnOffLogging);
-                        if (iSecondsLeft <= 0)
+                        //check how many milliseconds are left
+                        int iMillisecondsLeft = (int)dtEndDateTime.Subtract(DateTime.Now).TotalMilliseconds;
+                        LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Request iSecondsLeft[" + iMillisecondsLeft.ToString() + "]", bTurnOffLogging);
+                        if (iMillisecondsLeft <= 0)
                         {
                             LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::TIME OUT HAS OCCURED[" + DateTime.Now.ToString() + "]", bTurnOffLogging);
                             return EV_CALL_NOT_ANSWERED;
@@ -360,7 +360,7 @@ namespace fenrilia
                         // A SocketException from Receive, including the receive timeout expiring,
                         // is caught below and returns EV_NONE, not EV_CALL_NOT_ANSWERED. Only the
                         // check above yields the timeout result.
-                        udpClient.Client.ReceiveTimeout = iSecondsLeft;
+                        udpClient.Client.ReceiveTimeout = iMillisecondsLeft;
 
                         // Incoming bytes are decoded with the system default encoding, while
                         // outgoing messages use ASCII.
@@ -455,7 +455,7 @@ namespace fenrilia
         }
         
 
-        public bool GetIncomingCallEventNotification(string sUniquSIPCllerID, int iWFICNWaitTime, int iWFICNEventType)
+        public bool GetIncomingCallEventNotification(string sUniqueSIPCallerID, int iWFICNWaitTime, int iWFICNEventType)
         {
             bool bMyReturnValue = false;
 
@@ -464,7 +464,7 @@ namespace fenrilia
                 // The lookup and the handle come from the inbound stack instance, not from this
                 // instance.
                 int iGetIndexOfUniqSIPCallerInfo = oBelraVioObjectInstanceInbound.SetGetDeleteUniqueSIPIncomingCallInformation
-                    (sUniquSIPCllerID, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    (sUniqueSIPCallerID, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
 
                 // Only EV_CALL_DISCONNECTED is waited on. Any other event type returns false at
                 // once without waiting.
@@ -482,12 +482,12 @@ namespace fenrilia
             }
         }
 
-        public string WaitForIncomingCallDisconnectNotification(string sUniquSIPCllerID, int iWFICNWaitTime)
+        public string WaitForIncomingCallDisconnectNotification(string sUniqueSIPCallerID, int iWFICNWaitTime)
         {
             try
             {
                 int iGetIndexOfUniqSIPCallerInfo = SetGetDeleteUniqueSIPIncomingCallInformation
-                    (sUniquSIPCllerID, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    (sUniqueSIPCallerID, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
 
                 // The return value of WaitOne is ignored. Whether the disconnect arrived or the
                 // wait timed out, the entry is deleted next and its termination info is returned.
@@ -496,7 +496,7 @@ namespace fenrilia
                 string sMyTerminationInfo = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallerInfo].sMyTerminationInfo;
 
                 SetGetDeleteUniqueSIPIncomingCallInformation
-                    (sUniquSIPCllerID, DELETE_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    (sUniqueSIPCallerID, DELETE_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
 
                 return sMyTerminationInfo;
             }

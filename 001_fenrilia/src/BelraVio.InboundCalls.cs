@@ -38,7 +38,7 @@ namespace fenrilia
             }
         }
 
-        public int SetGetDeleteUniqueSIPIncomingCallInformation(string sUniqueIncomingSIPCallID, int iGetOrSet, string sFnMyToInfo, string sFnMyFromInfo, string sFnMyContactInfo, string sFnMyCSeqNo, string sFnSDPInfoFromInviteCIPAddressEquals, string sFnInboundCallFromCallerIDNumberOnly, string sFnSDPInfoFromInviteMAudioEquals, string sFnNegotiatedInboundAudioPort, string sFnClientsSIPPort, string sFnRegVia, string sFnCallerIDTag, string sFNsRegContact)
+        public int SetGetDeleteUniqueSIPIncomingCallInformation(string sUniqueIncomingSIPCallID, int iGetOrSet, string sFnMyToInfo, string sFnMyFromInfo, string sFnMyContactInfo, string sFnMyCSeqNo, string sFnSDPInfoFromInviteCIPAddressEquals, string sFnInboundCallFromCallerIDNumberOnly, string sFnSDPInfoFromInviteMAudioEquals, string sFnNegotiatedInboundAudioPort, string sFnClientsSIPPort, string sFnRegVia, string sFnCallerIDTag, string sFnRegContact)
         {
             try
             {
@@ -72,7 +72,7 @@ namespace fenrilia
                             arrstrIncomingCallInformation[i].sClientsSIPPort = sFnClientsSIPPort;
                             arrstrIncomingCallInformation[i].sRegVia = sFnRegVia;
                             arrstrIncomingCallInformation[i].sCallerIDTag = sFnCallerIDTag;
-                            arrstrIncomingCallInformation[i].sRegContact = sFNsRegContact;
+                            arrstrIncomingCallInformation[i].sRegContact = sFnRegContact;
                             
                             return i; //Found Record
 

@@ -15,7 +15,7 @@ namespace fenrilia
 		{
 			string message = "";
 			bool bDataReady = false;
-			bool dataWaiting = false;
+			bool bReceiveTimedOut = false;
 			bool bOnlySleepTimer = false;
 
 
@@ -50,7 +50,7 @@ namespace fenrilia
 					//this is used to recieve the acknowledgement
 					do
 					{
-						dataWaiting = false;
+						bReceiveTimedOut = false;
 
 						if (bOnlySleepTimer == true)
 						{
@@ -62,7 +62,7 @@ namespace fenrilia
 							{
 								if (String.Compare(sockex.SocketErrorCode.ToString(), "TimedOut") == 0)
 								{
-									dataWaiting = true;
+									bReceiveTimedOut = true;
 								}
 								else
 								{
@@ -79,7 +79,7 @@ namespace fenrilia
 						//this is used to validate the content again
 
 
-						if (dataWaiting == false)
+						if (bReceiveTimedOut == false)
 						{
 							iCallMessageResponse = RespondToInviteSIPMessage(sCurrentPhoneSystemIPAddress, sInviteUsername, sInvitePassword, message, udpClient,
 							sInviteCallerID);
@@ -123,9 +123,9 @@ namespace fenrilia
 
 				return EV_NONE;
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "WaitForEventNotification exception[2]:" + eeee.ToString(), bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "WaitForEventNotification exception[2]:" + ex.ToString(), bTurnOffLogging);
 				return EV_NONE;
 			}
 		}
@@ -135,7 +135,7 @@ namespace fenrilia
 		public bool SIPInvite(string sPhoneNumber, string sPhoneSystemIPAddress, string sUserName, string sPassword, string sCallerIDLabel, bool bHold, int iInviteAudioPort, int iInviteSIPClientPort, bool bPrimaryCall)
 		{
 			string strInvite = "";
-			string strRequestStart = "";
+			string strToHeader = "";
 
 			try
 			{
@@ -164,14 +164,14 @@ namespace fenrilia
 
 				if (bHold == false)
 				{
-					strRequestStart = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">\r\n";
+					strToHeader = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">\r\n";
 					sRegistrationTag = CreateShortTag();
 					bCallOnHold = false;
 
 				}
 				else
 				{
-					strRequestStart = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n";
+					strToHeader = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n";
 					bCallOnHold = true;
 				}
 
@@ -193,7 +193,7 @@ namespace fenrilia
 				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP " + sRTPPayload + " 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
 
 				strInvite = "INVITE sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + " SIP/2.0\r\nVia: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\nFrom: \"" +
-				sInviteCallerID + "\" <sip:" + sInviteCallerID + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" + strRequestStart + "Contact: <sip:" + sUserName + "@" + sContactIPAddress + ":" + iChannelPort.ToString() + ">\r\n" +
+				sInviteCallerID + "\" <sip:" + sInviteCallerID + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" + strToHeader + "Contact: <sip:" + sUserName + "@" + sContactIPAddress + ":" + iChannelPort.ToString() + ">\r\n" +
 				"Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
 				"CSeq: " + iSequenceInviteCounters.ToString() + " INVITE\r\nAllow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY, MESSAGE, SUBSCRIBE, INFO\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Type: application/sdp\r\nContent-Length: " + strInviteMessage.Length.ToString() + "\r\nMax-Forwards: 70\r\n\r\n" +
 				"v=0\r\no=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\ns=-\r\nc=IN IP4 " + sContactIPAddress + "\r\nt=0 0\r\nm=audio " + iInviteAudioPort.ToString() + " RTP/AVP " + sRTPPayload + " 101\r\n" + sRTPMAP + "a=rtpmap:101 telephone-event/8000\r\na=fmtp:101 0-15\r\n\r\n";
@@ -223,59 +223,59 @@ namespace fenrilia
 
 				return true;
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPInvite ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPInvite ----[" + ex.ToString() + "]", bTurnOffLogging);
 				return false;
 			}
 		}
 
 
-		private string Calculate407ResponseRegister(string input, string sPhoneSysIP, string sUsrnm, string sPsswrd)
+		private string Calculate407ResponseRegister(string sNonce, string sPhoneSysIP, string sUserName, string sPassword)
 		{
 			//hashStr=md5(username:realm:password) -- OBTAIN HASH
 			//hashStr2=md5(REGISTER:sip:host:5060) -- OBTAIN HASH
 
 			try
 			{
-				string hashStr = CalculateMD5HashToHex(sUsrnm + ":" + sRegisterRealm + ":" + sPsswrd
+				string hashStr = CalculateMD5HashToHex(sUserName + ":" + sRegisterRealm + ":" + sPassword
 				);
 
 				string hashStr2 = CalculateMD5HashToHex(
 				"REGISTER" + ":" + "sip:" + sPhoneSysIP + ":" + "5060");
 
-				string response = CalculateMD5HashToHex(hashStr + ":" + input + ":" + hashStr2);
+				string response = CalculateMD5HashToHex(hashStr + ":" + sNonce + ":" + hashStr2);
 
 				return response;
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in Calculate407ResponseRegister ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in Calculate407ResponseRegister ----[" + ex.ToString() + "]", bTurnOffLogging);
 				return null;
 			}
 		}
 
-		private string Calculate407ResponseInvite(string input, string sPhoneSysIP, string sUsrnm, string sPsswrd)
+		private string Calculate407ResponseInvite(string sNonce, string sPhoneSysIP, string sUserName, string sPassword)
 		{
-			//The input string must be the nonce in the challenge response
+			//The sNonce string must be the nonce in the challenge response
 
 			//hashStr=md5(username:realm:password) -- OBTAIN HASH
 			//hashStr2=md5(INVITE:sip:" + sInvitePhoneNumber + "@" + sPhoneSysIP + ")
 
 			try
 			{
-				string hashStr = CalculateMD5HashToHex(sUsrnm + ":" + sRegisterRealm + ":" + sPsswrd);
+				string hashStr = CalculateMD5HashToHex(sUserName + ":" + sRegisterRealm + ":" + sPassword);
 
 				string hashStr2 = CalculateMD5HashToHex("INVITE" + ":" + "sip:" + sInvitePhoneNumber + "@" + sPhoneSysIP);
 
-				string response = CalculateMD5HashToHex(hashStr + ":" + input + ":" + hashStr2);
+				string response = CalculateMD5HashToHex(hashStr + ":" + sNonce + ":" + hashStr2);
 
 				return response;
 
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in Calculate407ResponseInvite ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in Calculate407ResponseInvite ----[" + ex.ToString() + "]", bTurnOffLogging);
 				return null;
 			}
 		}
@@ -301,9 +301,9 @@ namespace fenrilia
 
 				return sbCalculateMD5HashToHexUPPER.ToString().ToUpper();
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CalculateMD5HashToHexUPPER ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CalculateMD5HashToHexUPPER ----[" + ex.ToString() + "]", bTurnOffLogging);
 				return null;
 			}
 		}
@@ -328,9 +328,9 @@ namespace fenrilia
 
 				return sbCalculateMD5HashToHex.ToString();
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CalculateMD5HashToHex ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CalculateMD5HashToHex ----[" + ex.ToString() + "]", bTurnOffLogging);
 				return null;
 			}
 		}
@@ -344,9 +344,9 @@ namespace fenrilia
 				bSIPStopped = true;
 				mainSocket.Close(); //close the port so that no more datagrams are recieved
 			}
-			catch (Exception eeeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "StopSIPPrimarySIPPort - Exception [" + eeeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "StopSIPPrimarySIPPort - Exception [" + ex.ToString() + "]", bTurnOffLogging);
 			}
 		}
 
@@ -373,9 +373,9 @@ namespace fenrilia
 
 				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "CloseRTPPort - RTP port closed", bTurnOffLogging);
 			}
-			catch (Exception eeeee)
+			catch (Exception ex)
 			{
-				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "CloseRTPPort exception:" + eeeee.ToString(), bTurnOffLogging);
+				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "CloseRTPPort exception:" + ex.ToString(), bTurnOffLogging);
 			}
 		}
 
@@ -417,9 +417,9 @@ namespace fenrilia
 
 					int iMeasureOfSilence = 130;
 					int iCountDiscreteSamples = 0;
-					for (int iCoutDiscreteIteration = 12; iCoutDiscreteIteration < iBytesReceived - 12; iCoutDiscreteIteration++)
+					for (int iCountDiscreteIteration = 12; iCountDiscreteIteration < iBytesReceived - 12; iCountDiscreteIteration++)
 					{
-						if (!((Convert.ToInt32(byteData[iCoutDiscreteIteration]) < 220 || Convert.ToInt32(byteData[iCoutDiscreteIteration]) > 255) && (Convert.ToInt32(byteData[iCoutDiscreteIteration]) < 90 || Convert.ToInt32(byteData[iCoutDiscreteIteration]) > 127) && (Convert.ToInt32(byteData[iCoutDiscreteIteration]) < 30 || Convert.ToInt32(byteData[iCoutDiscreteIteration]) > 65))) iCountDiscreteSamples++;
+						if (!((Convert.ToInt32(byteData[iCountDiscreteIteration]) < 220 || Convert.ToInt32(byteData[iCountDiscreteIteration]) > 255) && (Convert.ToInt32(byteData[iCountDiscreteIteration]) < 90 || Convert.ToInt32(byteData[iCountDiscreteIteration]) > 127) && (Convert.ToInt32(byteData[iCountDiscreteIteration]) < 30 || Convert.ToInt32(byteData[iCountDiscreteIteration]) > 65))) iCountDiscreteSamples++;
 					}
 
 					if (iCountDiscreteSamples >= 145)
@@ -515,9 +515,9 @@ namespace fenrilia
 			}
 			catch (Exception se)
 			{
-				Exception eeee;
-				eeee = se;
-				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "OnRTPRelayReceive-Exception[" + iLogLevel.ToString() + "]: " + eeee.ToString(), bTurnOffLogging);
+				Exception ex;
+				ex = se;
+				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "OnRTPRelayReceive-Exception[" + iLogLevel.ToString() + "]: " + ex.ToString(), bTurnOffLogging);
 
 				try
 				{
@@ -587,9 +587,9 @@ namespace fenrilia
 				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "RTP Relay Channel Started Primary[" + iSrcPort.ToString() + "]", bTurnOffLogging);
 
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "StartRTPRecvRelayPort Exception[" + iSrcPort.ToString() + "] Exception: " + eeee.ToString(), bTurnOffLogging);
+				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "StartRTPRecvRelayPort Exception[" + iSrcPort.ToString() + "] Exception: " + ex.ToString(), bTurnOffLogging);
 				// A failed start releases the port and the recording file it opened.
 				if (RTPSocket != null) RTPSocket.Close();
 				if (bCallRecordingOn == true && fsRecordingRTP != null) fsRecordingRTP.Close();
@@ -610,9 +610,9 @@ namespace fenrilia
 
 				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "StopRTPPort - RTP port closed", bTurnOffLogging);
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CreateCallList ----[" + eeee.ToString() + "]", bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in CreateCallList ----[" + ex.ToString() + "]", bTurnOffLogging);
 			}
 		}
 
@@ -632,9 +632,9 @@ namespace fenrilia
                 pOriginalInstance = this;
                 mmTimer.Start();
             }
-            catch (Exception eeee)
+            catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, LF_INFO, "StartPrimaryMediaTimer-Exception: " + eeee.ToString(), bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "StartPrimaryMediaTimer-Exception: " + ex.ToString(), bTurnOffLogging);
             }
         }
 
@@ -646,9 +646,9 @@ namespace fenrilia
             {
                 mmTimer.Stop();
             }
-            catch (Exception eeee)
+            catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, LF_INFO, "StopPrimaryMediaTimer-Exception: " + eeee.ToString(), bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "StopPrimaryMediaTimer-Exception: " + ex.ToString(), bTurnOffLogging);
             }
 
         }
@@ -678,9 +678,9 @@ namespace fenrilia
 
 				LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIP Stack Started", bTurnOffLogging);
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_INFO, "StartSIP-Exception: " + eeee.ToString(), bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_INFO, "StartSIP-Exception: " + ex.ToString(), bTurnOffLogging);
 			}
 		}
 
@@ -695,14 +695,14 @@ namespace fenrilia
 				{
 				int iReceivedBytes = mainSocket.EndReceive(ar);
 
-				string bStrData;
+				string sReceivedMessage;
 
-				bStrData = Encoding.Default.GetString(byteDataSIPPrimaryIn, 0, iReceivedBytes);
+				sReceivedMessage = Encoding.Default.GetString(byteDataSIPPrimaryIn, 0, iReceivedBytes);
 
-				LogMessage(iCurrentChannelNum, 0, LF_INFO, "Got SIP Message on Port 5060 Length[" + bStrData.Length.ToString() + "] Message [" + bStrData + "].", bTurnOffLogging);
-				if (bStrData.IndexOf("SIP/2.0") >= 0)
+				LogMessage(iCurrentChannelNum, 0, LF_INFO, "Got SIP Message on Port 5060 Length[" + sReceivedMessage.Length.ToString() + "] Message [" + sReceivedMessage + "].", bTurnOffLogging);
+				if (sReceivedMessage.IndexOf("SIP/2.0") >= 0)
 				{
-					string sReceivingAddressPort = GetSIPMessageValueStartingAtVIAACK(bStrData, "SIP/2.0/UDP ", ";", 12);
+					string sReceivingAddressPort = GetSIPMessageValueStartingAtVIAACK(sReceivedMessage, "SIP/2.0/UDP ", ";", 12);
 					if (sReceivingAddressPort.IndexOf(":") == -1) sReceivingAddressPort += ":5060"; //A Via without a port means the default port
 
 					string sReceivingAddress = sReceivingAddressPort.Substring(0, sReceivingAddressPort.IndexOf(":"));
@@ -710,7 +710,7 @@ namespace fenrilia
 
 
 					//START CALL
-					if (bStrData.IndexOf("INVITE sip:") != -1)
+					if (sReceivedMessage.IndexOf("INVITE sip:") != -1)
 					{
 						SIPLogMessageOnly(Convert.ToInt32(sReceivingPort) - 52100, "---------------------------------------------------------------", bTurnOffLogging);
 						SIPLogMessageOnly(Convert.ToInt32(sReceivingPort) - 52100, "--------------------- START INCOMING CALL ---------------------", bTurnOffLogging);
@@ -718,10 +718,10 @@ namespace fenrilia
 					}
 
 					//ONGOING CALL
-					SIPLogMessageOnly(Convert.ToInt32(sReceivingPort) - 52100, bStrData, bTurnOffLogging);
+					SIPLogMessageOnly(Convert.ToInt32(sReceivingPort) - 52100, sReceivedMessage, bTurnOffLogging);
 
 					//Listen for SIP messages
-					bool bRespond = RespondToRegisterClientSIPMessage(sReceivingAddress, sUserNameRegister, sPasswordRegister, bStrData, udpClient,
+					bool bRespond = RespondToRegisterClientSIPMessage(sReceivingAddress, sUserNameRegister, sPasswordRegister, sReceivedMessage, udpClient,
 					sCallerIDLabelRegister);
 				}
 
@@ -736,13 +736,13 @@ namespace fenrilia
 				}
 
 			}
-			catch (ObjectDisposedException eeee)
+			catch (ObjectDisposedException ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_INFO, "OnReceive-Exception: " + eeee.ToString(), bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_INFO, "OnReceive-Exception: " + ex.ToString(), bTurnOffLogging);
 			}
-			catch (Exception eeee)
+			catch (Exception ex)
 			{
-				LogMessage(iCurrentChannelNum, 0, LF_INFO, "OnReceive-Exception: " + eeee.ToString(), bTurnOffLogging);
+				LogMessage(iCurrentChannelNum, 0, LF_INFO, "OnReceive-Exception: " + ex.ToString(), bTurnOffLogging);
 
 				if (bSIPStopped == false)
 				{

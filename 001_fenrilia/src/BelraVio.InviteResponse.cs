@@ -123,17 +123,17 @@ namespace fenrilia
                             // keeps branches of different channels apart.
                             sRegisterBranch = "z9hG4bK-" + CalculateMD5HashToHex(iChannelPort.ToString() + DateTime.Now.ToString());
 
-                            string sFromTo;
+                            string sToHeader;
 
                             // When the call is on hold the To header carries the tag from the 407;
                             // otherwise the re-INVITE goes out without a To tag.
                             if (bCallOnHold == false)
                             {
-                                sFromTo = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">\r\n";
+                                sToHeader = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">\r\n";
                             }
                             else
                             {
-                                sFromTo = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sACKPToAuth + "\r\n";
+                                sToHeader = "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sACKPToAuth + "\r\n";
                             }
 
 
@@ -157,10 +157,10 @@ namespace fenrilia
                             }
                             string sSDPPayload = string.Compare(sPCM_ULAW_ALAW, "PCMA") == 0 ? "8" : "0";
 
-                            // stmp exists only so its length can fill Content-Length. The same
+                            // sSDPBody exists only so its length can fill Content-Length. The same
                             // text is written out again after the headers, so the two copies must
                             // be kept identical or the length will be wrong.
-                            string stmp =
+                            string sSDPBody =
                                 "v=0\r\n" +
                                 "o=belravio " + iGlobalCounter.ToString() + " " + iGlobalCounter.ToString() + " IN IP4 " + sContactIPAddress + "\r\n" +
                                 "s=-\r\n" +
@@ -176,11 +176,11 @@ namespace fenrilia
                                 "INVITE sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + " SIP/2.0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\n" +
                                 "From: \"" + sInviteCallerID + "\" <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
-                                sFromTo +
+                                sToHeader +
                                 "Contact: <sip:" + sUserName + "@" + sContactIPAddress + ":" + iChannelPort + ">\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
                                 "CSeq: " + iSequenceInviteCounters.ToString() + " INVITE\r\n" +
-                                "Content-Length: " + stmp.Length.ToString() + "\r\n" +
+                                "Content-Length: " + sSDPBody.Length.ToString() + "\r\n" +
                                 "Proxy-Authorization: Digest username=\"" + sUserName + "\",realm=" + sPARealmTag + ",nonce=\"" + sInviteNonce + "\",uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
                                 "Content-Type: application/sdp\r\n" +
                                 "Allow: INVITE, ACK, CANCEL, OPTIONS, BYE, REFER, NOTIFY, MESSAGE, SUBSCRIBE, INFO\r\n" +
@@ -276,12 +276,12 @@ namespace fenrilia
 
                             // The 200 OK reuses the branch and the CSeq copied from the NOTIFY,
                             // and port 5060 is fixed.
-                            string sA = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
+                            string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
                             this.iSequenceNotifyCounters++;
 
                             sSIPMessage =
                                 "SIP/2.0 200 OK\r\n" +
-                                "Via: SIP/2.0/UDP " + sIPAddress + ":5060;rport=5060;branch=" + sA + "\r\n" +
+                                "Via: SIP/2.0/UDP " + sIPAddress + ":5060;rport=5060;branch=" + sBranch + "\r\n" +
                                 "Contact: <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060>\r\n" +
                                 "To: \"Extension " + sUserName + " Agent\"<sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060>;tag=" + sRegistrationTag + "\r\n" +
                                 "From: <sip:" + sInvitePhoneNumber + "@" + sIPAddress + ":5060>;tag=" + sPhoneSystemTag + "\r\n" +
@@ -467,7 +467,7 @@ namespace fenrilia
                         }
                         else if (sSIPMessageReceived.IndexOf("BYE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                         {
-                            string sA = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
+                            string sBranch = GetSIPMessageValue(sSIPMessageReceived, "branch=", "\n", 7);
                             string sCSeq_CountPart = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
 
                             int i = 0;
@@ -530,7 +530,7 @@ namespace fenrilia
                                 i++;
                             } while (string.Compare(arrByeVia[i], "") != 0);
 
-                            string sSIPMessage_tmp2 =
+                            string sByeOKMessage =
                                 "SIP/2.0 200 OK\r\n" +
                                 sSendBackVIA +
                                 "To: \"" + sUserName + "\"<sip:" + sUserName + "@" + sPhoneSystemIPAddress + ":5060>;tag=" + sRegistrationTag + "\r\n" +
@@ -541,11 +541,11 @@ namespace fenrilia
                                 "Content-Length: 0\r\n\r\n";
 
 
-                            sendBytes = Encoding.ASCII.GetBytes(sSIPMessage_tmp2);
+                            sendBytes = Encoding.ASCII.GetBytes(sByeOKMessage);
                             udpClient.Send(sendBytes, sendBytes.Length);
 
-                            LogMessage(iCurrentChannelNum, 0, LF_INFO, "RespondToInviteSIPMessage::With Message[" + sSIPMessage_tmp2 + "]", bTurnOffLogging);
-                            SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sSIPMessage_tmp2 + "]", bTurnOffLogging);
+                            LogMessage(iCurrentChannelNum, 0, LF_INFO, "RespondToInviteSIPMessage::With Message[" + sByeOKMessage + "]", bTurnOffLogging);
+                            SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sByeOKMessage + "]", bTurnOffLogging);
 
                             return (EV_CALL_DISCONNECTED);
                         }

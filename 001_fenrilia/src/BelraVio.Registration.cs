@@ -396,7 +396,7 @@ namespace fenrilia
 		public bool UnRegisterExtensionWithPhoneSystem(string sPhoneSysIPAddr, string sUsernamePSys, string sPasswordPSys, 
 			string sFromCallerID, string sSerialNumber)
 		{
-			bool bRegistationStatus = false;
+			bool bRegistrationStatus = false;
 
 			try
 			{
@@ -406,14 +406,14 @@ namespace fenrilia
 
 				// The first wait gives the server 5 seconds for a final answer. The second,
 				// shorter wait reads the NOTIFY that follows, and its result is ignored.
-				bRegistationStatus = WaitForEventRegistrationNotification(5000);
+				bRegistrationStatus = WaitForEventRegistrationNotification(5000);
 				WaitForEventRegistrationNotification(500);
 
 				DestroySIPChannel();
 
 				// Success needs both a 200 OK and a loop that ended on a recognised message. A
-				// timeout alone leaves bRegistationStatus false.
-				if (bRegistrationResult && bRegistationStatus)
+				// timeout alone leaves bRegistrationStatus false.
+				if (bRegistrationResult && bRegistrationStatus)
 					return true;
 				else
 					return false;
@@ -432,7 +432,7 @@ namespace fenrilia
 		public bool RegisterExtensionWithPhoneSystem(string sPhoneSysIPAddr, string sUsernamePSys, string sPasswordPSys, 
 			string sFromCallerID, string sSerialNumber)
 		{
-			bool bRegistationStatus = false;
+			bool bRegistrationStatus = false;
 
 			try
 			{
@@ -444,12 +444,12 @@ namespace fenrilia
 
 				bExitSystem = false;
 
-				bRegistationStatus = WaitForEventRegistrationNotification(5000);
+				bRegistrationStatus = WaitForEventRegistrationNotification(5000);
 				// The channel stays open after registering, unlike the unregister path, so
 				// RegisterThread can keep answering on it.
 				WaitForEventRegistrationNotification(500);
 
-				if (bRegistrationResult && bRegistationStatus)
+				if (bRegistrationResult && bRegistrationStatus)
 					return true;
 				else
 				{
@@ -547,7 +547,7 @@ namespace fenrilia
 			try
 			{
 				int iIndex = 0;
-				int iDecr = 0;
+				int iMatchIndex = 0;
 				int iLastIndex = 0;
 
 				// The two arrays are paired by position, and iIndex is raised before use, so
@@ -572,27 +572,27 @@ namespace fenrilia
 
 					do
 					{
-						iDecr = sSIPMessageInput.IndexOf(sSIPStackAbvName, iLastIndex);
-						if (iDecr >= 0)
+						iMatchIndex = sSIPMessageInput.IndexOf(sSIPStackAbvName, iLastIndex);
+						if (iMatchIndex >= 0)
 						{
-							iLastIndex = iDecr + 1;
+							iLastIndex = iMatchIndex + 1;
 							// The character before a match must be a line feed, so "f: " inside a
 							// word or a value is left alone. A match at position 0 makes Substring
 							// throw, and the catch returns the text as expanded so far.
-							sLineFeed = sSIPMessageInput.Substring(System.Convert.ToInt32(iDecr - 1), 1);
+							sLineFeed = sSIPMessageInput.Substring(System.Convert.ToInt32(iMatchIndex - 1), 1);
 
 							// Make Sure we have en Lineend before the abreviation - So it is NOT part of a word
 							if (sLineFeed[0] == '\n')
 							{
 								// Each short form is exactly 3 characters, so removing 3 and
 								// inserting the full name replaces the label in place. iLastIndex
-								// = iDecr + 1 resumes the search past this spot, so a replaced
+								// = iMatchIndex + 1 resumes the search past this spot, so a replaced
 								// label is never matched again.
-								sSIPMessageInput = sSIPMessageInput.Remove(iDecr, 3);
-								sSIPMessageInput = sSIPMessageInput.Insert(iDecr, sSIPStackFullNames[iIndex - 1]);
+								sSIPMessageInput = sSIPMessageInput.Remove(iMatchIndex, 3);
+								sSIPMessageInput = sSIPMessageInput.Insert(iMatchIndex, sSIPStackFullNames[iIndex - 1]);
 							}
 						}
-					} while (iDecr != -1);
+					} while (iMatchIndex != -1);
 				}
 
 				return sSIPMessageInput;

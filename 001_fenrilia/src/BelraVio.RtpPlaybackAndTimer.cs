@@ -38,7 +38,7 @@ namespace fenrilia
         public static bool bGotAnsweringMachine = false;
         public static AutoResetEvent hEventGotSilenceAfterAnsweringMachine = new AutoResetEvent(true);
 
-        public void SendRTPPacket(byte[] byteRTPFileData,int iOrigntResPort,string sIPAddressClnt,int iPortClnt)
+        public void SendRTPPacket(byte[] byteRTPFileData,int iOriginatingResPort,string sIPAddressClnt,int iPortClnt)
         {
             int iStep =0;
 
@@ -77,7 +77,7 @@ namespace fenrilia
                         
                         iStep=5;
                         // The local resource port number serves as the RTP source identifier.
-                        int iInt32SSRCIdentifier = iOrigntResPort;
+                        int iInt32SSRCIdentifier = iOriginatingResPort;
                         writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder((int)iInt32SSRCIdentifier)));
                         
                         iStep=6;
@@ -123,10 +123,10 @@ namespace fenrilia
             }
             catch(Exception except)
             {
-                LogMessage(iOrigntResPort, 0, LF_ERROR, "---- Exception in SendRTPPacket ----iStep["+iStep.ToString()+"]["+except.ToString()+"]",bTurnOffLogging);
+                LogMessage(iOriginatingResPort, 0, LF_ERROR, "---- Exception in SendRTPPacket ----iStep["+iStep.ToString()+"]["+except.ToString()+"]",bTurnOffLogging);
             }
         }
-        public void PlaySilenceRTPPackets(int iOrigntResPort)
+        public void PlaySilenceRTPPackets(int iOriginatingResPort)
         {
             try
             {
@@ -139,7 +139,7 @@ namespace fenrilia
                     // silence.
                     byteG711SilenceArray[index] = 0xFF;
                 }
-                SendRTPPacket(byteG711SilenceArray,iOrigntResPort,sOnClientOKAudioIPAddress,System.Convert.ToInt32(sDestAudioPort));
+                SendRTPPacket(byteG711SilenceArray,iOriginatingResPort,sOnClientOKAudioIPAddress,System.Convert.ToInt32(sDestAudioPort));
             }
             catch(Exception e)
             {
@@ -175,7 +175,7 @@ namespace fenrilia
             }
         }
         
-        public void PlayG711MediaFile(string sFileName, int iOrigntResPort, string sIPAddressClnt, int iPortClnt, string sSerialNumber)
+        public void PlayG711MediaFile(string sFileName, int iOriginatingResPort, string sIPAddressClnt, int iPortClnt, string sSerialNumber)
         {
             int iStep = 0;
 
@@ -187,7 +187,7 @@ namespace fenrilia
                         false) != 0)
                     return;
 
-                LogMessage(iOrigntResPort, 0, LF_INFO, "PlayG711MediaFile - Filename[" + sFileName + "] Client IP Address[" + sIPAddressClnt + "] Client Port["+iPortClnt.ToString()+"]",bTurnOffLogging);
+                LogMessage(iOriginatingResPort, 0, LF_INFO, "PlayG711MediaFile - Filename[" + sFileName + "] Client IP Address[" + sIPAddressClnt + "] Client Port["+iPortClnt.ToString()+"]",bTurnOffLogging);
                 
                 iStep=1;
 
@@ -198,7 +198,7 @@ namespace fenrilia
 
                 // mmTimer_Tick has no channel parameter, so it reads the channel from this field.
                 // Only one playback per instance can be tracked at a time.
-                iTimerChannel = iOrigntResPort; //save the iOrigntResPort to a global so this event handler knows which timer this corresponds to
+                iTimerChannel = iOriginatingResPort; //save the iOriginatingResPort to a global so this event handler knows which timer this corresponds to
                 sOnClientOKAudioIPAddress = sIPAddressClnt; sDestAudioPort = iPortClnt.ToString(); //mmTimer_Tick sends to these, for inbound calls too
                 bGotGoodDTMFDigit = false;
                 bG711MediaFileComplete = false;
@@ -225,7 +225,7 @@ namespace fenrilia
 
                     // This log line queries the disconnect notification again, which can add one
                     // more wait.
-                    LogMessage(iOrigntResPort, 0, LF_INFO, "DEBUG - PlayG711MediaFile bGotGoodDTMFDigit[" +bGotGoodDTMFDigit.ToString()+ 
+                    LogMessage(iOriginatingResPort, 0, LF_INFO, "DEBUG - PlayG711MediaFile bGotGoodDTMFDigit[" +bGotGoodDTMFDigit.ToString()+ 
                                                             "] bG711MediaFileComplete[" +bG711MediaFileComplete.ToString()+
                                                             "] EV_CALL_DSICONNECT [" +GetIncomingCallEventNotification(sObjectInstanceInboundUniquSIPCllerID,250, EV_CALL_DISCONNECTED)+"]- Stop RTP/Timer",bTurnOffLogging);
                 }
@@ -238,7 +238,7 @@ namespace fenrilia
                     }
                 }
 
-                LogMessage(iOrigntResPort, 0, LF_INFO, "PlayG711MediaFile bGotGoodDTMFDigit["+bGotGoodDTMFDigit.ToString()+"] bG711MediaFileComplete["+bG711MediaFileComplete.ToString()+"] - Stop RTP/Timer",bTurnOffLogging);
+                LogMessage(iOriginatingResPort, 0, LF_INFO, "PlayG711MediaFile bGotGoodDTMFDigit["+bGotGoodDTMFDigit.ToString()+"] bG711MediaFileComplete["+bG711MediaFileComplete.ToString()+"] - Stop RTP/Timer",bTurnOffLogging);
                 // Removing a new delegate works because delegates compare by target and method. If
                 // it stays attached, the next call adds a second handler and every tick sends two
                 // packets.
@@ -253,7 +253,7 @@ namespace fenrilia
            }
             catch(Exception e)
             {
-                LogMessage(iOrigntResPort, 0, LF_ERROR, "---- Exception in PlayG711MediaFile ["+iStep.ToString()+"] ----["+e.ToString()+"]",bTurnOffLogging);
+                LogMessage(iOriginatingResPort, 0, LF_ERROR, "---- Exception in PlayG711MediaFile ["+iStep.ToString()+"] ----["+e.ToString()+"]",bTurnOffLogging);
                 if (iStep == 2) pOriginalInstance.mmTimer.Tick -= new EventHandler(mmTimer_Tick); //e.g. the file could not be opened: no handler is left behind
             }
 
@@ -347,5 +347,5 @@ namespace Multimedia
 
 namespace fenrilia
 {
-    public delegate void CallBackSIPInboundCall(object sender,string sUnqeSPCallerID);
+    public delegate void CallBackSIPInboundCall(object sender,string sUniqueSIPCallerID);
 }

@@ -689,7 +689,7 @@ namespace fenrilia
         /*  - The Reference that I followed was Viper   */
         public void CreateWAVEHeaderAndFinalRecording()
         {
-            byte[] RIFFHeader;
+            byte[] byteAudioChunk;
             int headSize;
             short channels;
             int sampleRate;
@@ -699,7 +699,7 @@ namespace fenrilia
 
             try
             {
-                RIFFHeader = new byte[(160)];
+                byteAudioChunk = new byte[(160)];
                 headSize = 36;
                 channels = 1;
                 sampleRate = 8000;
@@ -738,13 +738,13 @@ namespace fenrilia
 
                 fsTempReadStream = new FileStream(sRecFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 BinaryReader br = new BinaryReader(fsTempReadStream);
-                RIFFHeader = br.ReadBytes(160); /* 160 is a constant in this method */
+                byteAudioChunk = br.ReadBytes(160); /* 160 is a constant in this method */
                 // The audio is copied in 160-byte pieces. ReadBytes returns an empty array at end
                 // of file, which ends the loop.
-                while (RIFFHeader.Length > 0)
+                while (byteAudioChunk.Length > 0)
                 {
-                    bwNew.Write(RIFFHeader, 0, RIFFHeader.Length);
-                    RIFFHeader = br.ReadBytes(160);
+                    bwNew.Write(byteAudioChunk, 0, byteAudioChunk.Length);
+                    byteAudioChunk = br.ReadBytes(160);
                 }
 
                 br.Close();
@@ -870,7 +870,7 @@ namespace fenrilia
          *  |--------------------------------------------------------------|
          *  ----------------------------------------------------------------
          * */
-        public void SendDTMFDigits(char cDTMFDigit, int iOrigntResPort, 
+        public void SendDTMFDigits(char cDTMFDigit, int iOriginatingResPort, 
             string sIPAddressClnt, int iPortClnt)
         {
             try
@@ -888,7 +888,7 @@ namespace fenrilia
                 for (; ic < 5; ic++)
                 {
                     int iTempStop = (160 * (ic));
-                    SendDTMFDigitInstance(cDTMFDigit, iOrigntResPort,
+                    SendDTMFDigitInstance(cDTMFDigit, iOriginatingResPort,
                         sIPAddressClnt, iPortClnt, false, (Int16)(iTempStop));
                     Thread.Sleep(25);
                 }
@@ -898,7 +898,7 @@ namespace fenrilia
                 // Three end packets are sent back to back, all with duration 800.
                 for (; ic < 3; ic++)
                 {
-                    SendDTMFDigitInstance(cDTMFDigit, iOrigntResPort,
+                    SendDTMFDigitInstance(cDTMFDigit, iOriginatingResPort,
                          sIPAddressClnt, iPortClnt, true, (Int16)(800));
                 }
                 Thread.Sleep(100);
@@ -911,16 +911,16 @@ namespace fenrilia
             }
         } /* END SendDTMFDigits */
 
-        public void SendDTMFDigitInstance(char cDTMFDigit, int iOrigntResPort,
-            string sIPAddressClnt, int iPortClnt, bool bEndOFEvent, 
+        public void SendDTMFDigitInstance(char cDTMFDigit, int iOriginatingResPort,
+            string sIPAddressClnt, int iPortClnt, bool bEndOfEvent, 
                 Int16 iDTMFInstanceDuration)
         {
             int iStep = 0;
             try
             {
-                LogMessage(iOrigntResPort, 0, LF_INFO, 
+                LogMessage(iOriginatingResPort, 0, LF_INFO, 
                     "SendDTMFDigits ("
-                    + iOrigntResPort.ToString()
+                    + iOriginatingResPort.ToString()
                     + " - "
                     + sIPAddressClnt.ToString()
                     + " - "
@@ -990,7 +990,7 @@ namespace fenrilia
                         * New from Dialogic .dll VB
                         * Created by blocking the DTMF ResourcePort 
                         * */
-                        int iSSRC = iOrigntResPort;
+                        int iSSRC = iOriginatingResPort;
                         bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iSSRC));
 
                         iStep = 6;
@@ -1014,7 +1014,7 @@ namespace fenrilia
                         }
                         bSendDTMFWriter.Write(bDTMFDigitForPackage);
                         
-                        if (!bEndOFEvent)
+                        if (!bEndOfEvent)
                         {
                             /* INTERMEDIATE - Early Event - I guess this stands for first packet of a digit */
                             /*  0000 1010 - Second end bit and first volume bit */
@@ -1055,15 +1055,15 @@ namespace fenrilia
                     byte[] bytesDTMFStreamGetBuffer = memDTMFStream.GetBuffer();
 
                     iStep = 8;
-                    byte[] bytesPhone64SendAfterModification = new byte[172];
+                    byte[] bytesDTMFPacketToSend = new byte[172];
                     byte[] bytTempCopy = new byte[172];
-                    Array.Copy(bytesDTMFStreamGetBuffer, bytesPhone64SendAfterModification, 172);
+                    Array.Copy(bytesDTMFStreamGetBuffer, bytesDTMFPacketToSend, 172);
                     Array.Copy(bytesDTMFStreamGetBuffer, 12, bytTempCopy, 0, 160); 
 
                     iStep = 9;
                     // A datagram goes to the given client address and port from the same socket
                     // that receives RTP.
-                    int fSentDTMFMessage = RTPSocket.SendTo(bytesPhone64SendAfterModification, 0, bytesPhone64SendAfterModification.Length, SocketFlags.None,
+                    int iSentDTMFBytes = RTPSocket.SendTo(bytesDTMFPacketToSend, 0, bytesDTMFPacketToSend.Length, SocketFlags.None,
                             new IPEndPoint(IPAddress.Parse(sIPAddressClnt),
                                 Convert.ToInt32(iPortClnt)));
 
@@ -1074,7 +1074,7 @@ namespace fenrilia
             catch (Exception e)
             {
                 int iPushIStep = iStep;
-                LogMessage(iOrigntResPort, 0, LF_ERROR, "---- Exception in SendDTMFDigits ----iStep[" + iPushIStep.ToString() + "][" + e.ToString() + "]",
+                LogMessage(iOriginatingResPort, 0, LF_ERROR, "---- Exception in SendDTMFDigits ----iStep[" + iPushIStep.ToString() + "][" + e.ToString() + "]",
                     bTurnOffLogging);
             }
 

@@ -48,11 +48,11 @@ namespace fenrilia
                         bRegisterOrUnregister = false;
                     }
 
-                    EventHandler clickEvent = cbhSIPClientRegInfo;
-                    if (clickEvent != null)
+                    EventHandler ehClientRegInfo = cbhSIPClientRegInfo;
+                    if (ehClientRegInfo != null)
                     {
                         sClientExtAndIPAddress = sRegisterUser + "@" + sFromHost;
-                        clickEvent(this, null);
+                        ehClientRegInfo(this, null);
                     }
 
                     if (bSIPClientIsInDB == true)
@@ -199,13 +199,13 @@ namespace fenrilia
                     string sViaSendTo = GetSIPMessageValueStartingAtVIAACK(sSIPMessageReceived, "SIP/2.0/UDP ", ";", 12);
                     if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
-                    string sViarPortIn = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
-                    string sToTag = CreateTag(sViarPortIn);
+                    string sViaPortIn = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
+                    string sToTag = CreateTag(sViaPortIn);
                     string sRegisterUser = sContactInfo.Substring(sContactInfo.IndexOf("sip:") + 4, sContactInfo.IndexOf("@") - (sContactInfo.IndexOf("sip:") + 4));
-                    sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia:" + sViaInfo + "=" + sViarPortIn + "\r\nContact:" + sContactInfo + "\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sToTag + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 2 SUBSCRIBE\r\nExpires: 300\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Length: 0\r\n\r\n";
+                    sProcessMessageToSend = "SIP/2.0 200 OK\r\nVia:" + sViaInfo + "=" + sViaPortIn + "\r\nContact:" + sContactInfo + "\r\nTo: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sToTag + "\r\nFrom: \"" + sRegisterUser + "\"<sip:" + sRegisterUser + "@" + sIPAddress + ":5060>;tag=" + sMyToInfo + "\r\nCall-ID:" + sCallId + "\r\nCSeq: 2 SUBSCRIBE\r\nExpires: 300\r\nUser-Agent: PrileDor SIP Stack\r\nContent-Length: 0\r\n\r\n";
                     byteSIPMessageToSend = Encoding.ASCII.GetBytes(sProcessMessageToSend);
                     iLFLineNumber = 6;
-                    mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViarPortIn)));
+                    mainSocket.SendTo(byteSIPMessageToSend, byteSIPMessageToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sFromHost), Convert.ToInt32(sViaPortIn)));
                     iLFLineNumber = 7;
                     LogMessage(iCurrentChannelNum, 0, LF_INFO, "RespondToRegisterSIPMessage[e]::With Message[" + sProcessMessageToSend + "]", bTurnOffLogging);
                     return true;

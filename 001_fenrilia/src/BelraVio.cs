@@ -457,7 +457,7 @@ namespace fenrilia
         private string[] GetMultipleSIPMessageValue(string sMessage, string sLabel, string sToken, int iOffset, string sSplitString)
         {
             int iTotalLength = 0;
-            int iRoutSeq = 0;
+            int iRouteSeq = 0;
             try
             {
                 // Clears all ten slots so entries from the previous message never appear in this
@@ -481,11 +481,11 @@ namespace fenrilia
                     if (sEachRoute.Trim() != "" && sEachRoute.IndexOf(sLabel) != -1)
                     {
                         iTotalLength = sEachRoute.IndexOf(sToken, sEachRoute.IndexOf(sLabel) + iOffset) - (sEachRoute.IndexOf(sLabel) + (iOffset + 1));
-                        arrRoutes[iRoutSeq] = sEachRoute.Substring(sEachRoute.IndexOf(sLabel) + iOffset, iTotalLength + 1);
-                        LogMessage(0, 0, LF_INFO, "Info[Splits][" + arrRoutes[iRoutSeq] + "]", bTurnOffLogging);
-                        // More than ten matching pieces push iRoutSeq past the array bound. The
+                        arrRoutes[iRouteSeq] = sEachRoute.Substring(sEachRoute.IndexOf(sLabel) + iOffset, iTotalLength + 1);
+                        LogMessage(0, 0, LF_INFO, "Info[Splits][" + arrRoutes[iRouteSeq] + "]", bTurnOffLogging);
+                        // More than ten matching pieces push iRouteSeq past the array bound. The
                         // IndexOutOfRangeException is caught, logged, and null is returned.
-                        iRoutSeq++;
+                        iRouteSeq++;
 
                     }
                 }
@@ -500,7 +500,7 @@ namespace fenrilia
         private string[] GetMultipleSIPMessageValueVia(string sMessage, string sLabel, string sToken, int iOffset, string sSplitString)
         {
             int iTotalLength = 0;
-            int iRoutSeq = 0;
+            int iRouteSeq = 0;
             try
             {
                 // Clears the ten Via slots for the same reason as arrRoutes. The returned array is
@@ -521,10 +521,10 @@ namespace fenrilia
                     if (sEachRoute.Trim() != "" && sEachRoute.IndexOf(sLabel) != -1)
                     {
                         iTotalLength = sEachRoute.IndexOf(sToken, sEachRoute.IndexOf(sLabel) + iOffset) - (sEachRoute.IndexOf(sLabel) + (iOffset + 1));
-                        arrByeVia[iRoutSeq] = sEachRoute.Substring(sEachRoute.IndexOf(sLabel) + iOffset, iTotalLength + 1);
-                        LogMessage(0, 0, LF_INFO, "Info[Via Splits][" + arrByeVia[iRoutSeq] + "]", bTurnOffLogging);
+                        arrByeVia[iRouteSeq] = sEachRoute.Substring(sEachRoute.IndexOf(sLabel) + iOffset, iTotalLength + 1);
+                        LogMessage(0, 0, LF_INFO, "Info[Via Splits][" + arrByeVia[iRouteSeq] + "]", bTurnOffLogging);
                         // An eleventh match throws, and the catch makes the method return null.
-                        iRoutSeq++;
+                        iRouteSeq++;
 
                     }
                 }
@@ -714,7 +714,7 @@ namespace fenrilia
         {
             try
             {
-                string sTempShortByeTag = "";
+                string sTempShortTag = "";
                 // A new Random is seeded from the clock on each call, so calls within the same
                 // clock tick get the same letters.
                 Random rdomInteg = new Random();
@@ -726,10 +726,10 @@ namespace fenrilia
                 // Example: letter, millisecond, letter, second, letter, minute, hour, channel.
                 // Letters e, q, k at 10:07:33.482 on channel 2 give "e482q33k7102". The numbers
                 // are not zero-padded, so the length varies.
-                sTempShortByeTag = System.Convert.ToChar(iRandomNumberOne).ToString().ToLower() + DateTime.Now.Millisecond.ToString() +
+                sTempShortTag = System.Convert.ToChar(iRandomNumberOne).ToString().ToLower() + DateTime.Now.Millisecond.ToString() +
                     System.Convert.ToChar(iRandomNumberTwo).ToString().ToLower() + DateTime.Now.Second.ToString() + System.Convert.ToChar(iRandomNumberThree).ToString().ToLower()
                     + DateTime.Now.Minute.ToString() + DateTime.Now.Hour.ToString() + iCurrentChannelNum.ToString();
-                return sTempShortByeTag;
+                return sTempShortTag;
             }
             catch (Exception ex)
             {
@@ -744,10 +744,10 @@ namespace fenrilia
                 // DateTime.ToString follows the current culture, so the tag text differs between
                 // machines.
                 string sTempTag = System.DateTime.Now.ToString();
-                byte[] sbytePassword = System.Text.Encoding.ASCII.GetBytes(sTempTag + sCurrentChanNo);
+                byte[] byteTag = System.Text.Encoding.ASCII.GetBytes(sTempTag + sCurrentChanNo);
                 // The '=' padding is removed, so the tag contains only Base64 letters, digits, '+'
                 // and '/'.
-                return System.Convert.ToBase64String(sbytePassword).Replace("=", "");
+                return System.Convert.ToBase64String(byteTag).Replace("=", "");
             }
             catch (Exception ex)
             {
