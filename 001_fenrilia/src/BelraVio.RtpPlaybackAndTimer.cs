@@ -50,15 +50,13 @@ namespace fenrilia
                     {
                         iStep=1;
 
-                        byte[] byteRTPHeader = new byte[(int)(1)];
-                        BitArray bitArrayRTPHeader = new BitArray((new bool[]{false, false, false, false, false, false, false, true}));
-                        byteRTPHeader = BitArrayToByteArray(bitArrayRTPHeader);
+                        BitArray bitArrayRTPHeader = new BitArray(new bool[]{false, false, false, false, false, false, false, true});
+                        byte[] byteRTPHeader = BitArrayToByteArray(bitArrayRTPHeader);
                         writerForRTPPacket.Write(byteRTPHeader);
                         
                         iStep=2;
-                        byte[] byteRTPHeaderBit2 = new byte[(int)(1)];
-                        BitArray bitArrayRTPHeaderBit2 = new BitArray((new bool[]{false, false, false, false, false, false, false, false}));
-                        byteRTPHeaderBit2 = BitArrayToByteArray(bitArrayRTPHeaderBit2);
+                        BitArray bitArrayRTPHeaderBit2 = new BitArray(new bool[]{false, false, false, false, false, false, false, false});
+                        byte[] byteRTPHeaderBit2 = BitArrayToByteArray(bitArrayRTPHeaderBit2);
                         writerForRTPPacket.Write(byteRTPHeaderBit2);
                         
                         iStep=3;
@@ -72,13 +70,11 @@ namespace fenrilia
                         // timestamp grows by 160 per packet, or 8000 per second at 50 packets per
                         // second.
                         iIncrementTS = iIncrementTS+160;
-                        int iInt32 = System.Convert.ToInt32(iIncrementTS);
-                        writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder((int)iInt32)));
+                        writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder(iIncrementTS)));
                         
                         iStep=5;
                         // The local resource port number serves as the RTP source identifier.
-                        int iInt32SSRCIdentifier = iOriginatingResPort;
-                        writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder((int)iInt32SSRCIdentifier)));
+                        writerForRTPPacket.Write((UInt32)(IPAddress.HostToNetworkOrder(iOriginatingResPort)));
                         
                         iStep=6;
 
@@ -107,15 +103,15 @@ namespace fenrilia
                     Byte[] RTPBuf = memStreamForRTPPacket.GetBuffer();
                     
                     iStep=8;
-                    byte[] byteRTPPacketToSend = new byte[(int)(172)];
-                    byte[] byteRTPPayloadReceived = new byte[(int)(172)];
-                    Array.Copy(RTPBuf, byteRTPPacketToSend, (int)(172));
-                    Array.Copy(RTPBuf, (int)(12), byteRTPPayloadReceived, (int)(0), (int)(160));
+                    byte[] byteRTPPacketToSend = new byte[172];
+                    byte[] byteRTPPayloadReceived = new byte[172];
+                    Array.Copy(RTPBuf, byteRTPPacketToSend, 172);
+                    Array.Copy(RTPBuf, 12, byteRTPPayloadReceived, 0, 160);
                     
                     iStep=9;
                     iStep=10;
 
-                    int iSentBytes =RTPSocket.SendTo(byteRTPPacketToSend, 0, byteRTPPacketToSend.Length, SocketFlags.None, (EndPoint)(new IPEndPoint(IPAddress.Parse(sIPAddressClnt), iPortClnt)));
+                    int iSentBytes =RTPSocket.SendTo(byteRTPPacketToSend, 0, byteRTPPacketToSend.Length, SocketFlags.None, new IPEndPoint(IPAddress.Parse(sIPAddressClnt), iPortClnt));
                     memStreamForRTPPacket.Close();
                     
                     iStep=11;
@@ -148,7 +144,7 @@ namespace fenrilia
         }
         private void mmTimer_Tick(System.Object sender, EventArgs e)
         {
-            byte[] byteReadRTPFromFile = new Byte[(int)(160)];
+            byte[] byteReadRTPFromFile;
             try
             {
                 // A tick can fire before any file has been opened.
@@ -203,14 +199,11 @@ namespace fenrilia
                 bGotGoodDTMFDigit = false;
                 bG711MediaFileComplete = false;
 
-                byte[] byteReadWavHeader = new Byte[(int)(44)];
-
                 FileStream fileTimerStream = new FileStream(sFileName, FileMode.Open, FileAccess.Read, FileShare.Read);
                 brG711FileReader = new BinaryReader(fileTimerStream);
     
-                // The first 58 bytes are consumed before streaming begins. The 44-byte array above
-                // is replaced by this read's result.
-                byteReadWavHeader = brG711FileReader.ReadBytes((int)(58));
+                // The first 58 bytes are consumed before streaming begins.
+                byte[] byteReadWavHeader = brG711FileReader.ReadBytes(58);
 
                 if (bThisObjectInstanceIsInbound == true)
                 {
