@@ -114,12 +114,11 @@ namespace fenrilia
         {
             try
             {
-                byte[] bytes = new byte[1];
                 BitArray myBA;
                 bool[] bits = new bool[8] {false, false, false, false, false, false, false, true };
                 myBA = new BitArray(bits);
 
-                bytes = BitArrayToByteArray(myBA);
+                byte[] bytes = BitArrayToByteArray(myBA);
             }
             catch (Exception e)
             {
@@ -399,7 +398,7 @@ namespace fenrilia
                         // Bytes 12 through nReceived-13 are classified. For a full 172-byte packet
                         // that is offsets 12..159, or 148 bytes, and the last 12 payload bytes are
                         // not counted.
-                        for (ichKeyCount = (12); ichKeyCount < (nReceived - 12); ichKeyCount++)
+                        for (ichKeyCount = 12; ichKeyCount < (nReceived - 12); ichKeyCount++)
                         {
                             schKeyStr = schKeyStr + "[" + Convert.ToInt32(byteMainRTPData[ichKeyCount]).ToString() + "]";
                             if (255 == Convert.ToInt32(byteMainRTPData[ichKeyCount]))
@@ -699,7 +698,6 @@ namespace fenrilia
 
             try
             {
-                byteAudioChunk = new byte[(160)];
                 headSize = 36;
                 channels = 1;
                 sampleRate = 8000;
@@ -722,7 +720,7 @@ namespace fenrilia
                 // The RIFF size is the 36 header bytes that follow it plus the audio data.
                 bwNew.Write(headSize + iSizeOfRecordingData);
                 bwNew.Write("WAVEfmt ".ToCharArray());
-                bwNew.Write((int)16);
+                bwNew.Write(16);
                 // Format tag 7 is WAVE mu-law. With 1 channel, 8000 Hz and 8 bits, the byte rate
                 // is 8000 * (8 * 1 / 8) = 8000 and the block align is 1.
                 bwNew.Write((UInt16)7);
@@ -887,9 +885,9 @@ namespace fenrilia
                 // 25 ms apart.
                 for (; ic < 5; ic++)
                 {
-                    int iTempStop = (160 * (ic));
+                    int iTempStop = 160 * ic;
                     SendDTMFDigitInstance(cDTMFDigit, iOriginatingResPort,
-                        sIPAddressClnt, iPortClnt, false, (Int16)(iTempStop));
+                        sIPAddressClnt, iPortClnt, false, (Int16)iTempStop);
                     Thread.Sleep(25);
                 }
                 Thread.Sleep(25);
@@ -899,7 +897,7 @@ namespace fenrilia
                 for (; ic < 3; ic++)
                 {
                     SendDTMFDigitInstance(cDTMFDigit, iOriginatingResPort,
-                         sIPAddressClnt, iPortClnt, true, (Int16)(800));
+                         sIPAddressClnt, iPortClnt, true, 800);
                 }
                 Thread.Sleep(100);
                 
@@ -934,8 +932,6 @@ namespace fenrilia
                         iStep = 1;
                         
                         /* New Payload - Instead of 01100110 - 11100010 */
-                        byte[] bytesTempHeader = new byte[1];
-                        
                         BitArray myNewBatHead;
                         bool[] bitsNewHead = new bool[8] { false, false, false, false, false, 
                             false, false, true };
@@ -943,7 +939,7 @@ namespace fenrilia
                         myNewBatHead = new BitArray(bitsNewHead);
                         // The bits are laid out least significant first: {0,0,0,0,0,0,0,1} becomes
                         // 0x80, RTP version 2 with no padding, extension or CSRC.
-                        bytesTempHeader = BitArrayToByteArray(myNewBatHead);
+                        byte[] bytesTempHeader = BitArrayToByteArray(myNewBatHead);
                     
                         bSendDTMFWriter.Write(bytesTempHeader);
 
@@ -954,12 +950,11 @@ namespace fenrilia
                          * 00000110 - Set 101 + Mark
                          * Set Marker = 1 -----> this is a 10100010 (0x82 "End Event")
                         */
-                        byte[] ver_pt_marker = new byte[1];
                         // Again least significant first: bits 0, 2, 5, 6 and 7 give 1 + 4 + 32 +
                         // 64 + 128 = 229 (0xE5), which is the marker bit plus payload type 101.
                         BitArray myBa = new BitArray(new bool[] {true,false,true,false,
                                     false,true,true,true });
-                        ver_pt_marker = BitArrayToByteArray(myBa);
+                        byte[] ver_pt_marker = BitArrayToByteArray(myBa);
 
                         bSendDTMFWriter.Write(ver_pt_marker);
 
@@ -981,8 +976,7 @@ namespace fenrilia
                         * sampling rate, would give an difference of 160.
                         */
                         iIncrementTS += 160;
-                        int iTimeStamp = Convert.ToInt32(iIncrementTS);
-                        bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iTimeStamp));
+                        bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iIncrementTS));
 
                         iStep = 5;
                         /* Synchronization Source (SSRC) and  Max 15 CSRC identifiers
@@ -990,8 +984,7 @@ namespace fenrilia
                         * New from Dialogic .dll VB
                         * Created by blocking the DTMF ResourcePort 
                         * */
-                        int iSSRC = iOriginatingResPort;
-                        bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iSSRC));
+                        bSendDTMFWriter.Write((UInt32)IPAddress.HostToNetworkOrder(iOriginatingResPort));
 
                         iStep = 6;
                         /* Send The Actual Payload */
@@ -1028,21 +1021,19 @@ namespace fenrilia
                         else
                         {
                             /* END - Late Event - I guess this stands for the last packet of a digit */
-                            byte[] last_byte = new byte[1];
                             /* 0000 1010 - Second end bit and first volume bit */
                             BitArray myLastBa = new BitArray(new bool[] {false,true,false,true,false,
                                     false,false,true });
                             // {0,1,0,1,0,0,0,1} gives 0x8A: end flag set, volume 10.
-                            last_byte = BitArrayToByteArray(myLastBa);
+                            byte[] last_byte = BitArrayToByteArray(myLastBa);
                             bSendDTMFWriter.Write(last_byte);
                         }
 
 
                         /*  1 Second == 8000 */
-                        Int16 ui16DTMFInstanceDuration = iDTMFInstanceDuration;
                         // Duration is in 8000 Hz sample units, so 160 is 20 ms and 800 is 100 ms.
                         bSendDTMFWriter.Write((UInt16)
-                            IPAddress.HostToNetworkOrder(ui16DTMFInstanceDuration));
+                            IPAddress.HostToNetworkOrder(iDTMFInstanceDuration));
 
                         bSendDTMFWriter.Close();
                     }
@@ -1065,7 +1056,7 @@ namespace fenrilia
                     // that receives RTP.
                     int iSentDTMFBytes = RTPSocket.SendTo(bytesDTMFPacketToSend, 0, bytesDTMFPacketToSend.Length, SocketFlags.None,
                             new IPEndPoint(IPAddress.Parse(sIPAddressClnt),
-                                Convert.ToInt32(iPortClnt)));
+                                iPortClnt));
 
                     memDTMFStream.Close();
                     iStep = 11;
@@ -1073,8 +1064,7 @@ namespace fenrilia
             }
             catch (Exception e)
             {
-                int iPushIStep = iStep;
-                LogMessage(iOriginatingResPort, 0, LF_ERROR, "---- Exception in SendDTMFDigits ----iStep[" + iPushIStep.ToString() + "][" + e.ToString() + "]",
+                LogMessage(iOriginatingResPort, 0, LF_ERROR, "---- Exception in SendDTMFDigits ----iStep[" + iStep.ToString() + "][" + e.ToString() + "]",
                     bTurnOffLogging);
             }
 
