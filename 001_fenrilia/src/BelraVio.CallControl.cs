@@ -29,7 +29,7 @@ namespace fenrilia
             try
             {
                 iGuidanceCounter = 1;
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPBye::Sent PhoneSystemIPAddress[" + sPhoneSystemIPAddress +
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPBye::Sent PhoneSystemIPAddress[" + sPhoneSystemIPAddress +
                     "] Username[" + sUserName + "] bVoIPProvider[" + bVoIPProvider.ToString() + "] iInviteSIPClientPort[" + iInviteSIPClientPort.ToString() + "]", 
                     bTurnOffLogging);
 
@@ -81,7 +81,7 @@ namespace fenrilia
                 // numbers are replaced before sending.
                 Byte[] baRegMessage = Encoding.ASCII.GetBytes(sMessage);
                 udpClient.Send(baRegMessage, baRegMessage.Length);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPBye::Sent Message[" + sMessage + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPBye::Sent Message[" + sMessage + "]", bTurnOffLogging);
 
                 SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sMessage + "]", bTurnOffLogging);
 
@@ -96,7 +96,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in SIPBye ----[" + iGuidanceCounter + "][" + ex.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPBye ----[" + iGuidanceCounter + "][" + ex.ToString() + "]", bTurnOffLogging);
             }
         }
 
@@ -114,10 +114,10 @@ namespace fenrilia
                 // logged with the guidance counter, and no BYE is sent.
                 int iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sUniqueCallerIDTag, GET_UNIQUE_SIP_CALLERID_INFO,
                     null, null, null, null, null, null, null, null, null, null, null, null);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "sUniqueCallerIDTag[" + sUniqueCallerIDTag + "]", bTurnOffLogging);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "iGetIndexOfUniqSIPCallInfo[" + iGetIndexOfUniqSIPCallInfo.ToString() + "]", bTurnOffLogging);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "sMyToInfo[" + arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyToInfo + "]", bTurnOffLogging);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "sPhoneSystemIPAddress[" + sPhoneSystemIPAddress + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "sUniqueCallerIDTag[" + sUniqueCallerIDTag + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "iGetIndexOfUniqSIPCallInfo[" + iGetIndexOfUniqSIPCallInfo.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "sMyToInfo[" + arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyToInfo + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "sPhoneSystemIPAddress[" + sPhoneSystemIPAddress + "]", bTurnOffLogging);
                 iGuidanceCounter = 3;
 
                 string sBranch = "z9hG4bK-" + CalculateMD5HashToHex(Convert.ToString(iChannelPort) + DateTime.Now.ToString());
@@ -144,7 +144,7 @@ namespace fenrilia
                 // udpClient. This method therefore leaves the udpClient connection untouched.
                 mainSocket.SendTo(baRegMessage, baRegMessage.Length, SocketFlags.None,
                     new IPEndPoint(IPAddress.Parse(sPhoneSystemIPAddress), Convert.ToInt32(arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sClientsSIPPort)));
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPBye::Sent Message[" + sMessageToSendOutFarEnd + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPBye::Sent Message[" + sMessageToSendOutFarEnd + "]", bTurnOffLogging);
                 //The sock is on 52100 for this sub port, we need to modify that right into the socket port
                 SIPLogMessageOnly(Convert.ToInt32(arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sClientsSIPPort)-52100, sMessageToSendOutFarEnd, bTurnOffLogging);
 
@@ -156,7 +156,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in SIPBye_Inbound ----[" + iGuidanceCounter + "][" + ex.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPBye_Inbound ----[" + iGuidanceCounter + "][" + ex.ToString() + "]", bTurnOffLogging);
             }
         }
 
@@ -193,11 +193,11 @@ namespace fenrilia
 
                 Byte[] baRegMessage = Encoding.ASCII.GetBytes(sMessage);
                 udpClient.Send(baRegMessage, baRegMessage.Length);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPRefer::Sent Message[" + sMessage + "]", false);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPRefer::Sent Message[" + sMessage + "]", false);
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in SIPBye ----[" + ex.ToString() + "]", false);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPBye ----[" + ex.ToString() + "]", false);
             }
         }
 
@@ -240,7 +240,7 @@ namespace fenrilia
                       "\r\n";
                 Byte[] baRegMessage = Encoding.ASCII.GetBytes(sMessage);
                 udpClient.Send(baRegMessage, baRegMessage.Length);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPBye::Sent Message[" + sMessage + "]", false);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPBye::Sent Message[" + sMessage + "]", false);
                 bSentByeToVoIPProvider = true;
 
                 //Final pause prior to terminating the call
@@ -248,7 +248,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in SIPBye ----[" + ex.ToString() + "]", false);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPBye ----[" + ex.ToString() + "]", false);
             }
         }
 
@@ -306,13 +306,13 @@ namespace fenrilia
 
                 Byte[] baRegMessage = Encoding.ASCII.GetBytes(sMessage);
                 udpClient.Send(baRegMessage, baRegMessage.Length);
-                LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "SIPCancel::Sent Message[" + sMessage + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_INFO, "SIPCancel::Sent Message[" + sMessage + "]", bTurnOffLogging);
 
                 SIPLogMessageOnly(iCurrentChannelNum, "SENT[" + sMessage + "]", bTurnOffLogging);
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in SIPCancel ----[" + ex.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in SIPCancel ----[" + ex.ToString() + "]", bTurnOffLogging);
             }
         }
 
@@ -330,15 +330,15 @@ namespace fenrilia
             string sMessage = "";
             // The three-event wait logs the same "WFTNS" marker, so log lines from the two methods
             // look alike.
-            LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WFTNS", bTurnOffLogging);
+            LogMessage(iCurrentChannelNum, 0, LF_INFO, "WFTNS", bTurnOffLogging);
 
             try
             {
                 try
                 {
                     dtEndDateTime = dtCurrentDateTime.AddMilliseconds(iWaitTimeout);
-                    LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Got Wait Request: TimeOut[" + iWaitTimeout.ToString() + "]", bTurnOffLogging);
-                    LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Request Will Timeout At: End[" +
+                    LogMessage(iCurrentChannelNum, 0, LF_INFO, "WaitForEventNotifications::Got Wait Request: TimeOut[" + iWaitTimeout.ToString() + "]", bTurnOffLogging);
+                    LogMessage(iCurrentChannelNum, 0, LF_INFO, "WaitForEventNotifications::Request Will Timeout At: End[" +
                         dtEndDateTime.ToString() + "]", bTurnOffLogging);
 
                     // Each pass recomputes the remaining wait in milliseconds from dtEndDateTime,
@@ -351,10 +351,10 @@ namespace fenrilia
                     {
                         //check how many milliseconds are left
                         int iMillisecondsLeft = (int)dtEndDateTime.Subtract(DateTime.Now).TotalMilliseconds;
-                        LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::Request iSecondsLeft[" + iMillisecondsLeft.ToString() + "]", bTurnOffLogging);
+                        LogMessage(iCurrentChannelNum, 0, LF_INFO, "WaitForEventNotifications::Request iSecondsLeft[" + iMillisecondsLeft.ToString() + "]", bTurnOffLogging);
                         if (iMillisecondsLeft <= 0)
                         {
-                            LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WaitForEventNotifications::TIME OUT HAS OCCURED[" + DateTime.Now.ToString() + "]", bTurnOffLogging);
+                            LogMessage(iCurrentChannelNum, 0, LF_INFO, "WaitForEventNotifications::TIME OUT HAS OCCURED[" + DateTime.Now.ToString() + "]", bTurnOffLogging);
                             return EV_CALL_NOT_ANSWERED;
                         }                       
                         // A SocketException from Receive, including the receive timeout expiring,
@@ -379,7 +379,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "WaitForEventNotifications exception:" + ex.ToString(), bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "WaitForEventNotifications exception:" + ex.ToString(), bTurnOffLogging);
                 return EV_NONE;
             }
         }
@@ -387,7 +387,7 @@ namespace fenrilia
         public int WaitForEventFourNotifications(int iWaitTimeout, int iSIPEvent1, int iSIPEvent2, int iSIPEvent3, int iSIPEvent4)
         {
             string sMessage = "";
-            LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WFFNS", bTurnOffLogging);
+            LogMessage(iCurrentChannelNum, 0, LF_INFO, "WFFNS", bTurnOffLogging);
 
             try
             {
@@ -415,7 +415,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "WaitForEventFourNotifications exception:" + ex.ToString(), bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "WaitForEventFourNotifications exception:" + ex.ToString(), bTurnOffLogging);
                 return EV_NONE;
             }
         }
@@ -423,7 +423,7 @@ namespace fenrilia
         public int WaitForEventThreeNotifications(int iWaitTimeout, int iSIPEvent1, int iSIPEvent2, int iSIPEvent3)
         {
             string sMessage = "";
-            LogMessage(iCurrentChannelNum, 0, (int)LF_INFO, "WFTNS", bTurnOffLogging);
+            LogMessage(iCurrentChannelNum, 0, LF_INFO, "WFTNS", bTurnOffLogging);
 
             try
             {
@@ -449,7 +449,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "WaitForEventThreeNotifications exception:" + ex.ToString(), bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "WaitForEventThreeNotifications exception:" + ex.ToString(), bTurnOffLogging);
                 return EV_NONE;
             }
         }
@@ -477,7 +477,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in BelraVio ----[" + ex.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in BelraVio ----[" + ex.ToString() + "]", bTurnOffLogging);
                 return false;
             }
         }
@@ -502,7 +502,7 @@ namespace fenrilia
             }
             catch (Exception ex)
             {
-                LogMessage(iCurrentChannelNum, 0, (int)LF_ERROR, "---- Exception in BelraVio ----[" + ex.ToString() + "]", bTurnOffLogging);
+                LogMessage(iCurrentChannelNum, 0, LF_ERROR, "---- Exception in BelraVio ----[" + ex.ToString() + "]", bTurnOffLogging);
                 return null;
             }
         }

@@ -513,10 +513,8 @@ namespace fenrilia
 			{
 				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "OnRTPRelayReceive-ObjectDisposedException[" + iLogLevel.ToString() + "]: " + ode.ToString(), bTurnOffLogging);
 			}
-			catch (Exception se)
+			catch (Exception ex)
 			{
-				Exception ex;
-				ex = se;
 				LogMessage(iGlobalSrcRTPport, 0, LF_ERROR, "OnRTPRelayReceive-Exception[" + iLogLevel.ToString() + "]: " + ex.ToString(), bTurnOffLogging);
 
 				try
@@ -554,7 +552,7 @@ namespace fenrilia
 				sPassedDestAddressTwo = sDestAddressTwo;
 
 				iGlobalSrcRTPport = iSrcPort;
-				EndPoint epSrc = (EndPoint)new IPEndPoint(IPAddress.Parse("0.0.0.0"), iSrcPort);
+				EndPoint epSrc = new IPEndPoint(IPAddress.Parse("0.0.0.0"), iSrcPort);
 
 				LogMessage(iGlobalSrcRTPport, 0, LF_INFO, "Starting RTP Relay Channel on Port[" + iSrcPort.ToString() + "] to Destination ports[" + iDestPortOne.ToString() + "][" + iDestPortTwo.ToString() + "]", bTurnOffLogging);
 

@@ -556,16 +556,13 @@ namespace fenrilia
 				string[] sSIPStackAbvNames = {"f: ", "t: ", "i: ", "k: ", "m: ", "c: ", "l: "};
 				string[] sSIPStackFullNames = {"From: ", "To: ", "Call-ID: ", "Supported: ", "Contact: ", "Content-Type: ", "Content-Length: "};
 
-				string sSIPStackAbvName;
 				string sLineFeed;
 
 				if (sSIPMessageInput == null)
 					return "";
 
-				foreach (string sSIPStackAbvNameTmp in sSIPStackAbvNames)
+				foreach (string sSIPStackAbvName in sSIPStackAbvNames)
 				{
-					sSIPStackAbvName = sSIPStackAbvNameTmp;
-
 					iLastIndex = 0;
 
 					iIndex++;
@@ -579,7 +576,7 @@ namespace fenrilia
 							// The character before a match must be a line feed, so "f: " inside a
 							// word or a value is left alone. A match at position 0 makes Substring
 							// throw, and the catch returns the text as expanded so far.
-							sLineFeed = sSIPMessageInput.Substring(System.Convert.ToInt32(iMatchIndex - 1), 1);
+							sLineFeed = sSIPMessageInput.Substring(iMatchIndex - 1, 1);
 
 							// Make Sure we have en Lineend before the abreviation - So it is NOT part of a word
 							if (sLineFeed[0] == '\n')

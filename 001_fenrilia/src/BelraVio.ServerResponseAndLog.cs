@@ -102,7 +102,7 @@ namespace fenrilia
                 else if (sSIPMessageReceived.IndexOf("ACK sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
-                    int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    int iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
                     sInboundCallerID = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyFromInfo;
                     sInboundToNumber = arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyToInfo;
                     if (cbhSIPIncomingCall != null)
@@ -156,7 +156,7 @@ namespace fenrilia
                 {
                     string sCallId = GetSIPMessageValue(sSIPMessageReceived, "Call-ID:", "\n", 8);
                     string sCSeq = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
-                    int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    int iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
                     arrstrIncomingCallInformation[iGetIndexOfUniqSIPCallInfo].sMyTerminationInfo = "200 OK - From:" + sClientIPAddressVal;
                     if (sCSeq.IndexOf("BYE") != -1)
                     {
@@ -171,7 +171,7 @@ namespace fenrilia
                     if (sViaSendTo.IndexOf(":") == -1) sViaSendTo += ":5060"; //A Via without a port means the default port
                     string sFromHost = sViaSendTo.Substring(0, sViaSendTo.IndexOf(":"));
                     sViarPort = sViaSendTo.Substring(sViaSendTo.IndexOf(":") + 1, sViaSendTo.Length - (sViaSendTo.IndexOf(":") + 1));
-                    int iGetIndexOfUniqSIPCallInfo = 0; iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
+                    int iGetIndexOfUniqSIPCallInfo = SetGetDeleteUniqueSIPIncomingCallInformation(sCallId, GET_UNIQUE_SIP_CALLERID_INFO, null, null, null, null, null, null, null, null, null, null, null, null);
 
                     LogMessage(iCurrentChannelNum, 0, LF_INFO, "iGetIndexOfUniqSIPCallInfo[" + iGetIndexOfUniqSIPCallInfo + "]", bTurnOffLogging);
 
