@@ -91,7 +91,7 @@ namespace fenrilia
                             // The Call-ID is written as tag@address followed by a trailing "."
                             // throughout this file. Every message in the dialog must carry the
                             // identical string, so a change here must be made everywhere.
-                            string sin2 =
+                            sSIPMessage =
                                 "ACK sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + " SIP/2.0\r\n" +
                                 "From: \"" + sInviteCallerID + "\" <sip:" + sInviteCallerID + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                 "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sACKPToAuth + "\r\n" +
@@ -100,7 +100,6 @@ namespace fenrilia
                                 "Content-Length: 0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\n\r\n";
 
-                            sSIPMessage = sin2;
 
 
                             sendBytes = Encoding.ASCII.GetBytes(sSIPMessage);
@@ -172,7 +171,7 @@ namespace fenrilia
                                 "a=fmtp:101 0-15\r\n\r\n";
 
 
-                            string sin2a =
+                            sSIPMessage =
                                 "INVITE sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + " SIP/2.0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\n" +
                                 "From: \"" + sInviteCallerID + "\" <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
@@ -195,7 +194,6 @@ namespace fenrilia
                                 "a=rtpmap:101 telephone-event/8000\r\n" +
                                 "a=fmtp:101 0-15\r\n\r\n";
 
-                            sSIPMessage = sin2a;
 
 
                             sendBytes = Encoding.ASCII.GetBytes(sSIPMessage);
@@ -402,19 +400,17 @@ namespace fenrilia
                                         + ";branch=" + sRingingBranch + ";rport\r\n";
                                 }
 
-                                //get the CSeq number
-                                string sPhoneSystemCSeq_Number = GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5);
 
 
                                 try
                                 {
                                     LogMessage(iCurrentChannelNum, 0, LF_INFO, "----------------------------------------------------------------------", bTurnOffLogging);
-                                    LogMessage(iCurrentChannelNum, 0, LF_INFO, "sPhoneSystemCSeqNumber[" + sPhoneSystemCSeq_Number.Replace("INVITE", "").Replace(" ", "") + "]", bTurnOffLogging);
+                                    LogMessage(iCurrentChannelNum, 0, LF_INFO, "sPhoneSystemCSeqNumber[" + sPhoneSystemCSeqNumber.Replace("INVITE", "").Replace(" ", "") + "]", bTurnOffLogging);
 
                                     // The CSeq number of the answered INVITE is reused in the ACK,
                                     // as a 2xx ACK must carry the INVITE's sequence number. For
                                     // example, "CSeq: 3 INVITE" gives 3.
-                                    iChannelInstanceSequenceNumber = Convert.ToInt32(sPhoneSystemCSeq_Number.Replace("INVITE", "").Replace(" ", ""));
+                                    iChannelInstanceSequenceNumber = Convert.ToInt32(sPhoneSystemCSeqNumber.Replace("INVITE", "").Replace(" ", ""));
 
                                     LogMessage(iCurrentChannelNum, 0, LF_INFO, "iChannelInstanceSequenceNumber=" + iChannelInstanceSequenceNumber.ToString(), bTurnOffLogging);
                                     LogMessage(iCurrentChannelNum, 0, LF_INFO, "----------------------------------------------------------------------", bTurnOffLogging);
@@ -432,7 +428,7 @@ namespace fenrilia
                                 // The 2xx ACK is sent to the Contact URI from the 200 OK, with
                                 // angle brackets and spaces removed, and it reuses the stored
                                 // nonce and realm.
-                                string si =
+                                sSIPMessage =
                                     "ACK " + sContactInformation.Replace("<", "").Replace(">", "").Replace(" ", "") + " SIP/2.0\r\n" +
                                     "From: \"" + sUserName + "\"<sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                     "To: <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n" +
@@ -440,14 +436,13 @@ namespace fenrilia
                                     "Max-Forwards: 70\r\n" +
                                     sLocalSIPRouteBuild +
                                     "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                    "CSeq:" + sPhoneSystemCSeq_Number.Replace("INVITE", "") + "ACK\r\n" +
+                                    "CSeq:" + sPhoneSystemCSeqNumber.Replace("INVITE", "") + "ACK\r\n" +
                                     "Content-Length: 0\r\n" +
                                     sFinalRouteString +
                                     "Proxy-Authorization: Digest username=\"" + sUserName + "\",realm=\"" + sRegisterRealm + "\",nonce=\"" + sInviteNonce + "\",uri=\"sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + "\",response=\"" + Calculate407ResponseInvite(sInviteNonce, sPhoneSystemIPAddress, sUserName, sPassword) + "\",algorithm=MD5\r\n" +
                                     "User-Agent: PrileDor SIP Stack\r\n\r\n";
 
 
-                                sSIPMessage = si;
 
                                 sendBytes = Encoding.ASCII.GetBytes(sSIPMessage);
                                 udpClient.Send(sendBytes, sendBytes.Length);
@@ -720,7 +715,7 @@ namespace fenrilia
 
                             // The To tag and the CSeq number come from the 482. Port 5060 is used
                             // here, unlike the other ACKs, and the call event is left unchanged.
-                            string sin2 =
+                            sSIPMessage =
                                 "ACK sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ":5060 SIP/2.0\r\n" +
                                 "From: '' <sip:" + sUserName + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                 "To: " + sInvitePhoneNumber + " <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sPhoneSystemTag + "\r\n" +
@@ -730,7 +725,6 @@ namespace fenrilia
                                 "Max-Forwards: 70\r\n\r\n";
 
 
-                            sSIPMessage = sin2;
 
                             sendBytes = Encoding.ASCII.GetBytes(sSIPMessage);
                             udpClient.Send(sendBytes, sendBytes.Length);
@@ -773,7 +767,7 @@ namespace fenrilia
                         string sCallIDRTG = GetSIPMessageValue(sSIPMessageReceived, "Call-ID: ", "\n", 9);
                         string sToTag = GetSIPMessageValue(sSIPMessageReceived, "To: ", "\n", 4);
 
-                        string si =
+                        sSIPMessage =
                             "SIP/2.0 200 OK\r\n" +
                             "Via: " + sVIARTG + "\r\n" +
                             "Contact: <sip:" + sIPAddress + ":5060>\r\n" +
@@ -790,7 +784,6 @@ namespace fenrilia
                             "Content-Length: 0\r\n\r\n";
 
 
-                        sSIPMessage = si;
 
                         sendBytes = Encoding.ASCII.GetBytes(sSIPMessage);
                         udpClient.Send(sendBytes, sendBytes.Length);
