@@ -892,7 +892,7 @@ namespace fenrilia
                 }
                 Thread.Sleep(25);
                 
-                ic = 0;  /* this is the way Dialogic001 did */
+                ic = 0;  /* this is the way Dialogic did */
                 // Three end packets are sent back to back, all with duration 800.
                 for (; ic < 3; ic++)
                 {

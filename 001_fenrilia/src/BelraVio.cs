@@ -8,7 +8,7 @@ using System.Runtime.CompilerServices;
 using System.IO;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography;
-using Multimedia;		//NuGet to get it
+using Multimedia;		//Multimedia.Timer, defined in BelraVio.RtpPlaybackAndTimer.cs
 
 namespace fenrilia
 {
@@ -172,7 +172,7 @@ namespace fenrilia
         public string sRTPRelayIPAddressOrDomainSecondRTP = "";
         public string sContactIPAddress = "";
         /// <summary>
-        /// Route, final route and Via lists hold at most ten entries each, and the parsers above
+        /// Route, final route and Via lists hold at most ten entries each, and the parsers below
         /// depend on that size.
         /// </summary>
         private string[] arrRoutes = new string[10];
@@ -295,7 +295,6 @@ namespace fenrilia
         public int iRTPPacketCurrentSequenceNumber = 0;
         public int iRTPPacketBadSequenceNumber = 0;
         //
-        //DLL V3 features
         //This object may need to be used by other objects.
         public bool bThisObjectInstanceIsInbound = false;
         public BelraVio oBelraVioObjectInstanceInbound = null;
