@@ -83,9 +83,9 @@ namespace fenrilia
                             // because the ACK for a non-2xx final response belongs to the same
                             // transaction.
                             String sACKPToAuth = GetSIPMessageValueStartingAtTOACK(sSIPMessageReceived, "tag=", "\n", 4);
-                            // iSequenceAkCounters is a separate counter from the INVITE CSeq. Each
+                            // iSequenceAckCounters is a separate counter from the INVITE CSeq. Each
                             // ACK sent from this method increases it.
-                            iSequenceAkCounters++;
+                            iSequenceAckCounters++;
 
 
                             // The Call-ID is written as tag@address followed by a trailing "."
@@ -96,7 +96,7 @@ namespace fenrilia
                                 "From: \"" + sInviteCallerID + "\" <sip:" + sInviteCallerID + "@" + sPhoneSystemIPAddress + ">;tag=" + sRegistrationTag + "\r\n" +
                                 "To: \"" + sInvitePhoneNumber + "\" <sip:" + sInvitePhoneNumber + "@" + sPhoneSystemIPAddress + ">;tag=" + sACKPToAuth + "\r\n" +
                                 "Call-ID: " + sRegistrationCallerIDTag + "@" + sIPAddress + ".\r\n" +
-                                "CSeq: " + iSequenceAkCounters + " ACK\r\n" +
+                                "CSeq: " + iSequenceAckCounters + " ACK\r\n" +
                                 "Content-Length: 0\r\n" +
                                 "Via: SIP/2.0/UDP " + sIPAddress + ":" + iChannelPort.ToString() + ";branch=" + sRegisterBranch + ";rport\r\n\r\n";
 
@@ -423,7 +423,7 @@ namespace fenrilia
                                     LogMessage(iCurrentChannelNum, 0, LF_ERROR, "Could not get iGlobalChannelInstanceSequenceNumber, set to 2 for now.", bTurnOffLogging);
                                 }
 
-                                iSequenceAkCounters++;
+                                iSequenceAckCounters++;
 
                                 // The 2xx ACK is sent to the Contact URI from the 200 OK, with
                                 // angle brackets and spaces removed, and it reuses the stored

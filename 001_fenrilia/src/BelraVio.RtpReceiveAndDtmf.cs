@@ -51,7 +51,7 @@ namespace fenrilia
             }
             catch (Exception)
             {
-                    /* do not objectect if writen to log file, this is a system-wide exception 
+                    /* do not object if writen to log file, this is a system-wide exception 
                      * a log entry would cause an infinite loop because file is locked currently */
             }
         }

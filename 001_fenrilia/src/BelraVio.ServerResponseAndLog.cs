@@ -96,8 +96,8 @@ namespace fenrilia
                 }
                 else if (sSIPMessageReceived.IndexOf("INVITE sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    Thread ProcessInviteMessageRecieved = new Thread(new ParameterizedThreadStart(ProcessINVITEThread));
-                    ProcessInviteMessageRecieved.Start(sSIPMessageReceived);
+                    Thread ProcessInviteMessageReceived = new Thread(new ParameterizedThreadStart(ProcessINVITEThread));
+                    ProcessInviteMessageReceived.Start(sSIPMessageReceived);
                 }
                 else if (sSIPMessageReceived.IndexOf("ACK sip:", StringComparison.OrdinalIgnoreCase) >= 0)
                 {

@@ -187,7 +187,7 @@ namespace fenrilia
         public string sViarPort = "";
         private int iSequenceNotifyCounters = 0;
         private int iSequenceInviteCounters = 0;
-        private int iSequenceAkCounters = 0;
+        private int iSequenceAckCounters = 0;
         private int iTryRegister = 0;
         private int iTryInvite = 0;
         private int iGblInviteAudioPort = 0;
