@@ -227,7 +227,7 @@ namespace fenrilia
         private int iIncrementTS = 80000;
         //
         public int iTimerChannel = 0;					//Generic Create Timer
-        private bool bG711MediaFileComplete = false;	//Deprecated...
+        private bool bG711MediaFileComplete = false;
         /// <summary>
         /// Same 172-byte layout as byteData: a 12-byte RTP header followed by a 160-byte payload.
         /// </summary>
