@@ -761,19 +761,19 @@ namespace fenrilia
                         // This branch is reached for a keep-alive with any Call-ID, so one inside
                         // the call is answered too and does not end it. The reply echoes the Via,
                         // From, Call-ID and CSeq of the request.
-                        string sTag1 = CreateTag("10001000");
-                        string sFromRTG = GetSIPMessageValue(sSIPMessageReceived, "From: ", "\n", 6);
-                        string sVIARTG = GetSIPMessageValue(sSIPMessageReceived, "Via: ", "\n", 5);
-                        string sCallIDRTG = GetSIPMessageValue(sSIPMessageReceived, "Call-ID: ", "\n", 9);
-                        string sToTag = GetSIPMessageValue(sSIPMessageReceived, "To: ", "\n", 4);
+                        string sNewToTag = CreateTag("10001000");
+                        string sOptionsFrom = GetSIPMessageValue(sSIPMessageReceived, "From: ", "\n", 6);
+                        string sOptionsVia = GetSIPMessageValue(sSIPMessageReceived, "Via: ", "\n", 5);
+                        string sOptionsCallID = GetSIPMessageValue(sSIPMessageReceived, "Call-ID: ", "\n", 9);
+                        string sOptionsTo = GetSIPMessageValue(sSIPMessageReceived, "To: ", "\n", 4);
 
                         sSIPMessage =
                             "SIP/2.0 200 OK\r\n" +
-                            "Via: " + sVIARTG + "\r\n" +
+                            "Via: " + sOptionsVia + "\r\n" +
                             "Contact: <sip:" + sIPAddress + ":5060>\r\n" +
-                            "To: <" + sToTag + ">;tag=" + sTag1 + "\r\n" +
-                            "From: <" + sFromRTG.Replace(";", ">;") + "\r\n" +
-                            "Call-ID: " + sCallIDRTG + "\r\n" +
+                            "To: <" + sOptionsTo + ">;tag=" + sNewToTag + "\r\n" +
+                            "From: <" + sOptionsFrom.Replace(";", ">;") + "\r\n" +
+                            "Call-ID: " + sOptionsCallID + "\r\n" +
                             "CSeq:" + GetSIPMessageValue(sSIPMessageReceived, "CSeq:", "\n", 5) + "\r\n" +
                             "Accept: application/sdp\r\n" +
                             "Accept-Language: en\r\n" +

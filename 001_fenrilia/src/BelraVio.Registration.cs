@@ -358,35 +358,35 @@ namespace fenrilia
 		{
 			// The instance arrives as an object, so this method can serve as a
 			// ParameterizedThreadStart.
-			BelraVio LClassPointer = (BelraVio)pLocalClass;
+			BelraVio oLocalInstance = (BelraVio)pLocalClass;
 
 			try
 			{
-				LClassPointer.LogMessage(LClassPointer.iCurrentChannelNum, 0, LClassPointer.LF_INFO, 
+				oLocalInstance.LogMessage(oLocalInstance.iCurrentChannelNum, 0, oLocalInstance.LF_INFO, 
 					"---------- Registration notification thread is start. ----------", bTurnOffLogging);
 
 				do
 				{
 					// The short 500 ms timeout makes each call return at least every half second,
 					// so bExitSystem is checked often even when nothing arrives.
-					LClassPointer.WaitForEventRegistrationNotification(500);
-				} while (!LClassPointer.bExitSystem);
+					oLocalInstance.WaitForEventRegistrationNotification(500);
+				} while (!oLocalInstance.bExitSystem);
 
-				LClassPointer.LogMessage(LClassPointer.iCurrentChannelNum, 0, LClassPointer.LF_INFO,
+				oLocalInstance.LogMessage(oLocalInstance.iCurrentChannelNum, 0, oLocalInstance.LF_INFO,
 					"---------- Registration notification thread is complete. ----------", bTurnOffLogging);
 
 				// The channel is destroyed only after the loop ends, so nothing else may still be
 				// receiving on udpClient when bExitSystem is set.
 				DestroySIPChannel();
 
-				LClassPointer.LogMessage(LClassPointer.iCurrentChannelNum, 0, LClassPointer.LF_INFO, 
+				oLocalInstance.LogMessage(oLocalInstance.iCurrentChannelNum, 0, oLocalInstance.LF_INFO, 
 					"---------- Channel Closed/Disposed. ----------", bTurnOffLogging);
 
 				System.Threading.Thread.Sleep(100);
 			}
 			catch (Exception ex)
 			{
-				LClassPointer.LogMessage(iCurrentChannelNum, 0, LF_ERROR,
+				oLocalInstance.LogMessage(iCurrentChannelNum, 0, LF_ERROR,
 					"---- Exception in RegisterThread ----[" + ex.ToString() + "]", bTurnOffLogging);
 			}
 		}

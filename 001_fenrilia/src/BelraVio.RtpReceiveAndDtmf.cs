@@ -932,14 +932,14 @@ namespace fenrilia
                         iStep = 1;
                         
                         /* New Payload - Instead of 01100110 - 11100010 */
-                        BitArray myNewBatHead;
+                        BitArray bitArrayNewHeader;
                         bool[] bitsNewHead = new bool[8] { false, false, false, false, false, 
                             false, false, true };
 
-                        myNewBatHead = new BitArray(bitsNewHead);
+                        bitArrayNewHeader = new BitArray(bitsNewHead);
                         // The bits are laid out least significant first: {0,0,0,0,0,0,0,1} becomes
                         // 0x80, RTP version 2 with no padding, extension or CSRC.
-                        byte[] bytesTempHeader = BitArrayToByteArray(myNewBatHead);
+                        byte[] bytesTempHeader = BitArrayToByteArray(bitArrayNewHeader);
                     
                         bSendDTMFWriter.Write(bytesTempHeader);
 
@@ -1013,9 +1013,9 @@ namespace fenrilia
                             /*  0000 1010 - Second end bit and first volume bit */
                             bool[] bitsNewHead2 = new bool[8] { false, true, false, true, false, 
                             false, false, false };
-                            BitArray myNewBatHead2 = new BitArray(bitsNewHead2);
+                            BitArray bitArrayNewHeader2 = new BitArray(bitsNewHead2);
                             // {0,1,0,1,0,0,0,0} gives 0x0A: end flag clear, volume 10.
-                            bytesTempHeader = BitArrayToByteArray(myNewBatHead2);
+                            bytesTempHeader = BitArrayToByteArray(bitArrayNewHeader2);
                             bSendDTMFWriter.Write(bytesTempHeader);
                         }
                         else

@@ -716,12 +716,12 @@ namespace fenrilia
                 string sTempShortTag = "";
                 // A new Random is seeded from the clock on each call, so calls within the same
                 // clock tick get the same letters.
-                Random rdomInteg = new Random();
+                Random rndLetters = new Random();
                 // Random.Next excludes the upper bound, so each letter is 'A' to 'Y', then lowered
                 // to 'a' to 'y'.
-                int iRandomNumberOne = rdomInteg.Next(65, 90);
-                int iRandomNumberTwo = rdomInteg.Next(65, 90);
-                int iRandomNumberThree = rdomInteg.Next(65, 90);
+                int iRandomNumberOne = rndLetters.Next(65, 90);
+                int iRandomNumberTwo = rndLetters.Next(65, 90);
+                int iRandomNumberThree = rndLetters.Next(65, 90);
                 // Example: letter, millisecond, letter, second, letter, minute, hour, channel.
                 // Letters e, q, k at 10:07:33.482 on channel 2 give "e482q33k7102". The numbers
                 // are not zero-padded, so the length varies.
