@@ -391,8 +391,8 @@ namespace fenrilia
 		{
 			int iBytesReceived = 0;
 			int iLogLevel = 0;
-			bool bSent1 = false;
-			bool bSent2 = false;
+			bool bRecordedFromSideOne = false;
+			bool bRecordedFromSideTwo = false;
 			try
 			{
 				if (bStopRTPReceive == false)
@@ -453,7 +453,7 @@ namespace fenrilia
 						{
 							bwRecordingRTP.Write(byteData, 12, 160);
 							iSizeOfRecordingData = iSizeOfRecordingData + 160;
-							bSent1 = true;
+							bRecordedFromSideOne = true;
 							iWasLastRTPPacketSound = 0;
 							iCountSilenceInTheRelayForRecording = 0;
 						}
@@ -471,7 +471,7 @@ namespace fenrilia
 						{
 							bwRecordingRTP.Write(byteData, 12, 160);
 							iSizeOfRecordingData = iSizeOfRecordingData + 160;
-							bSent2 = true;
+							bRecordedFromSideTwo = true;
 							iWasLastRTPPacketSound = 0;
 							iCountSilenceInTheRelayForRecording = 0;
 
@@ -484,13 +484,13 @@ namespace fenrilia
 
 					if (mbCallRecordingOn == true)
 					{
-						if (bSent1 == false && bSent2 == false && iWasLastRTPPacketSound >= 4)
+						if (bRecordedFromSideOne == false && bRecordedFromSideTwo == false && iWasLastRTPPacketSound >= 4)
 						{
 							bwRecordingRTP.Write(byteData, 12, 160);
 							iSizeOfRecordingData = iSizeOfRecordingData + 160;
 							iWasLastRTPPacketSound = 3;
 						}
-						else if (bSent1 == false && bSent2 == false && iWasLastRTPPacketSound <= 3)
+						else if (bRecordedFromSideOne == false && bRecordedFromSideTwo == false && iWasLastRTPPacketSound <= 3)
 						{
 							iWasLastRTPPacketSound++;
 						}

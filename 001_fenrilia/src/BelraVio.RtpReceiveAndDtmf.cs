@@ -114,11 +114,11 @@ namespace fenrilia
         {
             try
             {
-                BitArray myBA;
+                BitArray bitArrayRTPHeader;
                 bool[] bits = new bool[8] {false, false, false, false, false, false, false, true };
-                myBA = new BitArray(bits);
+                bitArrayRTPHeader = new BitArray(bits);
 
-                byte[] bytes = BitArrayToByteArray(myBA);
+                byte[] bytes = BitArrayToByteArray(bitArrayRTPHeader);
             }
             catch (Exception e)
             {
@@ -221,8 +221,8 @@ namespace fenrilia
             int iStepPacketTotal = 0;
             double dsPercent = 0.0d;
 
-            int ichKeyCount;
-            string schKeyStr;
+            int iPayloadIndex;
+            string sPayloadBytes;
 
 
             try
@@ -394,26 +394,26 @@ namespace fenrilia
                     else
                     {
                         iStep = 8;
-                        schKeyStr = "";
+                        sPayloadBytes = "";
                         // Bytes 12 through nReceived-13 are classified. For a full 172-byte packet
                         // that is offsets 12..159, or 148 bytes, and the last 12 payload bytes are
                         // not counted.
-                        for (ichKeyCount = 12; ichKeyCount < (nReceived - 12); ichKeyCount++)
+                        for (iPayloadIndex = 12; iPayloadIndex < (nReceived - 12); iPayloadIndex++)
                         {
-                            schKeyStr = schKeyStr + "[" + Convert.ToInt32(byteMainRTPData[ichKeyCount]).ToString() + "]";
-                            if (255 == Convert.ToInt32(byteMainRTPData[ichKeyCount]))
+                            sPayloadBytes = sPayloadBytes + "[" + Convert.ToInt32(byteMainRTPData[iPayloadIndex]).ToString() + "]";
+                            if (255 == Convert.ToInt32(byteMainRTPData[iPayloadIndex]))
                             {
                                 iPushSilencePackets++;
                             }
                             else
                             {
-                                if (177 == Convert.ToInt32(byteMainRTPData[ichKeyCount]))
+                                if (177 == Convert.ToInt32(byteMainRTPData[iPayloadIndex]))
                                 {
                                     iPushVoicedPackets++;
                                 }
                                 else
                                 {
-                                    if (127 == Convert.ToInt32(byteMainRTPData[ichKeyCount]))
+                                    if (127 == Convert.ToInt32(byteMainRTPData[iPayloadIndex]))
                                     {
                                         /* Uses 127 to be able to better detect the Answering Machines Beep */
                                         iPushSilencePackets++;
@@ -952,11 +952,11 @@ namespace fenrilia
                         */
                         // Again least significant first: bits 0, 2, 5, 6 and 7 give 1 + 4 + 32 +
                         // 64 + 128 = 229 (0xE5), which is the marker bit plus payload type 101.
-                        BitArray myBa = new BitArray(new bool[] {true,false,true,false,
+                        BitArray bitArrayMarkerAndPayloadType = new BitArray(new bool[] {true,false,true,false,
                                     false,true,true,true });
-                        byte[] ver_pt_marker = BitArrayToByteArray(myBa);
+                        byte[] byteMarkerAndPayloadType = BitArrayToByteArray(bitArrayMarkerAndPayloadType);
 
-                        bSendDTMFWriter.Write(ver_pt_marker);
+                        bSendDTMFWriter.Write(byteMarkerAndPayloadType);
 
                         iStep = 3;
                         /* Sequence Number:
@@ -1022,11 +1022,11 @@ namespace fenrilia
                         {
                             /* END - Late Event - I guess this stands for the last packet of a digit */
                             /* 0000 1010 - Second end bit and first volume bit */
-                            BitArray myLastBa = new BitArray(new bool[] {false,true,false,true,false,
+                            BitArray bitArrayEndAndVolume = new BitArray(new bool[] {false,true,false,true,false,
                                     false,false,true });
                             // {0,1,0,1,0,0,0,1} gives 0x8A: end flag set, volume 10.
-                            byte[] last_byte = BitArrayToByteArray(myLastBa);
-                            bSendDTMFWriter.Write(last_byte);
+                            byte[] byteEndAndVolume = BitArrayToByteArray(bitArrayEndAndVolume);
+                            bSendDTMFWriter.Write(byteEndAndVolume);
                         }
 
 
