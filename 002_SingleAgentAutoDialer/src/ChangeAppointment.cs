@@ -23,23 +23,23 @@ namespace SingleAgentAutoDialer
             // format stored in AppointmentDateTime.
             dateTimePicker1.CustomFormat = "MM/dd/yyyy hh:mm tt";
 
-            DataSet dsCurrentAppoitnment = new DataSet();
+            DataSet dsCurrentAppointment = new DataSet();
 
-            dsCurrentAppoitnment = oForm.DataAccess("SELECT * FROM AISRecords WHERE Id=" + QuoteLiteral(sRecordID), oForm.DAL_SELECT, oForm.DAL_LOCALDB);
+            dsCurrentAppointment = oForm.DataAccess("SELECT * FROM AISRecords WHERE Id=" + QuoteLiteral(sRecordID), oForm.DAL_SELECT, oForm.DAL_LOCALDB);
 
-            if (dsCurrentAppoitnment.Tables["dsRecords"].Rows.Count < 1)
+            if (dsCurrentAppointment.Tables["dsRecords"].Rows.Count < 1)
             {
                 
             }
             else
             {
-                txtCurrentAppointment.Text = dsCurrentAppoitnment.Tables["dsRecords"].Rows[0]["AppointmentDateTime"].ToString();
+                txtCurrentAppointment.Text = dsCurrentAppointment.Tables["dsRecords"].Rows[0]["AppointmentDateTime"].ToString();
 
                 // A stored value that Convert.ToDateTime cannot parse leaves the picker at its
                 // default while the text box still shows the raw value.
                 try
                 {
-                    dateTimePicker1.Value = Convert.ToDateTime(dsCurrentAppoitnment.Tables["dsRecords"].Rows[0]["AppointmentDateTime"].ToString());
+                    dateTimePicker1.Value = Convert.ToDateTime(dsCurrentAppointment.Tables["dsRecords"].Rows[0]["AppointmentDateTime"].ToString());
                 }
                 catch (Exception)
                 {

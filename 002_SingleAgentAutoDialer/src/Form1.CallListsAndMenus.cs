@@ -185,7 +185,7 @@ namespace SingleAgentAutoDialer
         /// Resets records of the selected list that carry the disposition chosen in cbDisposition,
         /// so they are dialed again.
         /// </summary>
-        private void bResetCallBackLatterCalls_Click(object sender, EventArgs e)
+        private void bResetCallBackLaterCalls_Click(object sender, EventArgs e)
         {
             DataSet dsRecords = new DataSet();
             DataSet dsRecordsToReset = new DataSet();
@@ -463,7 +463,7 @@ namespace SingleAgentAutoDialer
             lfPleaseWait.Show();
 
             System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
-            System.Net.NetworkCredential AuthenticaionInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
+            System.Net.NetworkCredential AuthenticationInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
 
             System.Net.Mail.MailMessage email = new System.Net.Mail.MailMessage();
             // The sender is the address the agent typed. MailAddress throws if it is not a valid
@@ -472,7 +472,7 @@ namespace SingleAgentAutoDialer
 
             smtp.Host = "www.priledor.example";
             smtp.UseDefaultCredentials = false;
-            smtp.Credentials = AuthenticaionInfo;
+            smtp.Credentials = AuthenticationInfo;
 
             email.From = fromAddress;
             email.Subject = "WDAD Request or Issue";

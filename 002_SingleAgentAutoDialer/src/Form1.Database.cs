@@ -31,7 +31,7 @@ namespace SingleAgentAutoDialer
         private bool bStopSIPTester = false;
         private string[] arrCallTermString = new string[300];
         private int[] arrCallTermStringCount = new int[300];
-        public int[] arrChannelIndexs = new int[10000];
+        public int[] arrChannelIndexes = new int[10000];
         private string sDisposition = "";
         private int iCallListsLastSortedColumnIndex = 0;
         private string m_AppendedSQLString = "";
@@ -50,7 +50,7 @@ namespace SingleAgentAutoDialer
         public string sTTSVoice = "";
         public string sExternalIPAddress = "";
         public string sOriginatingCallerID = "200";
-        public bool bRecordUdatedOK = false;
+        public bool bRecordUpdatedOK = false;
         private bool bProductionVersion = false;
         private DataSet dsLoadCallRecord = new DataSet();
         private DataSet dsLoadChannelStatus = new DataSet();
@@ -322,7 +322,7 @@ namespace SingleAgentAutoDialer
                 iPointer = 7;
                 sqlite_conn.Close();
 
-                bRecordUdatedOK = true;
+                bRecordUpdatedOK = true;
                 return dsReturn;
             }
             catch (Exception exs)
@@ -340,7 +340,7 @@ namespace SingleAgentAutoDialer
             }
         }
 
-        private void ShowAgentInerfaceLabelsFromDB()
+        private void ShowAgentInterfaceLabelsFromDB()
         {
             DataSet dsLabels = new DataSet();
 
@@ -349,102 +349,102 @@ namespace SingleAgentAutoDialer
             {
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["RecordID"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtID, dsLabels.Tables["dsRecords"].Rows[0]["RecordID"].ToString());
+                    ShowCustomLabelsNormal(txtID, dsLabels.Tables["dsRecords"].Rows[0]["RecordID"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["CallerID"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCallerID, dsLabels.Tables["dsRecords"].Rows[0]["CallerID"].ToString());
+                    ShowCustomLabelsNormal(txtCallerID, dsLabels.Tables["dsRecords"].Rows[0]["CallerID"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["CampaignID"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCampaign, dsLabels.Tables["dsRecords"].Rows[0]["CampaignID"].ToString());
+                    ShowCustomLabelsNormal(txtCampaign, dsLabels.Tables["dsRecords"].Rows[0]["CampaignID"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["FirstName"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtFirstName, dsLabels.Tables["dsRecords"].Rows[0]["FirstName"].ToString());
+                    ShowCustomLabelsNormal(txtFirstName, dsLabels.Tables["dsRecords"].Rows[0]["FirstName"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["LastName"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtLastName, dsLabels.Tables["dsRecords"].Rows[0]["LastName"].ToString());
+                    ShowCustomLabelsNormal(txtLastName, dsLabels.Tables["dsRecords"].Rows[0]["LastName"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Email"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtEmail, dsLabels.Tables["dsRecords"].Rows[0]["Email"].ToString());
+                    ShowCustomLabelsNormal(txtEmail, dsLabels.Tables["dsRecords"].Rows[0]["Email"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Address1"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtAddress1, dsLabels.Tables["dsRecords"].Rows[0]["Address1"].ToString());
+                    ShowCustomLabelsNormal(txtAddress1, dsLabels.Tables["dsRecords"].Rows[0]["Address1"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Address2"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtAddress2, dsLabels.Tables["dsRecords"].Rows[0]["Address2"].ToString());
+                    ShowCustomLabelsNormal(txtAddress2, dsLabels.Tables["dsRecords"].Rows[0]["Address2"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["City"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCity, dsLabels.Tables["dsRecords"].Rows[0]["City"].ToString());
+                    ShowCustomLabelsNormal(txtCity, dsLabels.Tables["dsRecords"].Rows[0]["City"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["State"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtState, dsLabels.Tables["dsRecords"].Rows[0]["State"].ToString());
+                    ShowCustomLabelsNormal(txtState, dsLabels.Tables["dsRecords"].Rows[0]["State"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtPostalCode, dsLabels.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString());
+                    ShowCustomLabelsNormal(txtPostalCode, dsLabels.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Company"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCompany, dsLabels.Tables["dsRecords"].Rows[0]["Company"].ToString());
+                    ShowCustomLabelsNormal(txtCompany, dsLabels.Tables["dsRecords"].Rows[0]["Company"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["TrackingID"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtTrackingID, dsLabels.Tables["dsRecords"].Rows[0]["TrackingID"].ToString());
+                    ShowCustomLabelsNormal(txtTrackingID, dsLabels.Tables["dsRecords"].Rows[0]["TrackingID"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom1"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom1, dsLabels.Tables["dsRecords"].Rows[0]["Custom1"].ToString());
+                    ShowCustomLabelsNormal(txtCustom1, dsLabels.Tables["dsRecords"].Rows[0]["Custom1"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom2"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom2, dsLabels.Tables["dsRecords"].Rows[0]["Custom2"].ToString());
+                    ShowCustomLabelsNormal(txtCustom2, dsLabels.Tables["dsRecords"].Rows[0]["Custom2"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom3"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom3, dsLabels.Tables["dsRecords"].Rows[0]["Custom3"].ToString());
+                    ShowCustomLabelsNormal(txtCustom3, dsLabels.Tables["dsRecords"].Rows[0]["Custom3"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom4"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom4, dsLabels.Tables["dsRecords"].Rows[0]["Custom4"].ToString());
+                    ShowCustomLabelsNormal(txtCustom4, dsLabels.Tables["dsRecords"].Rows[0]["Custom4"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom5"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom5, dsLabels.Tables["dsRecords"].Rows[0]["Custom5"].ToString());
+                    ShowCustomLabelsNormal(txtCustom5, dsLabels.Tables["dsRecords"].Rows[0]["Custom5"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Custom6"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtCustom6, dsLabels.Tables["dsRecords"].Rows[0]["Custom6"].ToString());
+                    ShowCustomLabelsNormal(txtCustom6, dsLabels.Tables["dsRecords"].Rows[0]["Custom6"].ToString());
                 }
 
                 if (String.Compare(dsLabels.Tables["dsRecords"].Rows[0]["Comments"].ToString(), "") != 0)
                 {
-                    ShowCustomLablesNormal(txtComments, dsLabels.Tables["dsRecords"].Rows[0]["Comments"].ToString());
+                    ShowCustomLabelsNormal(txtComments, dsLabels.Tables["dsRecords"].Rows[0]["Comments"].ToString());
                 }
             }
         }
@@ -596,7 +596,7 @@ namespace SingleAgentAutoDialer
         private void CheckAndCreateAppointmentDateTime()
         {
             DataSet dsCheckColumns = new DataSet();
-            Boolean bLocalAppointmentColumFound = false;
+            Boolean bLocalAppointmentColumnFound = false;
 
             dsCheckColumns = DataAccess("PRAGMA table_info(AISRecords)", DAL_SELECT, DAL_LOCALDB);
             if (dsCheckColumns.Tables["dsRecords"].Rows.Count >= 1)
@@ -605,12 +605,12 @@ namespace SingleAgentAutoDialer
                 {
                     if(String.Compare(dsCheckColumns.Tables["dsRecords"].Rows[i]["name"].ToString(),"AppointmentDateTime")==0)
                     {
-                        bLocalAppointmentColumFound=  true;
+                        bLocalAppointmentColumnFound=  true;
                     }
                 }
             }
 
-            if (!bLocalAppointmentColumFound)
+            if (!bLocalAppointmentColumnFound)
             {
                 m_AppendedSQLString = "";
                 AppendToSQLString("ALTER TABLE AISRecords ADD AppointmentDateTime TEXT NULL");

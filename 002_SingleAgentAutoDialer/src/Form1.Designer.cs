@@ -25,7 +25,7 @@ namespace SingleAgentAutoDialer
         private Panel panel3;
         private PictureBox pictureBox1;
         private TextBox txtID;
-        private Button bEditCustomLables;
+        private Button bEditCustomLabels;
         private ToolTip toolTip1;
         private TextBox txtFRecordID;
         private TextBox txtFCallerID;
@@ -74,7 +74,7 @@ namespace SingleAgentAutoDialer
         private TextBox txtPhoneSystemIPDomain;
         private DataGridView dgChannelStatus;
         private System.Windows.Forms.Timer tmrChannelStatus;
-        private Button bResetCallBackLatterCalls;
+        private Button bResetCallBackLaterCalls;
         private Button bResetCallWhenNoAgentIsFound;
         private ComboBox cbDisposition;
         private Button bSetList;
@@ -107,7 +107,7 @@ namespace SingleAgentAutoDialer
         private Label label5;
         private System.Windows.Forms.Timer tmrExtensionNoAnswer;
         private System.Windows.Forms.Timer tmrGraphCallRecords;
-        private ToolStripMenuItem sCriptsToolStripMenuItem;
+        private ToolStripMenuItem scriptsToolStripMenuItem;
         private DataGridViewTextBoxColumn ChannelID;
         private DataGridViewTextBoxColumn RecordID;
         private DataGridViewTextBoxColumn NumberDialed;

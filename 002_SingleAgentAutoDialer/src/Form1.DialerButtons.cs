@@ -211,7 +211,7 @@ namespace SingleAgentAutoDialer
             oGlobalOutboundBelraVioObject.StopPrimaryMediaTimer();
         }
 
-        private void cbDispositon_SelectedIndexChanged(object sender, EventArgs e)
+        private void cbDisposition_SelectedIndexChanged(object sender, EventArgs e)
         {
             bStopSIPTester = false;
             // Choosing a disposition starts dialing the next record straight away.

@@ -404,7 +404,7 @@ namespace SingleAgentAutoDialer
 
                     if (!bStopSIPTester)
                     {
-                        cbDispositon_SelectedIndexChanged(sender, e);
+                        cbDisposition_SelectedIndexChanged(sender, e);
                     }
                 }
             }

@@ -37,7 +37,7 @@ namespace SingleAgentAutoDialer
         /// <summary>
         /// Shows the message the dialer speaks to the called party.
         /// </summary>
-        private void sCriptsToolStripMenuItem_Click(object sender, EventArgs e)
+        private void scriptsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             MessageBox.Show(this, sTextToSpeechMessage, "PrileDor Windows Desktop Auto Dialer - Script", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }

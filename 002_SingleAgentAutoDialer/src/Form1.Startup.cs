@@ -125,26 +125,26 @@ namespace SingleAgentAutoDialer
              // is stored. Later starts then take the else branch.
              if (ds.Tables["dsRecords"].Rows.Count < 1)  //need to create the record
              {
-                 ShowCustomLablesNormal(txtID, "Record ID:");
-                 ShowCustomLablesNormal(txtCallerID, "Caller ID:");
-                 ShowCustomLablesNormal(txtCampaign, "Campaign:");
-                 ShowCustomLablesNormal(txtFirstName, "First Name:");
-                 ShowCustomLablesNormal(txtLastName, "Last Name:");
-                 ShowCustomLablesNormal(txtEmail, "Email:");
-                 ShowCustomLablesNormal(txtAddress1, "Address 1:");
-                 ShowCustomLablesNormal(txtAddress2, "Address 2:");
-                 ShowCustomLablesNormal(txtCity, "City:");
-                 ShowCustomLablesNormal(txtState, "State:");
-                 ShowCustomLablesNormal(txtPostalCode, "Postal Cosde/Zip:");
-                 ShowCustomLablesNormal(txtCompany, "Company:");
-                 ShowCustomLablesNormal(txtTrackingID, "Tracking ID:");
-                 ShowCustomLablesNormal(txtCustom1, "Product:");
-                 ShowCustomLablesNormal(txtCustom2, "Category:");
-                 ShowCustomLablesNormal(txtCustom3, "Service:");
-                 ShowCustomLablesNormal(txtCustom4, "Type:");
-                 ShowCustomLablesNormal(txtCustom5, "Process:");
-                 ShowCustomLablesNormal(txtCustom6, "Amount:");
-                 ShowCustomLablesNormal(txtComments, "Comments:");
+                 ShowCustomLabelsNormal(txtID, "Record ID:");
+                 ShowCustomLabelsNormal(txtCallerID, "Caller ID:");
+                 ShowCustomLabelsNormal(txtCampaign, "Campaign:");
+                 ShowCustomLabelsNormal(txtFirstName, "First Name:");
+                 ShowCustomLabelsNormal(txtLastName, "Last Name:");
+                 ShowCustomLabelsNormal(txtEmail, "Email:");
+                 ShowCustomLabelsNormal(txtAddress1, "Address 1:");
+                 ShowCustomLabelsNormal(txtAddress2, "Address 2:");
+                 ShowCustomLabelsNormal(txtCity, "City:");
+                 ShowCustomLabelsNormal(txtState, "State:");
+                 ShowCustomLabelsNormal(txtPostalCode, "Postal Cosde/Zip:");
+                 ShowCustomLabelsNormal(txtCompany, "Company:");
+                 ShowCustomLabelsNormal(txtTrackingID, "Tracking ID:");
+                 ShowCustomLabelsNormal(txtCustom1, "Product:");
+                 ShowCustomLabelsNormal(txtCustom2, "Category:");
+                 ShowCustomLabelsNormal(txtCustom3, "Service:");
+                 ShowCustomLabelsNormal(txtCustom4, "Type:");
+                 ShowCustomLabelsNormal(txtCustom5, "Process:");
+                 ShowCustomLabelsNormal(txtCustom6, "Amount:");
+                 ShowCustomLabelsNormal(txtComments, "Comments:");
 
 
                  //default label titles
@@ -154,26 +154,26 @@ namespace SingleAgentAutoDialer
              {
                  // An empty stored value leaves the caption already in the text box, which is the
                  // designer text on this path.
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["RecordID"].ToString(), "") != 0) { ShowCustomLablesNormal(txtID, ds.Tables["dsRecords"].Rows[0]["RecordID"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["CallerID"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCallerID, ds.Tables["dsRecords"].Rows[0]["CallerID"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["CampaignID"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCampaign, ds.Tables["dsRecords"].Rows[0]["CampaignID"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["FirstName"].ToString(), "") != 0) { ShowCustomLablesNormal(txtFirstName, ds.Tables["dsRecords"].Rows[0]["FirstName"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["LastName"].ToString(), "") != 0) { ShowCustomLablesNormal(txtLastName, ds.Tables["dsRecords"].Rows[0]["LastName"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Email"].ToString(), "") != 0) { ShowCustomLablesNormal(txtEmail, ds.Tables["dsRecords"].Rows[0]["Email"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Address1"].ToString(), "") != 0) { ShowCustomLablesNormal(txtAddress1, ds.Tables["dsRecords"].Rows[0]["Address1"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Address2"].ToString(), "") != 0) { ShowCustomLablesNormal(txtAddress2, ds.Tables["dsRecords"].Rows[0]["Address2"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["City"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCity, ds.Tables["dsRecords"].Rows[0]["City"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["State"].ToString(), "") != 0) { ShowCustomLablesNormal(txtState, ds.Tables["dsRecords"].Rows[0]["State"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString(), "") != 0) { ShowCustomLablesNormal(txtPostalCode, ds.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Company"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCompany, ds.Tables["dsRecords"].Rows[0]["Company"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["TrackingID"].ToString(), "") != 0) { ShowCustomLablesNormal(txtTrackingID, ds.Tables["dsRecords"].Rows[0]["TrackingID"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom1"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom1, ds.Tables["dsRecords"].Rows[0]["Custom1"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom2"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom2, ds.Tables["dsRecords"].Rows[0]["Custom2"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom3"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom3, ds.Tables["dsRecords"].Rows[0]["Custom3"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom4"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom4, ds.Tables["dsRecords"].Rows[0]["Custom4"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom5"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom5, ds.Tables["dsRecords"].Rows[0]["Custom5"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom6"].ToString(), "") != 0) { ShowCustomLablesNormal(txtCustom6, ds.Tables["dsRecords"].Rows[0]["Custom6"].ToString()); }
-                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Comments"].ToString(), "") != 0) { ShowCustomLablesNormal(txtComments, ds.Tables["dsRecords"].Rows[0]["Comments"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["RecordID"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtID, ds.Tables["dsRecords"].Rows[0]["RecordID"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["CallerID"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCallerID, ds.Tables["dsRecords"].Rows[0]["CallerID"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["CampaignID"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCampaign, ds.Tables["dsRecords"].Rows[0]["CampaignID"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["FirstName"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtFirstName, ds.Tables["dsRecords"].Rows[0]["FirstName"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["LastName"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtLastName, ds.Tables["dsRecords"].Rows[0]["LastName"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Email"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtEmail, ds.Tables["dsRecords"].Rows[0]["Email"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Address1"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtAddress1, ds.Tables["dsRecords"].Rows[0]["Address1"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Address2"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtAddress2, ds.Tables["dsRecords"].Rows[0]["Address2"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["City"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCity, ds.Tables["dsRecords"].Rows[0]["City"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["State"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtState, ds.Tables["dsRecords"].Rows[0]["State"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtPostalCode, ds.Tables["dsRecords"].Rows[0]["PostalCodeZip"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Company"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCompany, ds.Tables["dsRecords"].Rows[0]["Company"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["TrackingID"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtTrackingID, ds.Tables["dsRecords"].Rows[0]["TrackingID"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom1"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom1, ds.Tables["dsRecords"].Rows[0]["Custom1"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom2"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom2, ds.Tables["dsRecords"].Rows[0]["Custom2"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom3"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom3, ds.Tables["dsRecords"].Rows[0]["Custom3"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom4"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom4, ds.Tables["dsRecords"].Rows[0]["Custom4"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom5"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom5, ds.Tables["dsRecords"].Rows[0]["Custom5"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Custom6"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtCustom6, ds.Tables["dsRecords"].Rows[0]["Custom6"].ToString()); }
+                 if (String.Compare(ds.Tables["dsRecords"].Rows[0]["Comments"].ToString(), "") != 0) { ShowCustomLabelsNormal(txtComments, ds.Tables["dsRecords"].Rows[0]["Comments"].ToString()); }
              }
 
 
@@ -334,7 +334,7 @@ namespace SingleAgentAutoDialer
         {
             // The buttons are swapped back so editing can be started again.
             bApplyLabelChanges.Visible = false;
-            bEditCustomLables.Enabled = true;
+            bEditCustomLabels.Enabled = true;
 
             UpdateCustomLabelInDB("RecordID", txtID.Text);
             UpdateCustomLabelInDB("CallerID", txtCallerID.Text);
@@ -360,38 +360,38 @@ namespace SingleAgentAutoDialer
 
             // The captions are redrawn from the database after saving. A caption left empty
             // therefore shows its previous value.
-            ShowAgentInerfaceLabelsFromDB();
+            ShowAgentInterfaceLabelsFromDB();
         }
 
-        private void bEditCustomLables_Click(object sender, EventArgs e)
+        private void bEditCustomLabels_Click(object sender, EventArgs e)
         {
             bApplyLabelChanges.Visible = true;
-            bEditCustomLables.Enabled = false;
+            bEditCustomLabels.Enabled = false;
 
             // The flag is set before the boxes are switched, so other handlers can tell the
             // captions are being edited.
             bEditLabelsState = true;  //mark the labels as in edit mode
             // Each number is the longest caption the agent can type for that field.
-            ShowCustomLablesEditMode(txtID, 10);
-            ShowCustomLablesEditMode(txtCallerID, 25);
-            ShowCustomLablesEditMode(txtCampaign, 12);   
-            ShowCustomLablesEditMode(txtFirstName, 12);
-            ShowCustomLablesEditMode(txtLastName, 12);
-            ShowCustomLablesEditMode(txtEmail, 12);
-            ShowCustomLablesEditMode(txtAddress1, 15);
-            ShowCustomLablesEditMode(txtAddress2, 15);
-            ShowCustomLablesEditMode(txtCity, 15);
-            ShowCustomLablesEditMode(txtState, 10);
-            ShowCustomLablesEditMode(txtPostalCode, 20);
-            ShowCustomLablesEditMode(txtCompany, 15);
-            ShowCustomLablesEditMode(txtTrackingID, 25);
-            ShowCustomLablesEditMode(txtCustom1, 15);
-            ShowCustomLablesEditMode(txtCustom2, 20);
-            ShowCustomLablesEditMode(txtCustom3, 15);
-            ShowCustomLablesEditMode(txtCustom4, 20);
-            ShowCustomLablesEditMode(txtCustom5, 15);
-            ShowCustomLablesEditMode(txtCustom6, 20);
-            ShowCustomLablesEditMode(txtComments, 15);
+            ShowCustomLabelsEditMode(txtID, 10);
+            ShowCustomLabelsEditMode(txtCallerID, 25);
+            ShowCustomLabelsEditMode(txtCampaign, 12);   
+            ShowCustomLabelsEditMode(txtFirstName, 12);
+            ShowCustomLabelsEditMode(txtLastName, 12);
+            ShowCustomLabelsEditMode(txtEmail, 12);
+            ShowCustomLabelsEditMode(txtAddress1, 15);
+            ShowCustomLabelsEditMode(txtAddress2, 15);
+            ShowCustomLabelsEditMode(txtCity, 15);
+            ShowCustomLabelsEditMode(txtState, 10);
+            ShowCustomLabelsEditMode(txtPostalCode, 20);
+            ShowCustomLabelsEditMode(txtCompany, 15);
+            ShowCustomLabelsEditMode(txtTrackingID, 25);
+            ShowCustomLabelsEditMode(txtCustom1, 15);
+            ShowCustomLabelsEditMode(txtCustom2, 20);
+            ShowCustomLabelsEditMode(txtCustom3, 15);
+            ShowCustomLabelsEditMode(txtCustom4, 20);
+            ShowCustomLabelsEditMode(txtCustom5, 15);
+            ShowCustomLabelsEditMode(txtCustom6, 20);
+            ShowCustomLabelsEditMode(txtComments, 15);
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e)
@@ -399,10 +399,10 @@ namespace SingleAgentAutoDialer
             Close();
         }
 
-        /////// ShowCustomLablesNormal - Takes TextBox -----------------------------------
+        /////// ShowCustomLabelsNormal - Takes TextBox -----------------------------------
         // The normal view, changes out the txtbox properties to a label look
         /////========================================================================
-        private void ShowCustomLablesNormal(TextBox oTextBox, string sText)
+        private void ShowCustomLabelsNormal(TextBox oTextBox, string sText)
         {
             oTextBox.ReadOnly = true;
             oTextBox.BorderStyle = BorderStyle.None;
@@ -412,10 +412,10 @@ namespace SingleAgentAutoDialer
             oTextBox.Text = sText;
         }
 
-        /////// ShowCustomLablesEditMode - Takes TextBox -----------------------------------
+        /////// ShowCustomLabelsEditMode - Takes TextBox -----------------------------------
         // The Edit Mode view, changes out the txtbox properties to a textbox look
         /////========================================================================
-        private void ShowCustomLablesEditMode(TextBox oTextBox,int MaxChar)
+        private void ShowCustomLabelsEditMode(TextBox oTextBox,int MaxChar)
         {
             oTextBox.ReadOnly = false;
             oTextBox.BorderStyle = BorderStyle.Fixed3D;
@@ -499,44 +499,44 @@ namespace SingleAgentAutoDialer
             CallListRecords();  
         }
 
-        public int ChannelIndexManagement(int iIndexToDelete,int iTypeOfManagment)
+        public int ChannelIndexManagement(int iIndexToDelete,int iTypeOfManagement)
         {
            try
            {
-               if (iTypeOfManagment == ASSIGN_CHANNEL_INDEX)
+               if (iTypeOfManagement == ASSIGN_CHANNEL_INDEX)
                {
                    // A slot holding 0 is free. The value stored in slot i is i+1, so slot 0 hands
                    // out channel 1. When all 10000 slots are taken, the loop ends and 0 is
                    // returned.
                    for (int i = 0; i < 10000; i++)
                    {
-                       if (arrChannelIndexs[i] == 0)  // find the first one not used
+                       if (arrChannelIndexes[i] == 0)  // find the first one not used
                        {
                            // Callers must treat the returned number as one-based.
-                           arrChannelIndexs[i] = (i+1); //when i in loop is 0, that is extension one which means the ACD masters a channel.
+                           arrChannelIndexes[i] = (i+1); //when i in loop is 0, that is extension one which means the ACD masters a channel.
                                        
-                           return arrChannelIndexs[i]; //return value does not start at zero based index
+                           return arrChannelIndexes[i]; //return value does not start at zero based index
                        }
                    }
                }
-               else if (iTypeOfManagment == DELETE_CHANNEL_INDEX)
+               else if (iTypeOfManagement == DELETE_CHANNEL_INDEX)
                {
                    //delete based on the zero based index
-                   arrChannelIndexs[iIndexToDelete-1] = 0;
+                   arrChannelIndexes[iIndexToDelete-1] = 0;
                    
                }
-               else if (iTypeOfManagment == INIT_CHANNEL_INDEX)
+               else if (iTypeOfManagement == INIT_CHANNEL_INDEX)
                {
                    // This marks all 10000 slots free, including ones that may still be in use.
                    for (int i = 0; i < 10000; i++)
                    {
-                       arrChannelIndexs[i] = 0;
+                       arrChannelIndexes[i] = 0;
                    }
  
                }
 
                // Callers must read 0 as "no channel assigned", since valid channels start at 1.
-               return 0; //0 is invalid as our AIS indexing starts at one, that's why I did return arrChannelIndexs[i]; not i
+               return 0; //0 is invalid as our AIS indexing starts at one, that's why I did return arrChannelIndexes[i]; not i
            }
            catch(Exception oChannelIndexManagementException)
            {

@@ -72,7 +72,7 @@ namespace SingleAgentAutoDialer
 			this.txtFCallerID = new System.Windows.Forms.TextBox();
 			this.txtCallerID = new System.Windows.Forms.TextBox();
 			this.txtFRecordID = new System.Windows.Forms.TextBox();
-			this.bEditCustomLables = new System.Windows.Forms.Button();
+			this.bEditCustomLabels = new System.Windows.Forms.Button();
 			this.txtID = new System.Windows.Forms.TextBox();
 			this.menuStrip1 = new System.Windows.Forms.MenuStrip();
 			this.fileToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -86,7 +86,7 @@ namespace SingleAgentAutoDialer
 			this.dispositionsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.campaignsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.doNotCallListToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.sCriptsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+			this.scriptsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.supportToolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
 			this.helpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripMenuBuy = new System.Windows.Forms.ToolStripMenuItem();
@@ -116,7 +116,7 @@ namespace SingleAgentAutoDialer
 			this.bUnsetList = new System.Windows.Forms.Button();
 			this.bSetList = new System.Windows.Forms.Button();
 			this.cbDisposition = new System.Windows.Forms.ComboBox();
-			this.bResetCallBackLatterCalls = new System.Windows.Forms.Button();
+			this.bResetCallBackLaterCalls = new System.Windows.Forms.Button();
 			this.bResetCallWhenNoAgentIsFound = new System.Windows.Forms.Button();
 			this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
 			this.tmrRefreshCallLists = new System.Windows.Forms.Timer(this.components);
@@ -195,7 +195,7 @@ namespace SingleAgentAutoDialer
 			this.panel1.Controls.Add(this.txtFCallerID);
 			this.panel1.Controls.Add(this.txtCallerID);
 			this.panel1.Controls.Add(this.txtFRecordID);
-			this.panel1.Controls.Add(this.bEditCustomLables);
+			this.panel1.Controls.Add(this.bEditCustomLabels);
 			this.panel1.Controls.Add(this.txtID);
 			this.panel1.Location = new System.Drawing.Point(4, 28);
 			this.panel1.Name = "panel1";
@@ -731,17 +731,17 @@ namespace SingleAgentAutoDialer
 			this.txtFRecordID.TabIndex = 0;
 			this.txtFRecordID.TabStop = false;
 			// 
-			// bEditCustomLables
+			// bEditCustomLabels
 			// 
-			this.bEditCustomLables.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.bEditCustomLables.Location = new System.Drawing.Point(507, 324);
-			this.bEditCustomLables.Name = "bEditCustomLables";
-			this.bEditCustomLables.Size = new System.Drawing.Size(105, 22);
-			this.bEditCustomLables.TabIndex = 53;
-			this.bEditCustomLables.Text = "...";
-			this.toolTip1.SetToolTip(this.bEditCustomLables, "Edit labels");
-			this.bEditCustomLables.UseVisualStyleBackColor = true;
-			this.bEditCustomLables.Click += new System.EventHandler(this.bEditCustomLables_Click);
+			this.bEditCustomLabels.Font = new System.Drawing.Font("Microsoft Sans Serif", 8F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.bEditCustomLabels.Location = new System.Drawing.Point(507, 324);
+			this.bEditCustomLabels.Name = "bEditCustomLabels";
+			this.bEditCustomLabels.Size = new System.Drawing.Size(105, 22);
+			this.bEditCustomLabels.TabIndex = 53;
+			this.bEditCustomLabels.Text = "...";
+			this.toolTip1.SetToolTip(this.bEditCustomLabels, "Edit labels");
+			this.bEditCustomLabels.UseVisualStyleBackColor = true;
+			this.bEditCustomLabels.Click += new System.EventHandler(this.bEditCustomLabels_Click);
 			// 
 			// txtID
 			// 
@@ -766,7 +766,7 @@ namespace SingleAgentAutoDialer
             this.dispositionsToolStripMenuItem,
             this.campaignsToolStripMenuItem,
             this.doNotCallListToolStripMenuItem,
-            this.sCriptsToolStripMenuItem,
+            this.scriptsToolStripMenuItem,
             this.supportToolStripMenuItem1,
             this.helpToolStripMenuItem,
             this.toolStripMenuBuy});
@@ -858,12 +858,12 @@ namespace SingleAgentAutoDialer
 			this.doNotCallListToolStripMenuItem.Text = "&Do Not Call List";
 			this.doNotCallListToolStripMenuItem.Click += new System.EventHandler(this.doNotCallListToolStripMenuItem_Click);
 			// 
-			// sCriptsToolStripMenuItem
+			// scriptsToolStripMenuItem
 			// 
-			this.sCriptsToolStripMenuItem.Name = "sCriptsToolStripMenuItem";
-			this.sCriptsToolStripMenuItem.Size = new System.Drawing.Size(51, 20);
-			this.sCriptsToolStripMenuItem.Text = "Scripts";
-			this.sCriptsToolStripMenuItem.Click += new System.EventHandler(this.sCriptsToolStripMenuItem_Click);
+			this.scriptsToolStripMenuItem.Name = "scriptsToolStripMenuItem";
+			this.scriptsToolStripMenuItem.Size = new System.Drawing.Size(51, 20);
+			this.scriptsToolStripMenuItem.Text = "Scripts";
+			this.scriptsToolStripMenuItem.Click += new System.EventHandler(this.scriptsToolStripMenuItem_Click);
 			// 
 			// supportToolStripMenuItem1
 			// 
@@ -987,7 +987,7 @@ namespace SingleAgentAutoDialer
 			this.panel3.Controls.Add(this.bUnsetList);
 			this.panel3.Controls.Add(this.bSetList);
 			this.panel3.Controls.Add(this.cbDisposition);
-			this.panel3.Controls.Add(this.bResetCallBackLatterCalls);
+			this.panel3.Controls.Add(this.bResetCallBackLaterCalls);
 			this.panel3.Controls.Add(this.bResetCallWhenNoAgentIsFound);
 			this.panel3.Location = new System.Drawing.Point(4, 501);
 			this.panel3.Name = "panel3";
@@ -1202,18 +1202,18 @@ namespace SingleAgentAutoDialer
 			this.cbDisposition.Size = new System.Drawing.Size(147, 21);
 			this.cbDisposition.TabIndex = 26;
 			// 
-			// bResetCallBackLatterCalls
+			// bResetCallBackLaterCalls
 			// 
-			this.bResetCallBackLatterCalls.BackColor = System.Drawing.Color.DarkBlue;
-			this.bResetCallBackLatterCalls.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.bResetCallBackLatterCalls.ForeColor = System.Drawing.Color.White;
-			this.bResetCallBackLatterCalls.Location = new System.Drawing.Point(751, 55);
-			this.bResetCallBackLatterCalls.Name = "bResetCallBackLatterCalls";
-			this.bResetCallBackLatterCalls.Size = new System.Drawing.Size(145, 40);
-			this.bResetCallBackLatterCalls.TabIndex = 27;
-			this.bResetCallBackLatterCalls.Text = "Reprocess &Calls with Disposition";
-			this.bResetCallBackLatterCalls.UseVisualStyleBackColor = false;
-			this.bResetCallBackLatterCalls.Click += new System.EventHandler(this.bResetCallBackLatterCalls_Click);
+			this.bResetCallBackLaterCalls.BackColor = System.Drawing.Color.DarkBlue;
+			this.bResetCallBackLaterCalls.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.bResetCallBackLaterCalls.ForeColor = System.Drawing.Color.White;
+			this.bResetCallBackLaterCalls.Location = new System.Drawing.Point(751, 55);
+			this.bResetCallBackLaterCalls.Name = "bResetCallBackLaterCalls";
+			this.bResetCallBackLaterCalls.Size = new System.Drawing.Size(145, 40);
+			this.bResetCallBackLaterCalls.TabIndex = 27;
+			this.bResetCallBackLaterCalls.Text = "Reprocess &Calls with Disposition";
+			this.bResetCallBackLaterCalls.UseVisualStyleBackColor = false;
+			this.bResetCallBackLaterCalls.Click += new System.EventHandler(this.bResetCallBackLaterCalls_Click);
 			// 
 			// bResetCallWhenNoAgentIsFound
 			// 

@@ -223,7 +223,7 @@ namespace SingleAgentAutoDialer.Tests
                 Dialer.Call(form, "LoadDispositions");
                 Ui.Do(() => Dialer.Get<ComboBox>(form, "cbDisposition").SelectedItem = "Call Back");
                 using (Ui.Answer("1 call record/s were found, that have the disposition [Call Back].", DialogResult.Yes))
-                    Dialer.Click(form, "bResetCallBackLatterCalls_Click");
+                    Dialer.Click(form, "bResetCallBackLaterCalls_Click");
                 Assert.Equal("0,0,0", Processed(form));
                 Assert.Equal("Call Status Reset", Scalar(form, "SELECT CallSystemStatus FROM AISRecords WHERE Id=1"));
                 Assert.Equal("Activated|1|0|1", ListState(form));
@@ -239,7 +239,7 @@ namespace SingleAgentAutoDialer.Tests
                 Dialer.Execute(form, "UPDATE AISRecords SET RecordProcessed=1");
                 Ui.Do(() => Dialer.Get<ComboBox>(form, "cbDisposition").SelectedItem = "NOT SET");
                 using (Ui.Answer("2 call record/s were found, that have the disposition [NOT SET].", DialogResult.Yes))
-                    Dialer.Click(form, "bResetCallBackLatterCalls_Click");
+                    Dialer.Click(form, "bResetCallBackLaterCalls_Click");
                 Assert.Equal("1,0,0", Processed(form));
             }
             finally { Dialer.Stop(form); }
@@ -613,7 +613,7 @@ namespace SingleAgentAutoDialer.Tests
             try
             {
                 Dialer.Execute(form, "UPDATE AISRecords SET RecordProcessed=1, Disposition='Sale'");
-                Dialer.Click(form, "bResetCallBackLatterCalls_Click");
+                Dialer.Click(form, "bResetCallBackLaterCalls_Click");
                 Assert.True(Ui.MessageSeen("Please select a disposition first."));
                 Assert.Equal("1,1,1", Processed(form));
             }

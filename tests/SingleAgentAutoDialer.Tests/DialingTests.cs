@@ -103,7 +103,7 @@ namespace SingleAgentAutoDialer.Tests
         static BelraVio Channel(Form1 form) => Dialer.Get<BelraVio[]>(form, "arrCSIPChannel")[1];
 
         static bool ChannelFree(Form1 form) =>
-            Dialer.Get<int[]>(form, "arrChannelIndexs")[0] == 0 && (Channel(form) == null || !Channel(form).bSIPChannelIsInitialized);
+            Dialer.Get<int[]>(form, "arrChannelIndexes")[0] == 0 && (Channel(form) == null || !Channel(form).bSIPChannelIsInitialized);
 
         /// <summary>Opens channel 1 with the library's own licence value, once the last thread has closed it.</summary>
         static void OpenChannel(Form1 form)

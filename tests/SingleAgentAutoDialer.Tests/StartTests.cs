@@ -143,7 +143,7 @@ namespace SingleAgentAutoDialer.Tests
                 // The SIP stack refuses the dialer's placeholder licence string.
                 Assert.Equal("Not Registered", Ui.Do(() => Dialer.Get<TextBox>(form, "txtStatus").Text));
 
-                Dialer.Click(form, "bEditCustomLables_Click");
+                Dialer.Click(form, "bEditCustomLabels_Click");
                 Ui.Do(() => Dialer.Get<TextBox>(form, "txtFirstName").Text = "Given Name:");
                 Dialer.Click(form, "bApplyLabelChanges_Click");
                 Assert.Equal("Given Name:", Dialer.Query(form, "SELECT FirstName FROM AgentInterfaceLabels").Rows[0]["FirstName"]);
@@ -196,7 +196,7 @@ namespace SingleAgentAutoDialer.Tests
             try
             {
                 // D24 Scripts shows the spoken message.
-                Dialer.Click(form, "sCriptsToolStripMenuItem_Click");
+                Dialer.Click(form, "scriptsToolStripMenuItem_Click");
                 Assert.True(Ui.MessageSeen("Hello %FirstName%, your order is ready"));
 
                 // D25 Help/Getting Started.
