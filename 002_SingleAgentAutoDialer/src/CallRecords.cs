@@ -6,7 +6,7 @@ namespace SingleAgentAutoDialer
 {
     public partial class CallRecords : Form
     {
-        // Publc vars
+        // Public vars
         public Form1 oForm1;
 
         // Private var
@@ -98,13 +98,13 @@ namespace SingleAgentAutoDialer
             }
         }
 
-        private void CallRecordsWithCallTermStatus(string sPhoneNumber)
+        private void CallRecordsWithCallTermStatus(string sCallTermStatus)
         {
             try
             {
                 DataSet dsCallRecords = new DataSet();
 
-                dsCallRecords = oForm1.DataAccess("Select * FROM CallRecords WHERE CallTermStatus='" + sPhoneNumber.Replace("'", "''") + "' ORDER BY CallStartTime DESC;", oForm1.DAL_SELECT, oForm1.DAL_LOCALDB);
+                dsCallRecords = oForm1.DataAccess("Select * FROM CallRecords WHERE CallTermStatus='" + sCallTermStatus.Replace("'", "''") + "' ORDER BY CallStartTime DESC;", oForm1.DAL_SELECT, oForm1.DAL_LOCALDB);
 
                 if (dsCallRecords.Tables["dsRecords"].Rows.Count < 1)
                 {
@@ -129,7 +129,7 @@ namespace SingleAgentAutoDialer
         /// Two steps. First find the AISRecords Ids whose CustomField1 matches, then run one
         /// CallRecords query per Id, matched on CallRecordID.
         /// </summary>
-        private void CallRecordsWithCustomField1(string sPhoneNumber)
+        private void CallRecordsWithCustomField1(string sCustomField1)
         {
             try
             {
@@ -137,7 +137,7 @@ namespace SingleAgentAutoDialer
                 DataSet dsGetAID = new DataSet();
                 DataSet dsCallRecords1 = new DataSet();
 
-                dsGetAID = oForm1.DataAccess("SELECT Id FROM AISRecords WHERE CustomField1='" + sPhoneNumber.Replace("'", "''") + "'", oForm1.DAL_SELECT, oForm1.DAL_LOCALDB);
+                dsGetAID = oForm1.DataAccess("SELECT Id FROM AISRecords WHERE CustomField1='" + sCustomField1.Replace("'", "''") + "'", oForm1.DAL_SELECT, oForm1.DAL_LOCALDB);
 
                 if (dsGetAID.Tables["dsRecords"].Rows.Count < 1)
                 {

@@ -61,17 +61,17 @@ namespace SingleAgentAutoDialer
 
         private void bNextDoNotCall_Click(object sender, EventArgs e)
         {
-            System.Data.DataSet set2 = new System.Data.DataSet();
+            System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
             // Next asks for Id range [last+23, last+45], which is 23 ids wide plus the shared
             // endpoint. With last=100 it fetches ids 123 through 145. The page is shown only if at
             // least one row comes back, so a gap of 23 or more missing ids stops paging forward.
-            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x2dL)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-            if (set2.Tables["dsRecords"].Rows.Count >= 1)
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x2dL)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
                 // The cursor moves forward only after a non-empty fetch, so pressing Next past the
                 // end leaves the cursor and grid unchanged.
                 this.sLastRecordIDDoNotCall = Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L));
-                this.dgDoNotCall.DataSource = set2.Tables[0];
+                this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
             }
         }
 
@@ -90,13 +90,13 @@ namespace SingleAgentAutoDialer
             {
                 return;
             }
-            System.Data.DataSet set2 = new System.Data.DataSet();
+            System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
             // BETWEEN is inclusive at both ends, so this range covers 23 ids and ends just before
             // the page Next shows from this cursor.
-            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x16L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-            if (set2.Tables["dsRecords"].Rows.Count >= 1)
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x16L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
-                this.dgDoNotCall.DataSource = set2.Tables[0];
+                this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
             }
         }
 
@@ -134,17 +134,17 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // Single quotes are doubled so the text stays inside the SQL string literal. The
                 // text is passed to LIKE without wildcards added, so it matches the whole name
                 // exactly unless the user types % or _ themselves.
-                set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE CompleteName LIKE '" + ("" + sDNCName).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE CompleteName LIKE '" + ("" + sDNCName).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
                     // A search moves the paging cursor to the first hit's id but leaves the
                     // first-id marker alone, so Next and Previous continue from the search result.
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
@@ -161,13 +161,13 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // Same quoting rule as the name search, applied to PhoneNumber.
-                set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE PhoneNumber LIKE '" + ("" + sPhoneNumber).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE PhoneNumber LIKE '" + ("" + sPhoneNumber).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
@@ -198,21 +198,21 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // The initial page is capped at 23 rows, the same step the Next and Previous
                 // buttons use. Its first row's id becomes both the start marker and the cursor.
-                set2 = this.oForm1.DataAccess("SELECT * FROM DoNotCallList LIMIT 23", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("SELECT * FROM DoNotCallList LIMIT 23", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
                     this.sFirstRecordIDDoNotCall = this.sLastRecordIDDoNotCall;
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
                     // An empty result is still bound to the grid so that rows left over from
                     // earlier, such as before Delete All, are cleared.
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
             }
             catch (Exception exception)

@@ -254,8 +254,8 @@ namespace SingleAgentAutoDialer
 
             string sTotalCalls = "";
             string sProcessedCalls = "";
-            string sTransferedCalls = "";
-            string sCallersHungUp = "";
+            string sTransferredCalls = "";
+            string sCallsConnected = "";
             string sCallsDisconnected = "";
             string sCallsNotAnswered = "";
             string sAnswerMachineFax = "";
@@ -290,13 +290,12 @@ namespace SingleAgentAutoDialer
                     sProcessedCalls = Math.Max(1, Convert.ToInt64(dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selProcessedCalls"])).ToString();
                     chart1.Titles[0].Text = "Calls Processed: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selProcessedCalls"].ToString();
 
-                    // Despite the variable name, this holds the connected-call count.
-                    sCallersHungUp = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsConnected"].ToString();
-                    series[0] = "Calls Connected: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsConnected"].ToString() + " (" + Convert.ToString(Math.Round((Convert.ToDouble(sCallersHungUp) / Convert.ToDouble(sProcessedCalls) * 100.0), 1)) + "%)";
+                    sCallsConnected = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsConnected"].ToString();
+                    series[0] = "Calls Connected: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsConnected"].ToString() + " (" + Convert.ToString(Math.Round((Convert.ToDouble(sCallsConnected) / Convert.ToDouble(sProcessedCalls) * 100.0), 1)) + "%)";
                     seriesValues[0] = Convert.ToDouble(dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsConnected"].ToString());
 
-                    sTransferedCalls = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selTransferedCalls"].ToString();
-                    series[1] = "Transferred Calls: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selTransferedCalls"].ToString() + " (" + Convert.ToString(Math.Round((Convert.ToDouble(sTransferedCalls) / Convert.ToDouble(sProcessedCalls) * 100.0), 1)) + "%)";
+                    sTransferredCalls = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selTransferedCalls"].ToString();
+                    series[1] = "Transferred Calls: " + dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selTransferedCalls"].ToString() + " (" + Convert.ToString(Math.Round((Convert.ToDouble(sTransferredCalls) / Convert.ToDouble(sProcessedCalls) * 100.0), 1)) + "%)";
                     seriesValues[1] = Convert.ToDouble(dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selTransferedCalls"].ToString());
 
                     sCallsDisconnected = dsGraphNoAnswerVSTransfer.Tables["dsRecords"].Rows[0]["selCallsDisconnected"].ToString();

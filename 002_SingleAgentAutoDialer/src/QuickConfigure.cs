@@ -10,7 +10,7 @@ namespace SingleAgentAutoDialer
     /// </summary>
     public partial class QuickConfigure : Form
     {
-        // Publc vars, read by Form1 once the dialog closes
+        // Public vars, read by Form1 once the dialog closes
         public bool bGoodToGo = false;       // the settings were saved (or support mode was chosen)
         public bool bSupportModeQS = false;  // open the dialer in support mode, without dialing
         public bool bDoNotShutdown = false;  // saved settings take effect after a restart
