@@ -65,12 +65,12 @@ namespace SingleAgentAutoDialer
             // Next asks for Id range [last+23, last+45], which is 23 ids wide plus the shared
             // endpoint. With last=100 it fetches ids 123 through 145. The page is shown only if at
             // least one row comes back, so a gap of 23 or more missing ids stops paging forward.
-            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x2dL)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 23) + " AND " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 45), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
             if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
                 // The cursor moves forward only after a non-empty fetch, so pressing Next past the
                 // end leaves the cursor and grid unchanged.
-                this.sLastRecordIDDoNotCall = Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L));
+                this.sLastRecordIDDoNotCall = Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 23);
                 this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
             }
         }
@@ -84,7 +84,7 @@ namespace SingleAgentAutoDialer
                 // The cursor steps back 23 before the query, so with last=123 it becomes 100 and
                 // ids 100 through 123 are requested. The cursor moves back even if the fetch that
                 // follows finds no rows.
-                this.sLastRecordIDDoNotCall = Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) - 0x17L));
+                this.sLastRecordIDDoNotCall = Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) - 23);
             }
             else
             {
@@ -93,7 +93,7 @@ namespace SingleAgentAutoDialer
             System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
             // BETWEEN is inclusive at both ends, so this range covers 23 ids and ends just before
             // the page Next shows from this cursor.
-            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x16L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 22), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
             if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
                 this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];

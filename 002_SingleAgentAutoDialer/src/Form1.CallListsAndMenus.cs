@@ -627,7 +627,7 @@ namespace SingleAgentAutoDialer
                         "', Zip='" + SqlText(txtFPostalCode.Text) + "', Company='" + SqlText(txtFCompany.Text) + "', TrackingID='" + SqlText(txtFTrackingID.Text) + "', CustomField1='" + SqlText(txtFCustom1.Text) +
                         "', CustomField2='" + SqlText(txtFCustom2.Text) + "', CustomField3='" + SqlText(txtFCustom3.Text) + "', CustomField4='" + SqlText(txtFCustom4.Text) + "', CustomField5='" + SqlText(txtFCustom5.Text) +
                         "', CustomField6='" + SqlText(txtFCustom6.Text) + "', Comments='" + SqlText(txtFComments.Text) + "', Disposition='" + SqlText(cbSelectDisposition.Text) + 
-                        "', RecordProcessed=0, WaitDays='" + SqlText(sWaitDays) + "', WaitDaysDate='" + DateTime.Now.AddDays((double)(Convert.ToInt32(sWaitDays))) + "' WHERE Id='" + SqlText(txtFRecordID.Text) + "'";
+                        "', RecordProcessed=0, WaitDays='" + SqlText(sWaitDays) + "', WaitDaysDate='" + DateTime.Now.AddDays(Convert.ToInt32(sWaitDays)) + "' WHERE Id='" + SqlText(txtFRecordID.Text) + "'";
             }
 
             DataAccess(sSQL, DAL_UPDATEINSERT, DAL_LOCALDB);

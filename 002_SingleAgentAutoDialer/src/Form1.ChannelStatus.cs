@@ -252,13 +252,11 @@ namespace SingleAgentAutoDialer
             double[] seriesValues = new double[50];
             DataSet dsGraphNoAnswerVSTransfer = new DataSet();
 
-            string sTotalCalls = "";
             string sProcessedCalls = "";
             string sTransferredCalls = "";
             string sCallsConnected = "";
             string sCallsDisconnected = "";
             string sCallsNotAnswered = "";
-            string sAnswerMachineFax = "";
             string sNumberInDNCList = "";
             string sAbandonedCalls = "";
             string sCallsNotFound = "";

@@ -75,8 +75,6 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                int x = 0;
-
                 // A record ID still shown means the last call has no disposition yet, so dialing
                 // must not restart.
                 if (0 != String.Compare(txtFRecordID.Text, ""))
@@ -96,7 +94,6 @@ namespace SingleAgentAutoDialer
 
                 for (int i = 0; i < Convert.ToInt32(sSimChannels); ++i)
                 {
-                    x = (i + 1);
                     Object ChannelDetails = new Object[] { oGlobalOutboundBelraVioObject, this};
                     UpdateChannelStatus(Convert.ToString(i + 1), "", "", "", "Start Call");
                     txtCallStatus.Text = "";
@@ -388,7 +385,6 @@ namespace SingleAgentAutoDialer
 
         private void bExport_Click(object sender, EventArgs e)
         {
-            bool bError = false;
             string sLogFilePath = "";
 
             // See if a record is selected
