@@ -282,7 +282,7 @@ namespace SingleAgentAutoDialer
                 iPointer = 1;
                 if (String.Compare(sMyIPAddress, "203.0.113.24") == 0)
                 {
-                    sDBConnectionString = Directory.GetCurrentDirectory() + "\\SAAD.db"; // debuggin
+                    sDBConnectionString = Directory.GetCurrentDirectory() + "\\SAAD.db"; // debugging
                 }
                 else
                 {

@@ -264,7 +264,7 @@ namespace SingleAgentAutoDialer
                                 DataAccess("UPDATE AISRecords SET RecordProcessed=0, ProcessedDateTime=NULL, WaitDays=NULL WHERE CallList='" + sCallListName + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                             else
                             {
-                                // When a dispostion is entered we need to put an '' empty string where there are Null values
+                                // When a disposition is entered we need to put an '' empty string where there are Null values
                                 DataAccess("UPDATE AISRecords SET Disposition='' WHERE CallList='" + sCallListName + "' AND Disposition IS NULL", DAL_UPDATEINSERT, DAL_LOCALDB);
 
                                 // In SQL, NULL <> 'x' is not true, so without the update above,
@@ -285,7 +285,7 @@ namespace SingleAgentAutoDialer
                                 DataAccess("UPDATE AISRecords SET RecordProcessed=0 WHERE CallList='" + sCallListName + "' AND (ProcessedDateTime IS NULL OR WaitDays IS NOT NULL)", DAL_UPDATEINSERT, DAL_LOCALDB);
                             else
                             {
-                                // When a dispostion is entered we need to put an '' empty string where there are Null values
+                                // When a disposition is entered we need to put an '' empty string where there are Null values
                                 DataAccess("UPDATE AISRecords SET Disposition='' WHERE CallList='" + sCallListName + "' AND Disposition IS NULL", DAL_UPDATEINSERT, DAL_LOCALDB);
 
                                 DataAccess("UPDATE AISRecords SET RecordProcessed=0 WHERE CallList='" + sCallListName + "' AND (ProcessedDateTime IS NULL OR WaitDays IS NOT NULL) AND Disposition != '" + SqlEscape(sDisposition) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);

@@ -19,7 +19,7 @@ namespace SingleAgentAutoDialer
         {
             IsThisAProductionVersion();  //check regiestry and see if we are free or dev or paid (Production version)
 
-            // regsitryobject is opened and closed here if used after this needs created again in whatever function needs it.
+            // RegistryObject is opened and closed here if used after this needs created again in whatever function needs it.
              RegistryKey RegistryObject = Microsoft.Win32.Registry.CurrentUser.CreateSubKey("PrileDorWindowsDesktopAutoDialer");
              // More than nine values under this registry key counts as an already configured
              // install. With nine or fewer, the quick configure dialog runs instead of loading the
