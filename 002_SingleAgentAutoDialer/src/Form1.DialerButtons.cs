@@ -17,15 +17,6 @@ namespace SingleAgentAutoDialer
 {
     public partial class Form1 : Form
     {
-        /// <summary>
-        /// Doubles every single quote so the value can sit inside a '...' SQL literal; null becomes
-        /// an empty string. For example, O'Brien becomes O''Brien.
-        /// </summary>
-        private static string SqlEscape(string sValue)
-        {
-            return sValue == null ? "" : sValue.Replace("'", "''");
-        }
-
         public void FillArrayCallTermInfo(string sCallTermString)
         {
             try
@@ -222,9 +213,7 @@ namespace SingleAgentAutoDialer
 
         private void bSetList_Click(object sender, EventArgs e)
         {
-            DataSet dsRecords = new DataSet();
             DataSet dsCampaigns = new DataSet();
-            DataSet dsAssignedCNAME = new DataSet();
 
             try
             {
@@ -241,7 +230,7 @@ namespace SingleAgentAutoDialer
                     return;
                 }
                 // The list's campaign must still exist in Campaigns before it can be activated.
-                dsCampaigns = DataAccess("SELECT Id FROM Campaigns WHERE CampaignName='" + SqlEscape(sCampaign) + "'", DAL_SELECT, DAL_LOCALDB);
+                dsCampaigns = DataAccess("SELECT Id FROM Campaigns WHERE CampaignName='" + SqlText(sCampaign) + "'", DAL_SELECT, DAL_LOCALDB);
                 if (dsCampaigns.Tables["dsRecords"].Rows.Count > 0)
                 {
                     if (this.dgvCallLists.SelectedRows.Count >= 1)
@@ -254,7 +243,7 @@ namespace SingleAgentAutoDialer
                         {
                             int intSelectedRow;
                             intSelectedRow = this.dgvCallLists.SelectedRows[0].Index;
-                            sCallListName = SqlEscape(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
+                            sCallListName = SqlText(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
                             DataAccess("UPDATE CallLists SET Selected=1, Status='Activated', RecordsProcessed=0 WHERE CallListName='" + sCallListName + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                             CallListRecords();
                             // CallListRecords reloads the grid, so the row is selected again by
@@ -271,14 +260,14 @@ namespace SingleAgentAutoDialer
                                 // records with a NULL disposition would never be requeued. Records
                                 // whose disposition equals sDisposition keep their processed
                                 // state.
-                                DataAccess("UPDATE AISRecords SET RecordProcessed=0, ProcessedDateTime=NULL, WaitDays=NULL WHERE CallList='" + sCallListName + "' AND Disposition <> '" + SqlEscape(sDisposition) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
+                                DataAccess("UPDATE AISRecords SET RecordProcessed=0, ProcessedDateTime=NULL, WaitDays=NULL WHERE CallList='" + sCallListName + "' AND Disposition <> '" + SqlText(sDisposition) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                             }
                         }
                         else
                         {
                             int intSelectedRow;
                             intSelectedRow = this.dgvCallLists.SelectedRows[0].Index;
-                            sCallListName = SqlEscape(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
+                            sCallListName = SqlText(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
                             // No requeues only records that were never processed or that still
                             // have WaitDays set.
                             if (0 == string.Compare(sDisposition, ""))
@@ -288,7 +277,7 @@ namespace SingleAgentAutoDialer
                                 // When a disposition is entered we need to put an '' empty string where there are Null values
                                 DataAccess("UPDATE AISRecords SET Disposition='' WHERE CallList='" + sCallListName + "' AND Disposition IS NULL", DAL_UPDATEINSERT, DAL_LOCALDB);
 
-                                DataAccess("UPDATE AISRecords SET RecordProcessed=0 WHERE CallList='" + sCallListName + "' AND (ProcessedDateTime IS NULL OR WaitDays IS NOT NULL) AND Disposition != '" + SqlEscape(sDisposition) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
+                                DataAccess("UPDATE AISRecords SET RecordProcessed=0 WHERE CallList='" + sCallListName + "' AND (ProcessedDateTime IS NULL OR WaitDays IS NOT NULL) AND Disposition != '" + SqlText(sDisposition) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                             }
 
                             // RecordsProcessed is recounted from the records still marked
@@ -324,7 +313,7 @@ namespace SingleAgentAutoDialer
                 string sCallListName;
                 intSelectedRow = this.dgvCallLists.SelectedRows[0].Index;
                 sCallListName = "";
-                sCallListName = SqlEscape(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
+                sCallListName = SqlText(this.dgvCallLists.Rows[intSelectedRow].Cells[1].FormattedValue.ToString());
                 DataAccess("UPDATE CallLists SET Selected=0, Status='Deactivated' WHERE CallListName='" + sCallListName + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                 CallListRecords();
                 this.dgvCallLists.Rows[intSelectedRow].Selected = true;
@@ -344,10 +333,10 @@ namespace SingleAgentAutoDialer
             if (this.dgvCallLists.SelectedRows.Count >= 1)
             {
 
-                CallListRecordView aCStB = new CallListRecordView();
-                aCStB.oForm1 = this;
-                aCStB.sCallList = this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString();
-                aCStB.ShowDialog(this);
+                CallListRecordView lfCallListRecordView = new CallListRecordView();
+                lfCallListRecordView.oForm1 = this;
+                lfCallListRecordView.sCallList = this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString();
+                lfCallListRecordView.ShowDialog(this);
                 CallListRecords();
             }
             else
@@ -371,8 +360,8 @@ namespace SingleAgentAutoDialer
                 if (MessageBox.Show(this, "Are you sure you want to delete call list (" + sResults + ")?", "PrileDor - Dialer", MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.Yes)
                 {
                     // The list's records are deleted before the list row itself.
-                    DataAccess("DELETE FROM AISRecords WHERE CallList='" + SqlEscape(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
-                    DataAccess("DELETE FROM CallLists WHERE CallListName='" + SqlEscape(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
+                    DataAccess("DELETE FROM AISRecords WHERE CallList='" + SqlText(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
+                    DataAccess("DELETE FROM CallLists WHERE CallListName='" + SqlText(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_UPDATEINSERT, DAL_LOCALDB);
                     CallListRecords();
                     MessageBox.Show(this, "Call list: " + sResults + " deleted.", "PrileDor Dialer", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 }
@@ -421,7 +410,7 @@ namespace SingleAgentAutoDialer
                     byte[] results = uniEncoding.GetBytes(strSQL);
                     fout.Write(results, 0, uniEncoding.GetByteCount(strSQL));
 
-                    dsRecords = DataAccess("Select * FROM AISRecords WHERE CallList='" + SqlEscape(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_SELECT, DAL_LOCALDB);
+                    dsRecords = DataAccess("Select * FROM AISRecords WHERE CallList='" + SqlText(this.dgvCallLists.Rows[this.dgvCallLists.SelectedRows[0].Index].Cells[1].FormattedValue.ToString()) + "'", DAL_SELECT, DAL_LOCALDB);
                     if (dsRecords.Tables["dsRecords"].Rows.Count >= 1)
                     {
                         int i;
