@@ -387,18 +387,18 @@ namespace SingleAgentAutoDialer
         private void callListsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Create an instance of the open file dialog box.
-            OpenFileDialog OpenFileDialog = new OpenFileDialog();
+            OpenFileDialog oOpenFileDialog = new OpenFileDialog();
 
             // Set filter options and filter index.
-            OpenFileDialog.Title = "Import ";
-            OpenFileDialog.Filter = "Comma Delimited (*.csv;*.txt)|*.csv;*.txt";
-            OpenFileDialog.FilterIndex = 1;
+            oOpenFileDialog.Title = "Import ";
+            oOpenFileDialog.Filter = "Comma Delimited (*.csv;*.txt)|*.csv;*.txt";
+            oOpenFileDialog.FilterIndex = 1;
 
-            if (OpenFileDialog.ShowDialog() == DialogResult.OK)
+            if (oOpenFileDialog.ShowDialog() == DialogResult.OK)
             {
                 Import lfImport = new Import();
                 lfImport.pForm = this;
-                lfImport.pPath = OpenFileDialog.FileName;
+                lfImport.pPath = oOpenFileDialog.FileName;
                 lfImport.ShowDialog(this);
                 CallListRecords();
             }
