@@ -149,7 +149,7 @@ namespace SingleAgentAutoDialer
         string sRecordID,
         string sExtendedTermInfo,
         string sAgentExtension,
-        string sWringTime)
+        string sRingTime)
         {
             try
             {
@@ -164,7 +164,7 @@ namespace SingleAgentAutoDialer
 			        sRecordID + ",'" +
                     sExtendedTermInfo + "','" +
                     sAgentExtension + "'," +
-                    sWringTime + ")", bDebugDB);
+                    sRingTime + ")", bDebugDB);
 	
 		        if (DataAccess("INSERT INTO CallRecords (TelNumberDialed,CallStartTime,CallEndTime,CallLength,CallTermStatus,CallChannel,NumberOfEnquiries,CallRecordID,ExtendedTermInfo,AgentExtension,WringTime) VALUES (" +
                     "@TelNum,@StartTime,@EndTime,@Length,@TermStatus,@Channel,@NumberOfEnquiries,@RecordID,@ExtendedTermInfo,@AgentExtension,@WringTime)", DAL_UPDATEINSERT, DAL_LOCALDB,
@@ -178,7 +178,7 @@ namespace SingleAgentAutoDialer
                     new SQLiteParameter("@RecordID", sRecordID),
                     new SQLiteParameter("@ExtendedTermInfo", sExtendedTermInfo),
                     new SQLiteParameter("@AgentExtension", sAgentExtension),
-                    new SQLiteParameter("@WringTime", sWringTime)) == null)
+                    new SQLiteParameter("@WringTime", sRingTime)) == null)
                     return DAL_FAIL;
 
                 return DAL_SUCCESS;
@@ -189,7 +189,7 @@ namespace SingleAgentAutoDialer
             }
 		}			
 
-        private int UpdateAISRecord(string sRecordId, string sRecordProcessed, string sProcessedDateTime, string sInsuranceResult, string sASRText, string sCallSystemStatus, string sExtendedTermInfo)
+        private int UpdateAISRecord(string sRecordId, string sRecordProcessed, string sProcessedDateTime, string sResult, string sASRText, string sCallSystemStatus, string sExtendedTermInfo)
         {
             try
             {
@@ -219,7 +219,7 @@ namespace SingleAgentAutoDialer
 
                 LogMessage(iChannelDAL, __LINE__, LF_INFO, "UPDATE AISRecords SET RecordProcessed=" + sRecordProcessed +
                     ",ProcessedDateTime='" + sProcessedDateTime + 
-                    "',Result=" + sInsuranceResult + 
+                    "',Result=" + sResult + 
                     ",ASRText='" + sASRText + 
                     "',CallSystemStatus='" + sCallSystemStatus + 
                     "',ExtendedTermInfo='" + sExtendedTermInfo + 
@@ -234,7 +234,7 @@ namespace SingleAgentAutoDialer
                     " WHERE Id=@RecordId AND WaitDays IS NULL", DAL_UPDATEINSERT, DAL_LOCALDB,
                     new SQLiteParameter("@RecordProcessed", sRecordProcessed),
                     new SQLiteParameter("@ProcessedDateTime", sProcessedDateTime),
-                    new SQLiteParameter("@Result", sInsuranceResult),
+                    new SQLiteParameter("@Result", sResult),
                     new SQLiteParameter("@ASRText", sASRText),
                     new SQLiteParameter("@CallSystemStatus", sCallSystemStatus),
                     new SQLiteParameter("@ExtendedTermInfo", sExtendedTermInfo),
