@@ -95,7 +95,7 @@ namespace SingleAgentAutoDialer
                 string sErrorMessage = sMessage + "\r\n";
                 byte[] buffer;
                 FileStream fs;
-                string m_logFN;
+                string sLogLine;
                 string defaultDir = System.Environment.GetFolderPath(System.Environment.SpecialFolder.ApplicationData) + "\\PrileDor";
 
                 if (!Directory.Exists(defaultDir + "\\SIPLogs"))
@@ -107,27 +107,27 @@ namespace SingleAgentAutoDialer
                 fs = new FileStream(defaultDir + "\\SIPLogs\\AppLogFile[" + iChannel.ToString() + "][" + System.DateTime.Now.Month.ToString() + "_" + System.DateTime.Now.Day.ToString() + "_" + System.DateTime.Now.Year.ToString() + "].log", FileMode.Append, FileAccess.Write, FileShare.Read);
                 if (iMessageType == LF_INFO)
                 {
-                    m_logFN = "INFO[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
-                    buffer = System.Text.Encoding.ASCII.GetBytes(m_logFN);
-                    fs.Write(buffer, 0, m_logFN.Length);
+                    sLogLine = "INFO[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
+                    buffer = System.Text.Encoding.ASCII.GetBytes(sLogLine);
+                    fs.Write(buffer, 0, sLogLine.Length);
                 }
                 else if (iMessageType == LF_ERROR)
                 {
-                    m_logFN = "ERROR[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
-                    buffer = System.Text.Encoding.ASCII.GetBytes(m_logFN);
-                    fs.Write(buffer, 0, m_logFN.Length);
+                    sLogLine = "ERROR[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
+                    buffer = System.Text.Encoding.ASCII.GetBytes(sLogLine);
+                    fs.Write(buffer, 0, sLogLine.Length);
                 }
                 else if (iMessageType == LF_WARNING)
                 {
-                    m_logFN = "WARNING[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
-                    buffer = System.Text.Encoding.ASCII.GetBytes(m_logFN);
-                    fs.Write(buffer, 0, m_logFN.Length);
+                    sLogLine = "WARNING[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
+                    buffer = System.Text.Encoding.ASCII.GetBytes(sLogLine);
+                    fs.Write(buffer, 0, sLogLine.Length);
                 }
                 else if (iMessageType == LF_DEBUG)
                 {
-                    m_logFN = "DEBUG[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
-                    buffer = System.Text.Encoding.ASCII.GetBytes(m_logFN);
-                    fs.Write(buffer, 0, m_logFN.Length);
+                    sLogLine = "DEBUG[" + iChannel + "](" + iLineNumber + ")-" + System.DateTime.Now.ToString() + "[" + System.DateTime.Now.Millisecond.ToString() + "ms] : " + sErrorMessage;
+                    buffer = System.Text.Encoding.ASCII.GetBytes(sLogLine);
+                    fs.Write(buffer, 0, sLogLine.Length);
                 }
                 fs.Close();
 
