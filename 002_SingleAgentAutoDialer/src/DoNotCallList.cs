@@ -61,17 +61,17 @@ namespace SingleAgentAutoDialer
 
         private void bNextDoNotCall_Click(object sender, EventArgs e)
         {
-            System.Data.DataSet set2 = new System.Data.DataSet();
+            System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
             // Next asks for Id range [last+23, last+45], which is 23 ids wide plus the shared
             // endpoint. With last=100 it fetches ids 123 through 145. The page is shown only if at
             // least one row comes back, so a gap of 23 or more missing ids stops paging forward.
-            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x2dL)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-            if (set2.Tables["dsRecords"].Rows.Count >= 1)
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 23) + " AND " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 45), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
                 // The cursor moves forward only after a non-empty fetch, so pressing Next past the
                 // end leaves the cursor and grid unchanged.
-                this.sLastRecordIDDoNotCall = Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x17L));
-                this.dgDoNotCall.DataSource = set2.Tables[0];
+                this.sLastRecordIDDoNotCall = Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 23);
+                this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
             }
         }
 
@@ -84,19 +84,19 @@ namespace SingleAgentAutoDialer
                 // The cursor steps back 23 before the query, so with last=123 it becomes 100 and
                 // ids 100 through 123 are requested. The cursor moves back even if the fetch that
                 // follows finds no rows.
-                this.sLastRecordIDDoNotCall = Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) - 0x17L));
+                this.sLastRecordIDDoNotCall = Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) - 23);
             }
             else
             {
                 return;
             }
-            System.Data.DataSet set2 = new System.Data.DataSet();
+            System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
             // BETWEEN is inclusive at both ends, so this range covers 23 ids and ends just before
             // the page Next shows from this cursor.
-            set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString((long) Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString((long) (Convert.ToInt64(this.sLastRecordIDDoNotCall) + 0x16L)), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-            if (set2.Tables["dsRecords"].Rows.Count >= 1)
+            dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE Id BETWEEN " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall)) + " AND " + Convert.ToString(Convert.ToInt64(this.sLastRecordIDDoNotCall) + 22), this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+            if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
             {
-                this.dgDoNotCall.DataSource = set2.Tables[0];
+                this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
             }
         }
 
@@ -134,17 +134,17 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // Single quotes are doubled so the text stays inside the SQL string literal. The
                 // text is passed to LIKE without wildcards added, so it matches the whole name
                 // exactly unless the user types % or _ themselves.
-                set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE CompleteName LIKE '" + ("" + sDNCName).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE CompleteName LIKE '" + ("" + sDNCName).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
                     // A search moves the paging cursor to the first hit's id but leaves the
                     // first-id marker alone, so Next and Previous continue from the search result.
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
@@ -161,13 +161,13 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // Same quoting rule as the name search, applied to PhoneNumber.
-                set2 = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE PhoneNumber LIKE '" + ("" + sPhoneNumber).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("Select * FROM DoNotCallList WHERE PhoneNumber LIKE '" + ("" + sPhoneNumber).Replace("'", "''") + "'", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
@@ -198,21 +198,21 @@ namespace SingleAgentAutoDialer
         {
             try
             {
-                System.Data.DataSet set2 = new System.Data.DataSet();
+                System.Data.DataSet dsDoNotCall = new System.Data.DataSet();
                 // The initial page is capped at 23 rows, the same step the Next and Previous
                 // buttons use. Its first row's id becomes both the start marker and the cursor.
-                set2 = this.oForm1.DataAccess("SELECT * FROM DoNotCallList LIMIT 23", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
-                if (set2.Tables["dsRecords"].Rows.Count >= 1)
+                dsDoNotCall = this.oForm1.DataAccess("SELECT * FROM DoNotCallList LIMIT 23", this.oForm1.DAL_SELECT, this.oForm1.DAL_LOCALDB);
+                if (dsDoNotCall.Tables["dsRecords"].Rows.Count >= 1)
                 {
-                    this.sLastRecordIDDoNotCall = set2.Tables["dsRecords"].Rows[0]["Id"].ToString();
+                    this.sLastRecordIDDoNotCall = dsDoNotCall.Tables["dsRecords"].Rows[0]["Id"].ToString();
                     this.sFirstRecordIDDoNotCall = this.sLastRecordIDDoNotCall;
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
                 else
                 {
                     // An empty result is still bound to the grid so that rows left over from
                     // earlier, such as before Delete All, are cleared.
-                    this.dgDoNotCall.DataSource = set2.Tables[0];
+                    this.dgDoNotCall.DataSource = dsDoNotCall.Tables[0];
                 }
             }
             catch (Exception exception)
@@ -244,69 +244,69 @@ namespace SingleAgentAutoDialer
             this.cbSearchRecordsBy.BackColor = Color.White;
             this.cbSearchRecordsBy.FormattingEnabled = true;
             this.cbSearchRecordsBy.Items.AddRange(new object[] { "Telephone Number", "Complete Name" });
-            this.cbSearchRecordsBy.Location = new Point(100, 0x1dc);
+            this.cbSearchRecordsBy.Location = new Point(100, 476);
             this.cbSearchRecordsBy.Name = "cbSearchRecordsBy";
-            this.cbSearchRecordsBy.Size = new Size(160, 0x15);
+            this.cbSearchRecordsBy.Size = new Size(160, 21);
             this.cbSearchRecordsBy.TabIndex = 90;
             this.bSearchDialedNumber.BackgroundImage = (Image)resources.GetObject("bSearchDialedNumber.BackgroundImage");
             this.bSearchDialedNumber.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bSearchDialedNumber.ForeColor = Color.White;
-            this.bSearchDialedNumber.Location = new Point(0x19e, 0x1db);
+            this.bSearchDialedNumber.Location = new Point(414, 475);
             this.bSearchDialedNumber.Name = "bSearchDialedNumber";
-            this.bSearchDialedNumber.Size = new Size(0x47, 0x17);
-            this.bSearchDialedNumber.TabIndex = 0x5c;
+            this.bSearchDialedNumber.Size = new Size(71, 23);
+            this.bSearchDialedNumber.TabIndex = 92;
             this.bSearchDialedNumber.Text = "&Search";
             this.bSearchDialedNumber.UseVisualStyleBackColor = true;
             this.bSearchDialedNumber.Click += new EventHandler(this.bSearchDialedNumber_Click);
             this.txtDialedNumber.BackColor = Color.White;
-            this.txtDialedNumber.Location = new Point(0x107, 0x1dc);
+            this.txtDialedNumber.Location = new Point(263, 476);
             this.txtDialedNumber.MaxLength = 20;
             this.txtDialedNumber.Name = "txtDialedNumber";
-            this.txtDialedNumber.Size = new Size(0x91, 20);
-            this.txtDialedNumber.TabIndex = 0x5d;
+            this.txtDialedNumber.Size = new Size(145, 20);
+            this.txtDialedNumber.TabIndex = 93;
             this.label81.AutoSize = true;
-            this.label81.Location = new Point(0x12, 0x1e0);
+            this.label81.Location = new Point(18, 480);
             this.label81.Name = "label81";
-            this.label81.Size = new Size(0x4e, 13);
-            this.label81.TabIndex = 0x60;
+            this.label81.Size = new Size(78, 13);
+            this.label81.TabIndex = 96;
             this.label81.Text = "Search List By:";
             this.bDeleteDNCL.BackgroundImage = (Image)resources.GetObject("bDeleteDNCL.BackgroundImage");
             this.bDeleteDNCL.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bDeleteDNCL.ForeColor = Color.White;
-            this.bDeleteDNCL.Location = new Point(560, 0x1db);
+            this.bDeleteDNCL.Location = new Point(560, 475);
             this.bDeleteDNCL.Name = "bDeleteDNCL";
-            this.bDeleteDNCL.Size = new Size(0xd0, 0x17);
-            this.bDeleteDNCL.TabIndex = 0x5e;
+            this.bDeleteDNCL.Size = new Size(208, 23);
+            this.bDeleteDNCL.TabIndex = 94;
             this.bDeleteDNCL.Text = "&Delete All Do Not Call Entries";
             this.bDeleteDNCL.UseVisualStyleBackColor = true;
             this.bDeleteDNCL.Click += new EventHandler(this.bDeleteDNCL_Click);
             this.bImportDNC.BackgroundImage = (Image)resources.GetObject("bImportDNC.BackgroundImage");
             this.bImportDNC.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bImportDNC.ForeColor = Color.White;
-            this.bImportDNC.Location = new Point(0x1e9, 0x1db);
+            this.bImportDNC.Location = new Point(489, 475);
             this.bImportDNC.Name = "bImportDNC";
-            this.bImportDNC.Size = new Size(0x44, 0x17);
-            this.bImportDNC.TabIndex = 0x5f;
+            this.bImportDNC.Size = new Size(68, 23);
+            this.bImportDNC.TabIndex = 95;
             this.bImportDNC.Text = "&Import";
             this.bImportDNC.UseVisualStyleBackColor = true;
             this.bImportDNC.Click += new EventHandler(this.bImportDNC_Click);
             this.bPreviousDoNotCall.BackgroundImage = (Image)resources.GetObject("bPreviousDoNotCall.BackgroundImage");
             this.bPreviousDoNotCall.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bPreviousDoNotCall.ForeColor = Color.White;
-            this.bPreviousDoNotCall.Location = new Point(6, 0x19f);
+            this.bPreviousDoNotCall.Location = new Point(6, 415);
             this.bPreviousDoNotCall.Name = "bPreviousDoNotCall";
-            this.bPreviousDoNotCall.Size = new Size(0x44, 0x2c);
-            this.bPreviousDoNotCall.TabIndex = 0x59;
+            this.bPreviousDoNotCall.Size = new Size(68, 44);
+            this.bPreviousDoNotCall.TabIndex = 89;
             this.bPreviousDoNotCall.Text = "&Previous";
             this.bPreviousDoNotCall.UseVisualStyleBackColor = true;
             this.bPreviousDoNotCall.Click += new EventHandler(this.bPreviousDoNotCall_Click);
             this.bNextDoNotCall.BackgroundImage = (Image)resources.GetObject("bNextDoNotCall.BackgroundImage");
             this.bNextDoNotCall.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bNextDoNotCall.ForeColor = Color.White;
-            this.bNextDoNotCall.Location = new Point(0x306, 0x19f);
+            this.bNextDoNotCall.Location = new Point(774, 415);
             this.bNextDoNotCall.Name = "bNextDoNotCall";
-            this.bNextDoNotCall.Size = new Size(0x44, 0x2c);
-            this.bNextDoNotCall.TabIndex = 0x5b;
+            this.bNextDoNotCall.Size = new Size(68, 44);
+            this.bNextDoNotCall.TabIndex = 91;
             this.bNextDoNotCall.Text = "&Next";
             this.bNextDoNotCall.UseVisualStyleBackColor = true;
             this.bNextDoNotCall.Click += new EventHandler(this.bNextDoNotCall_Click);
@@ -317,8 +317,8 @@ namespace SingleAgentAutoDialer
             this.dgDoNotCall.Location = new Point(8, 7);
             this.dgDoNotCall.Name = "dgDoNotCall";
             this.dgDoNotCall.ScrollBars = ScrollBars.Vertical;
-            this.dgDoNotCall.Size = new Size(0x342, 0x192);
-            this.dgDoNotCall.TabIndex = 0x58;
+            this.dgDoNotCall.Size = new Size(834, 402);
+            this.dgDoNotCall.TabIndex = 88;
             this.dataGridViewTextBoxColumn38.DataPropertyName = "Id";
             this.dataGridViewTextBoxColumn38.HeaderText = "ID";
             this.dataGridViewTextBoxColumn38.Name = "dataGridViewTextBoxColumn38";
@@ -339,26 +339,26 @@ namespace SingleAgentAutoDialer
             this.textBox8.BorderStyle = BorderStyle.None;
             this.textBox8.Font = new Font("Arial", 8f, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.textBox8.ForeColor = Color.Blue;
-            this.textBox8.Location = new Point(0x55, 0x1a0);
+            this.textBox8.Location = new Point(85, 416);
             this.textBox8.Multiline = true;
             this.textBox8.Name = "textBox8";
-            this.textBox8.Size = new Size(0x2b4, 0x2d);
-            this.textBox8.TabIndex = 0x61;
+            this.textBox8.Size = new Size(692, 45);
+            this.textBox8.TabIndex = 97;
             this.textBox8.Text = resources.GetString("textBox8.Text");
             this.bClose.BackgroundImage = (Image)resources.GetObject("bClose.BackgroundImage");
             this.bClose.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
             this.bClose.ForeColor = Color.White;
-            this.bClose.Location = new Point(0x308, 0x1db);
+            this.bClose.Location = new Point(776, 475);
             this.bClose.Name = "bClose";
-            this.bClose.Size = new Size(0x43, 0x17);
-            this.bClose.TabIndex = 0x62;
+            this.bClose.Size = new Size(67, 23);
+            this.bClose.TabIndex = 98;
             this.bClose.Text = "&Close";
             this.bClose.UseVisualStyleBackColor = true;
             this.bClose.Click += new EventHandler(this.bClose_Click);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.White;
-            base.ClientSize = new Size(0x353, 0x1fb);
+            base.ClientSize = new Size(851, 507);
             base.Controls.Add(this.bClose);
             base.Controls.Add(this.textBox8);
             base.Controls.Add(this.cbSearchRecordsBy);

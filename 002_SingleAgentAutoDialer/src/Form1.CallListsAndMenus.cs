@@ -185,7 +185,7 @@ namespace SingleAgentAutoDialer
         /// Resets records of the selected list that carry the disposition chosen in cbDisposition,
         /// so they are dialed again.
         /// </summary>
-        private void bResetCallBackLatterCalls_Click(object sender, EventArgs e)
+        private void bResetCallBackLaterCalls_Click(object sender, EventArgs e)
         {
             DataSet dsRecords = new DataSet();
             DataSet dsRecordsToReset = new DataSet();
@@ -387,18 +387,18 @@ namespace SingleAgentAutoDialer
         private void callListsToolStripMenuItem_Click(object sender, EventArgs e)
         {
             // Create an instance of the open file dialog box.
-            OpenFileDialog OpenFileDialog = new OpenFileDialog();
+            OpenFileDialog oOpenFileDialog = new OpenFileDialog();
 
             // Set filter options and filter index.
-            OpenFileDialog.Title = "Import ";
-            OpenFileDialog.Filter = "Comma Delimited (*.csv;*.txt)|*.csv;*.txt";
-            OpenFileDialog.FilterIndex = 1;
+            oOpenFileDialog.Title = "Import ";
+            oOpenFileDialog.Filter = "Comma Delimited (*.csv;*.txt)|*.csv;*.txt";
+            oOpenFileDialog.FilterIndex = 1;
 
-            if (OpenFileDialog.ShowDialog() == DialogResult.OK)
+            if (oOpenFileDialog.ShowDialog() == DialogResult.OK)
             {
                 Import lfImport = new Import();
                 lfImport.pForm = this;
-                lfImport.pPath = OpenFileDialog.FileName;
+                lfImport.pPath = oOpenFileDialog.FileName;
                 lfImport.ShowDialog(this);
                 CallListRecords();
             }
@@ -463,7 +463,7 @@ namespace SingleAgentAutoDialer
             lfPleaseWait.Show();
 
             System.Net.Mail.SmtpClient smtp = new System.Net.Mail.SmtpClient();
-            System.Net.NetworkCredential AuthenticaionInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
+            System.Net.NetworkCredential AuthenticationInfo = new System.Net.NetworkCredential("QVT.support@priledor.example", System.Configuration.ConfigurationManager.AppSettings["SupportMailPassword"]);
 
             System.Net.Mail.MailMessage email = new System.Net.Mail.MailMessage();
             // The sender is the address the agent typed. MailAddress throws if it is not a valid
@@ -472,7 +472,7 @@ namespace SingleAgentAutoDialer
 
             smtp.Host = "www.priledor.example";
             smtp.UseDefaultCredentials = false;
-            smtp.Credentials = AuthenticaionInfo;
+            smtp.Credentials = AuthenticationInfo;
 
             email.From = fromAddress;
             email.Subject = "WDAD Request or Issue";
@@ -627,7 +627,7 @@ namespace SingleAgentAutoDialer
                         "', Zip='" + SqlText(txtFPostalCode.Text) + "', Company='" + SqlText(txtFCompany.Text) + "', TrackingID='" + SqlText(txtFTrackingID.Text) + "', CustomField1='" + SqlText(txtFCustom1.Text) +
                         "', CustomField2='" + SqlText(txtFCustom2.Text) + "', CustomField3='" + SqlText(txtFCustom3.Text) + "', CustomField4='" + SqlText(txtFCustom4.Text) + "', CustomField5='" + SqlText(txtFCustom5.Text) +
                         "', CustomField6='" + SqlText(txtFCustom6.Text) + "', Comments='" + SqlText(txtFComments.Text) + "', Disposition='" + SqlText(cbSelectDisposition.Text) + 
-                        "', RecordProcessed=0, WaitDays='" + SqlText(sWaitDays) + "', WaitDaysDate='" + DateTime.Now.AddDays((double)(Convert.ToInt32(sWaitDays))) + "' WHERE Id='" + SqlText(txtFRecordID.Text) + "'";
+                        "', RecordProcessed=0, WaitDays='" + SqlText(sWaitDays) + "', WaitDaysDate='" + DateTime.Now.AddDays(Convert.ToInt32(sWaitDays)) + "' WHERE Id='" + SqlText(txtFRecordID.Text) + "'";
             }
 
             DataAccess(sSQL, DAL_UPDATEINSERT, DAL_LOCALDB);
